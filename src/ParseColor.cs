@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public static class ParseColor 
+{
+	/// <summary>
+	/// Up to four comma-separated floats fill r, g, b and a in order. Missing channels stay 0, so
+	/// "1,0,0" has an alpha of 0.
+	/// </summary>
+	public static Color FromString(string col)
+	{
+		string[] parts = col.Split(","[0]);
+		Color newColor = new Color();
+		for(int i = 0; i < parts.Length; i++)
+		{
+			newColor[i] = float.Parse(parts[i]);
+		}
+		return newColor;
+	}
+	
+	public static string ToString(Color col)
+	{
+		string returnString = string.Empty;
+		returnString += col.r + "," + col.g + "," + col.b + "," + col.a;
+		return returnString;	
+	}
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+public class TrackPoolManager : MonoBehaviour
+{
+	public string poolNameTrack = "TrackPool ";
+
+	private ObjectPool[] trackpools;
+
+	public int trackpoolsLength;
+
+	/// <summary>
+	/// Prefabs are sorted by their TrackRoot lane and split into one pool per run of equal lanes,
+	/// so pool index follows lane order.
+	/// </summary>
+	public void InitPool(GameObject[] prefabArray, int objectCountPerPool)
+	{
+		GameObject[] array = Array.ConvertAll(prefabArray, (GameObject go) => go.gameObject);
+		// A single prefab needs no sort, but it still needs a TrackRoot because the grouping loop
+		// reads it.
+		if (array.Length > 1)
+		{
+			array = (from vec in array
+			orderby vec.gameObject.GetComponent<TrackRoot>().lanePosition
+			select vec).ToArray();
+		}
+		// Sized by the enum count, so there can be at most three lane groups; a fourth distinct
+		// lane would overrun the array.
+		trackpools = new ObjectPool[Enum.GetNames(typeof(Lane.LaneType)).Length];
+		// Starting at right means a first prefab whose lane is right joins no group and list2 is
+		// still null at the Add, so the first sorted prefab must not be right.
+		Lane.LaneType lanePosition = Lane.LaneType.right;
+		System.Collections.Generic.List<System.Collections.Generic.List<GameObject>> list = new System.Collections.Generic.List<System.Collections.Generic.List<GameObject>>();
+		System.Collections.Generic.List<GameObject> list2 = null;
+		for (int i = 0; i < array.Length; i++)
+		{
+			GameObject gameObject = array[i];
+			TrackRoot component = gameObject.GetComponent<TrackRoot>();
+			if (component.lanePosition != lanePosition)
+			{
+				list2 = new System.Collections.Generic.List<GameObject>();
+				list.Add(list2);
+			}
+			list2.Add(gameObject);
+			lanePosition = component.lanePosition;
+		}
+		int num = 0;
+		foreach (System.Collections.Generic.List<GameObject> item in list)
+		{
+			ObjectPool objectPool = InstantiatePoolObject(num, poolNameTrack);
+			objectPool.Init(item.ToArray(), objectCountPerPool, false);
+			trackpools[num] = objectPool;
+			num++;
+		}
+		// This is always the enum count, not the number of pools filled; slots for lanes with no
+		// prefabs stay null.
+		trackpoolsLength = trackpools.Length;
+	}
+
+	private ObjectPool InstantiatePoolObject(int index, string name)
+	{
+		return new GameObject
+		{
+			name = name + index,
+			transform = 
+			{
+				parent = base.transform
+			}
+		}.AddComponent<ObjectPool>();
+	}
+
+	/// <summary>
+	/// The lane number indexes the pools directly, so it must name a lane that had prefabs.
+	/// </summary>
+	public GameObject PoolTrackByLane(int lanenumber)
+	{
+		return trackpools[lanenumber].GetObject();
+	}
+
+	/// <summary>
+	/// Every slot must hold a pool; a lane with no prefabs leaves a null entry that throws here.
+	/// </summary>
+	public void ResetAllPools()
+	{
+		ObjectPool[] array = trackpools;
+		foreach (ObjectPool objectPool in array)
+		{
+			objectPool.Reset();
+		}
+	}
+}
