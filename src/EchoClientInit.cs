@@ -16,7 +16,7 @@ public bool useDebugServer;
             EchoClient.StartEchoClient("App Name", "appname.appstart.page");
         }
 
-        EchoClient.ViewEvent("name");
+        EchoClient.ViewEvent("name", null);
 
         var gameStartFields = new Dictionary<string, string>();
         // Add throws on a duplicate key, so each field name can appear only once.

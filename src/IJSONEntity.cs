@@ -5,5 +5,5 @@ public interface IJSONEntity
     /// <summary>
     /// Fills the implementer's own state from the wrapper it is given.
     /// </summary>
-    void PopulateFromJSON(JSONWrapper json);
+    void PopulateFromJSON(JSONWrapper jsonData);
 }

@@ -4,10 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MiniJSON;
 
-public interface IJSONEntity {
-	void PopulateFromJSON(JSONWrapper jsonData);
-}
-
 /// <summary>
 /// Wraps one deserialized JSON object. Each Get overload returns false when the wrapper holds no
 /// object or the key is absent, and then leaves target unchanged.
