@@ -201,7 +201,7 @@ public class GameManager : MonoBehaviour
         /* if endless */ 
         if (GameManagerEndless.Instance != null) { 
 			
-            ZenraRaManager.Instance.GameLevelComplete(); 
+            ZenraRaManager.Instance.GameLevelComplete(0); 
         }
 		else if (GameManagerStory.Instance != null) {
 			// Rounding means 99.5 percent or more counts as 100 and finishes the tutorial.

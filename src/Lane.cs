@@ -146,7 +146,7 @@ public class Lane : MonoBehaviour
 				{
 					if (stackedObstacle)
 						stackedObstacle = null;
-					else if (GameManagerEndless.Instance.obstaclemanager.generationtype == ObstacleManager.GenerationType.SINGLES)
+					else if (GameManagerEndless.Instance.obstaclemanager.generationtype == ObstacleManager.ObstacleGenerationType.single)
 					{
 						// In SINGLES mode a tall walk-over is parked 1000 units below the track
 						// and placed next time, and a stackable object is placed here first.

@@ -104,7 +104,7 @@ public class NPCFollow : Player
                 }
                 else if (obstacle.GetObstacleType() == Obstacle.Type.WalkOverH1D1 ||
                         obstacle.GetObstacleType() == Obstacle.Type.WalkOverH1D2 ||
-                        obstacle.GetObstacleType() == Obstacle.Type.Jumpable)
+                        obstacle.GetObstacleType() == Obstacle.Type.Jump)
                 {
                     OnGesture(SwipeGestures.Gesture.SwipeUp);
                 }

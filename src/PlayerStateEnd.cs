@@ -34,7 +34,7 @@ internal class PlayerStateEnd : FSMState
         player.currentAnimation.speed = 1f;
         player.GetComponent<Rigidbody>().useGravity = false;
         var isStory = false;
-        CameraControl.Instance.EndGameMode();
+        CameraControl.Instance.EndGameMode(0);
         if(player.isPlayerControlled){
             if(GameManager.Instance.audiomanager!=null){
                 if(GameManagerStory.Instance!=null){

@@ -93,7 +93,7 @@ internal class PlayerStateJump : FSMState
 				{
 					jumpHeight = 0.5f;
 				}
-				else if (futureObstacle.GetObstacleType() == Obstacle.Type.Low)
+				else if (futureObstacle.GetObstacleType() == Obstacle.Type.Jump)
 				{
 					if (player.transform.position.y >= futureObstacle.transform.position.y)
 					{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using SwipeGestures;
+using static SwipeGestures;
 using wellevio;
 using wellevio.sound;
 

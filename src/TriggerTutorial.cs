@@ -73,7 +73,7 @@ public class TriggerTutorial : TriggerboxVisibilityOff
 				break;
 			case SwipeGestures.Gesture.SwipeRight:
 			case SwipeGestures.Gesture.SwipeLeft:
-				if (tutorialtype == ZenraRaManager.TutorialType.WalkOver)
+				if (tutorialtype == ZenraRaManager.TutorialType.Move)
 				{
 					Success(gesture);
 				}

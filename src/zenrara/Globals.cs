@@ -4,7 +4,7 @@ using System;
 namespace zenrara {
  public static class Globals {
   
-  public enum GameMode {wolfout, story}
+  public enum GameMode {wolfout, story, CUTSCENE}
   public enum Scene {preloader, menus, cutscene, game}
 
   public const string STORY_LEVELS_COMPLETE = "Story_Levels_Complete";

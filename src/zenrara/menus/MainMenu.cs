@@ -2,7 +2,7 @@ using UnityEngine;
 using zenrara.menus;
 using wellevio.evledex.gel;
 using Holoville.HOTween;
-using P3Menu = zenrara.menus.P3Menu;
+using P3Menu = zenrara.ZenraRaMenu;
 using GAPI;
 using wellevio;
 using wellevio.evledex;

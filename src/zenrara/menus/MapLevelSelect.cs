@@ -3,7 +3,7 @@ using zenrara.menus;
 using wellevio.evledex;
 using wellevio.evledex.gel;
 using Holoville.HOTween;
-using P3Menu = zenrara.menus.P3Menu;
+using P3Menu = zenrara.ZenraRaMenu;
 
 namespace zenrara.menus
 {

@@ -508,7 +508,7 @@ namespace zenrara.menus
             }
             
             // In Wolfout we earn distance
-            if(Globals.gameMode == enums.Globals.GameMode.wolfout)
+            if(Globals.gameMode == Globals.GameMode.wolfout)
             {
                 // Each run-* achievement accumulates total distance across runs, so every one of
                 // them receives the full distance.

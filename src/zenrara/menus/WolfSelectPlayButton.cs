@@ -39,7 +39,7 @@ namespace zenrara.menus
             // the current language's translation.
             Globals.LevelCharacter = cWolf.ToLower();
 
-            if (_gameMode == Globals.GameMode.infinite)
+            if (_gameMode == Globals.GameMode.wolfout)
             {
                 // The achievement key takes the raw ID without padding, for example 7 gives
                 // "wolfout_wolfblood_7".

@@ -118,7 +118,7 @@ namespace wellevio.evledex.tracking {
 		 *  @param actionType (Required) - The type of action, e.g. 'Button'.
 		 *  @param additionalparams (Optional) - Adds additional metadata to the call.
 		 */
-		public static void TrackEvent (string actionName, string actionType, Dictionary<string,string> additionalparams) {
+		public static void TrackEvent (string actionName, string actionType, Dictionary<string,string> additionalparams = null) {
 
 			if (!IsEnabled) {
 				return;

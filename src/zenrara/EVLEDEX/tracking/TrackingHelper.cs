@@ -57,7 +57,7 @@ namespace zenrara.EVLEDEX.tracking
 			TrackGamePage();
 			Dictionary<string, string> parms = new Dictionary<string, string>();
 			
-			if( Globals.gameMode == Globals.GameMode.wolfOut ) {
+			if( Globals.gameMode == Globals.GameMode.wolfout ) {
 				parms.Add( "game_level_name", WOLFOUT );
 			}
 			else {	// Story	
@@ -77,7 +77,7 @@ namespace zenrara.EVLEDEX.tracking
 			
 			Dictionary<string, string> parms = new Dictionary<string, string>();
 			
-			if( Globals.gameMode == Globals.GameMode.wolfOut ) {
+			if( Globals.gameMode == Globals.GameMode.wolfout ) {
 				parms.Add( "game_level_name", WOLFOUT );
 			}
 			else {	// Story
@@ -96,7 +96,7 @@ namespace zenrara.EVLEDEX.tracking
 			
 			Dictionary<string, string> parms = new Dictionary<string, string>();
 			
-			if( Globals.gameMode == Globals.GameMode.wolfOut ) {
+			if( Globals.gameMode == Globals.GameMode.wolfout ) {
 				parms.Add( "game_level_name", WOLFOUT );
 				// Wolfout restarts also report distance and lives from the current score data,
 				// which must exist at this point.
@@ -122,7 +122,7 @@ namespace zenrara.EVLEDEX.tracking
 			
 			Dictionary<string, string> parms = new Dictionary<string, string>();
 			
-			if( Globals.gameMode == Globals.GameMode.wolfOut ) {
+			if( Globals.gameMode == Globals.GameMode.wolfout ) {
 				parms.Add( "game_level_name", WOLFOUT );
 			}
 			else {	// Story
@@ -150,7 +150,7 @@ namespace zenrara.EVLEDEX.tracking
 			
 			// Wolfout sends "continue" as a game_level event, while story mode sends it as a
 			// game_click event.
-			if( Globals.gameMode == Globals.GameMode.wolfOut ) {
+			if( Globals.gameMode == Globals.GameMode.wolfout ) {
 				parms.Add( "game_level_name", WOLFOUT );
 				Tracking.TrackEvent( "game_level", "continue", parms );
 			}
@@ -199,7 +199,7 @@ namespace zenrara.EVLEDEX.tracking
 			
 			Dictionary<string, string> parms = new Dictionary<string, string>();
 			
-			if( Globals.gameMode == Globals.GameMode.wolfOut ) {
+			if( Globals.gameMode == Globals.GameMode.wolfout ) {
 				parms.Add( "game_level_name", WOLFOUT );
 				parms.Add("game_character", Globals.LevelCharacter);
 			}
@@ -224,7 +224,7 @@ namespace zenrara.EVLEDEX.tracking
 			
 			Dictionary<string, string> parms = new Dictionary<string, string>();
 			
-			if( Globals.gameMode == Globals.GameMode.wolfOut ) {
+			if( Globals.gameMode == Globals.GameMode.wolfout ) {
 				parms.Add( "game_level_name", WOLFOUT );
 				parms.Add("game_character", Globals.LevelCharacter);
 				parms.Add("game_distance_run", ZenraRaManager.Instance.LevelScoreData.Distance.ToString());
