@@ -11,7 +11,7 @@ public static class WebPage {
 	public static List<string> InjectedScripts = new List<string>();
 	public static List<string> Calls = new List<string>();
 	public static bool SignedIn = true;
-	public static string UserId = Environment.GetEnvironmentVariable("GAPI_USER_ID") ?? "1001";
+	public static string UserId = Environment.GetEnvironmentVariable("GAPI_USER_ID") ?? "standin-user";
 	public static string Countername = string.Empty;
 
 	static readonly string unityObject = "JsInterface";
