@@ -1,0 +1,87 @@
+// Stand-in for the engine's Invoke and InvokeRepeating timers (scaled time; they fire after
+// Update, whether or not the behaviour is enabled, until it is destroyed).
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Invokes
+	{
+		class Entry
+		{
+			public MonoBehaviour owner;
+			public string methodName;
+			public double due;
+			public float repeatRate;
+			public bool cancelled;
+		}
+
+		static readonly List<Entry> entries = new List<Entry>();
+
+		internal static void Add(MonoBehaviour owner, string methodName, float time, float repeatRate)
+		{
+			Entry e = new Entry();
+			e.owner = owner;
+			e.methodName = methodName;
+			e.due = Time.timeD + time;
+			e.repeatRate = repeatRate;
+			entries.Add(e);
+		}
+
+		internal static void Cancel(MonoBehaviour owner, string methodName)
+		{
+			foreach (Entry e in entries)
+			{
+				if ((object)e.owner == owner && (methodName == null || e.methodName == methodName))
+					e.cancelled = true;
+			}
+		}
+
+		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
+		{
+			foreach (Entry e in entries)
+			{
+				if (!e.cancelled && (object)e.owner == owner && (methodName == null || e.methodName == methodName))
+					return true;
+			}
+			return false;
+		}
+
+		internal static void Run()
+		{
+			foreach (Entry e in entries.ToArray())
+			{
+				if (e.cancelled || e.owner.destroyed)
+				{
+					e.cancelled = true;
+					continue;
+				}
+				if (e.due > Time.timeD + 1e-6)
+					continue;
+				if (e.repeatRate > 0f)
+					e.due += e.repeatRate;
+				else
+					e.cancelled = true;
+				MethodInfo method = null;
+				foreach (MethodInfo m in Messages.Find(e.owner.GetType(), e.methodName))
+				{
+					if (m.GetParameters().Length == 0)
+						method = m;
+				}
+				if (method == null)
+				{
+					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.methodName + " couldn't be called.");
+					e.cancelled = true;
+					continue;
+				}
+				Messages.Call(e.owner, method, null);
+			}
+			entries.RemoveAll(x => x.cancelled);
+		}
+
+		internal static void Clear()
+		{
+			entries.Clear();
+		}
+	}
+}
