@@ -1,0 +1,39 @@
+// Stand-in for NGUI's UIPopupList (outside code that can't be had): a list of items with a chosen value.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIPopupList : MonoBehaviour
+{
+	/// <summary>
+	/// The list whose onChange is running.
+	/// </summary>
+	public static UIPopupList current;
+
+	public List<string> items = new List<string>();
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	string mSelectedItem;
+
+	/// <summary>
+	/// Setting a different value runs onChange, with current set to this list.
+	/// </summary>
+	public string value
+	{
+		get { return mSelectedItem; }
+		set
+		{
+			if (mSelectedItem == value) return;
+			mSelectedItem = value;
+			UIPopupList previous = current;
+			current = this;
+			try
+			{
+				EventDelegate.Execute(onChange);
+			}
+			finally
+			{
+				current = previous;
+			}
+		}
+	}
+}
