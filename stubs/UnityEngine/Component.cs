@@ -22,8 +22,14 @@ namespace UnityEngine
 
 		public override string name
 		{
-			get { return owner.name; }
-			set { owner.name = value; }
+			get { return owner != null ? owner.name : base.name; }
+			set
+			{
+				if (owner != null)
+					owner.name = value;
+				else
+					base.name = value;
+			}
 		}
 
 		public string tag

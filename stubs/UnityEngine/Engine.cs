@@ -590,6 +590,9 @@ namespace UnityEngine
 		// first frame end where allowSceneActivation is true; then a plain LoadLevel, if any.
 		static void ProcessLoads()
 		{
+			// A load asked for while loading waits for the next frame end.
+			string name = pendingLoad;
+			pendingLoad = null;
 			foreach (AsyncOperation op in asyncLoads.ToArray())
 			{
 				if (op.progressValue < 0.9f)
@@ -604,12 +607,8 @@ namespace UnityEngine
 				op.progressValue = 1f;
 				op.done = true;
 			}
-			if (pendingLoad != null)
-			{
-				string name = pendingLoad;
-				pendingLoad = null;
+			if (name != null)
 				LoadNow(name);
-			}
 		}
 
 		static void LoadNow(string name)

@@ -62,12 +62,7 @@ namespace UnityEngine
 					e.due += e.repeatRate;
 				else
 					e.cancelled = true;
-				MethodInfo method = null;
-				foreach (MethodInfo m in Messages.Find(e.owner.GetType(), e.methodName))
-				{
-					if (m.GetParameters().Length == 0)
-						method = m;
-				}
+				MethodInfo method = Messages.FindPlain(e.owner.GetType(), e.methodName);
 				if (method == null)
 				{
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.methodName + " couldn't be called.");

@@ -11,14 +11,14 @@ namespace UnityEngine
 	{
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> cache = new Dictionary<(Type, string), MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo> plainCache = new Dictionary<(Type, string), MethodInfo>();
 
 		// Methods of that name with at most one parameter, from the most derived class up.
 		internal static MethodInfo[] Find(Type type, string name)
 		{
-			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
 			MethodInfo[] found;
-			if (cache.TryGetValue(key, out found))
+			if (cache.TryGetValue((type, name), out found))
 				return found;
 			List<MethodInfo> list = new List<MethodInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -33,7 +33,25 @@ namespace UnityEngine
 				}
 			}
 			found = list.ToArray();
-			cache[key] = found;
+			cache[(type, name)] = found;
+			return found;
+		}
+
+		// The one taking no parameter, or null.
+		internal static MethodInfo FindPlain(Type type, string name)
+		{
+			MethodInfo found;
+			if (plainCache.TryGetValue((type, name), out found))
+				return found;
+			foreach (MethodInfo m in Find(type, name))
+			{
+				if (m.GetParameters().Length == 0)
+				{
+					found = m;
+					break;
+				}
+			}
+			plainCache[(type, name)] = found;
 			return found;
 		}
 
@@ -92,15 +110,9 @@ namespace UnityEngine
 		// For the per-frame calls: only a method taking nothing.
 		internal static void InvokeIfDefined(MonoBehaviour target, string name)
 		{
-			MethodInfo[] methods = Find(target.GetType(), name);
-			for (int i = 0; i < methods.Length; i++)
-			{
-				if (methods[i].GetParameters().Length == 0)
-				{
-					Call(target, methods[i], null);
-					return;
-				}
-			}
+			MethodInfo m = FindPlain(target.GetType(), name);
+			if (m != null)
+				Call(target, m, null);
 		}
 
 		internal static object Call(MonoBehaviour target, MethodInfo m, object[] args)

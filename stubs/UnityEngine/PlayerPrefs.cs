@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -85,7 +86,7 @@ namespace UnityEngine
 			{
 				string folder = Path.GetDirectoryName(Path.GetFullPath(path));
 				Directory.CreateDirectory(folder);
-				File.WriteAllText(path, JsonSerializer.Serialize(file, new JsonSerializerOptions { WriteIndented = true }));
+				File.WriteAllText(path, JsonSerializer.Serialize(file, new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
 			}
 			catch (Exception e)
 			{
