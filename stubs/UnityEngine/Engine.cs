@@ -73,6 +73,7 @@ namespace UnityEngine
 				return;
 			}
 			LoadNow(name);
+			ProcessDestroys();
 		}
 
 		// Runs build inside a loading scope: objects it creates get Awake and OnEnable when it
@@ -127,6 +128,8 @@ namespace UnityEngine
 
 			ProcessDestroys();
 			ProcessLoads();
+			// What a new scene's Awakes destroyed goes before its first frame.
+			ProcessDestroys();
 			sceneObjects.RemoveAll(go => go.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
 		}
