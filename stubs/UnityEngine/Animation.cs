@@ -1,0 +1,271 @@
+// Stand-in for UnityEngine's Animation, AnimationState, AnimationClip, AnimationCurve, Keyframe and WrapMode (the engine is not here).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Once = 1,
+		Loop = 2,
+		PingPong = 4,
+		Default = 0,
+		ClampForever = 8,
+		Clamp = 1,
+	}
+
+	// Animates nothing; keeps which states play and how far they are.
+	public class Animation : Behaviour, IEnumerable
+	{
+		readonly List<AnimationState> m_States = new List<AnimationState>();
+
+		public AnimationClip clip { get; set; }
+		public WrapMode wrapMode { get; set; }
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			State(newName).clip = clip;
+		}
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				foreach (AnimationState state in m_States)
+				{
+					if (state.name == name)
+						return state;
+				}
+				return null;
+			}
+		}
+
+		AnimationState State(string name)
+		{
+			AnimationState state = this[name];
+			if (state == null)
+			{
+				state = new AnimationState(name, wrapMode);
+				m_States.Add(state);
+			}
+			return state;
+		}
+
+		// The default clip's state.
+		public bool Play()
+		{
+			if (clip == null)
+				return false;
+			return Play(clip.name);
+		}
+
+		// Stops the others and starts this one from the beginning; a name not added yet gets a
+		// state of its own.
+		public bool Play(string animation)
+		{
+			AnimationState target = State(animation);
+			foreach (AnimationState state in m_States)
+			{
+				if (state != target)
+					state.Stop();
+			}
+			target.Start();
+			return true;
+		}
+
+		public void CrossFade(string animation)
+		{
+			Play(animation);
+		}
+
+		public void Stop()
+		{
+			foreach (AnimationState state in m_States)
+				state.Stop();
+		}
+
+		public void Stop(string name)
+		{
+			AnimationState state = this[name];
+			if (state != null)
+				state.Stop();
+		}
+
+		public bool IsPlaying(string name)
+		{
+			AnimationState state = this[name];
+			return state != null && state.playing;
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (AnimationState state in m_States)
+				{
+					if (state.playing)
+						return true;
+				}
+				return false;
+			}
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return new List<AnimationState>(m_States).GetEnumerator();
+		}
+	}
+
+	// Its time runs on with game time times its speed while it plays; a state that does not loop
+	// stops at its length.
+	public class AnimationState
+	{
+		bool m_Playing;
+		float m_Time;
+		float m_Speed = 1f;
+		float m_Since;
+
+		internal AnimationState(string name, WrapMode wrapMode)
+		{
+			this.name = name;
+			this.wrapMode = wrapMode;
+		}
+
+		public string name { get; set; }
+		public AnimationClip clip { get; internal set; }
+		public WrapMode wrapMode { get; set; }
+
+		public float length { get { return clip != null ? clip.length : 1f; } }
+
+		public float speed
+		{
+			get { return m_Speed; }
+			set
+			{
+				Advance();
+				m_Speed = value;
+			}
+		}
+
+		public float time
+		{
+			get
+			{
+				Advance();
+				return m_Time;
+			}
+			set
+			{
+				Advance();
+				m_Time = value;
+			}
+		}
+
+		public float normalizedTime
+		{
+			get { return length > 0f ? time / length : 0f; }
+			set { time = value * length; }
+		}
+
+		internal bool playing
+		{
+			get
+			{
+				Advance();
+				return m_Playing;
+			}
+		}
+
+		void Advance()
+		{
+			float now = Time.time;
+			if (m_Playing)
+			{
+				m_Time += (now - m_Since) * m_Speed;
+				bool loops = wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever;
+				if (!loops && m_Time >= length)
+				{
+					m_Time = 0f;
+					m_Playing = false;
+				}
+			}
+			m_Since = now;
+		}
+
+		internal void Start()
+		{
+			Advance();
+			m_Time = 0f;
+			m_Playing = true;
+		}
+
+		internal void Stop()
+		{
+			Advance();
+			m_Time = 0f;
+			m_Playing = false;
+		}
+	}
+
+	public class AnimationClip : Object
+	{
+		// A blank clip, one second long.
+		public AnimationClip()
+		{
+		}
+
+		public float length { get { return 1f; } }
+	}
+
+	public struct Keyframe
+	{
+		public Keyframe(float time, float value)
+		{
+			this.time = time;
+			this.value = value;
+		}
+
+		public float time { get; set; }
+		public float value { get; set; }
+	}
+
+	// Evaluates by straight lines between its keys, holding the first and last values beyond them.
+	public class AnimationCurve
+	{
+		Keyframe[] m_Keys;
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			this.keys = keys;
+		}
+
+		public Keyframe[] keys
+		{
+			get { return (Keyframe[])m_Keys.Clone(); }
+			set
+			{
+				m_Keys = value != null ? (Keyframe[])value.Clone() : new Keyframe[0];
+				System.Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+			}
+		}
+
+		public float Evaluate(float time)
+		{
+			if (m_Keys.Length == 0)
+				return 0f;
+			if (time <= m_Keys[0].time)
+				return m_Keys[0].value;
+			for (int i = 1; i < m_Keys.Length; i++)
+			{
+				Keyframe a = m_Keys[i - 1];
+				Keyframe b = m_Keys[i];
+				if (time <= b.time)
+				{
+					float span = b.time - a.time;
+					return span > 0f ? Mathf.Lerp(a.value, b.value, (time - a.time) / span) : b.value;
+				}
+			}
+			return m_Keys[m_Keys.Length - 1].value;
+		}
+	}
+}

@@ -1,0 +1,237 @@
+// Stand-in for UnityEngine's Input, Touch, TouchPhase and KeyCode (the engine is not here).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum TouchPhase
+	{
+		Began,
+		Moved,
+		Stationary,
+		Ended,
+		Canceled,
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Delete = 127,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276,
+		RightShift = 303,
+		LeftShift = 304,
+		RightControl = 305,
+		LeftControl = 306,
+		Mouse0 = 323,
+		Mouse1 = 324,
+		Mouse2 = 325,
+	}
+
+	public struct Touch
+	{
+		internal int m_FingerId;
+		internal Vector2 m_Position;
+		internal Vector2 m_Delta;
+		internal TouchPhase m_Phase;
+
+		public int fingerId { get { return m_FingerId; } }
+		public Vector2 position { get { return m_Position; } }
+		public Vector2 deltaPosition { get { return m_Delta; } }
+		public TouchPhase phase { get { return m_Phase; } }
+		public int tapCount { get { return 1; } }
+	}
+
+	// The host queues what the player does, frame by frame: each frame of the game takes the next
+	// queued frame of input, or nothing pressed once the queue is empty (the pointer stays where
+	// it was). "Down" and "Up" compare a frame with the one before. Frames are counted by
+	// Time.frameCount, so a gesture queued between two frames starts in the next one.
+	public static class Input
+	{
+		class Frame
+		{
+			public Vector3? mousePosition;
+			public bool mouseHeld;
+			public KeyCode key;
+			public Touch[] touches = new Touch[0];
+		}
+
+		static readonly Queue<Frame> queued = new Queue<Frame>();
+		static Frame current = new Frame();
+		static Frame previous = new Frame();
+		static Vector3 pointer;
+		static int frame = -1;
+
+		static Input()
+		{
+			Engine.ResetHooks.Add(Clear);
+		}
+
+		// A key held for one frame.
+		public static void QueueKey(KeyCode key)
+		{
+			Sync();
+			queued.Enqueue(new Frame { key = key });
+			queued.Enqueue(new Frame());
+		}
+
+		// The mouse button (and one finger) pressed at a point and released there the next frame.
+		public static void QueueTap(Vector2 position)
+		{
+			QueueSwipe(position, position, 1);
+		}
+
+		// The mouse button (and one finger) pressed at from, dragged evenly and released at to,
+		// frames frames later.
+		public static void QueueSwipe(Vector2 from, Vector2 to, int frames)
+		{
+			Sync();
+			if (frames < 1)
+				frames = 1;
+			Vector2 last = from;
+			for (int i = 0; i <= frames; i++)
+			{
+				Vector2 at = Vector2.Lerp(from, to, (float)i / frames);
+				Touch touch = new Touch();
+				touch.m_Position = at;
+				touch.m_Delta = at - last;
+				touch.m_Phase = i == 0 ? TouchPhase.Began : i == frames ? TouchPhase.Ended : at == last ? TouchPhase.Stationary : TouchPhase.Moved;
+				queued.Enqueue(new Frame { mousePosition = at, mouseHeld = i < frames, touches = new Touch[] { touch } });
+				last = at;
+			}
+			queued.Enqueue(new Frame());
+		}
+
+		// Drops whatever is queued and releases everything.
+		public static void Clear()
+		{
+			queued.Clear();
+			current = new Frame();
+			previous = new Frame();
+			frame = Time.frameCount;
+		}
+
+		// Catches up with the frames that passed since the last look.
+		static void Sync()
+		{
+			int now = Time.frameCount;
+			if (frame < 0 || now < frame)
+				frame = now;
+			while (frame < now)
+			{
+				frame++;
+				previous = current;
+				current = queued.Count > 0 ? queued.Dequeue() : new Frame();
+				if (current.mousePosition.HasValue)
+					pointer = current.mousePosition.Value;
+			}
+		}
+
+		public static Vector3 mousePosition
+		{
+			get
+			{
+				Sync();
+				return pointer;
+			}
+		}
+
+		// Only the left button (0) is ever pressed.
+		public static bool GetMouseButton(int button)
+		{
+			Sync();
+			return button == 0 && current.mouseHeld;
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			Sync();
+			return button == 0 && current.mouseHeld && !previous.mouseHeld;
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			Sync();
+			return button == 0 && !current.mouseHeld && previous.mouseHeld;
+		}
+
+		public static bool GetKey(KeyCode key)
+		{
+			Sync();
+			return key != KeyCode.None && current.key == key;
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			Sync();
+			return key != KeyCode.None && current.key == key && previous.key != key;
+		}
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			Sync();
+			return key != KeyCode.None && current.key != key && previous.key == key;
+		}
+
+		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
+		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
+		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
+
+		// The engine's key names: "a", "1", "up", "space", "escape", "return", "left shift"...
+		static KeyCode KeyFromName(string name)
+		{
+			switch (name)
+			{
+				case "up": return KeyCode.UpArrow;
+				case "down": return KeyCode.DownArrow;
+				case "left": return KeyCode.LeftArrow;
+				case "right": return KeyCode.RightArrow;
+				case "enter": return KeyCode.Return;
+				case "left shift": return KeyCode.LeftShift;
+				case "right shift": return KeyCode.RightShift;
+				case "left ctrl": return KeyCode.LeftControl;
+				case "right ctrl": return KeyCode.RightControl;
+			}
+			if (name.Length == 1 && name[0] >= '0' && name[0] <= '9')
+				return KeyCode.Alpha0 + (name[0] - '0');
+			foreach (KeyCode key in System.Enum.GetValues(typeof(KeyCode)))
+			{
+				if (string.Equals(key.ToString(), name, System.StringComparison.OrdinalIgnoreCase))
+					return key;
+			}
+			throw new System.ArgumentException("Input Key named: " + name + " is unknown");
+		}
+
+		public static int touchCount
+		{
+			get
+			{
+				Sync();
+				return current.touches.Length;
+			}
+		}
+
+		public static Touch[] touches
+		{
+			get
+			{
+				Sync();
+				return (Touch[])current.touches.Clone();
+			}
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			Sync();
+			return current.touches[index];
+		}
+	}
+}
