@@ -196,40 +196,43 @@ namespace UnityEngine
 				&& amin.z <= bmax.z + e && amax.z >= bmin.z - e;
 		}
 
+		// A live collider with its rigidbody (if any) and, once the bodies have moved, its box.
+		class Shape
+		{
+			public Collider collider;
+			public Rigidbody body;
+			public Bounds bounds;
+		}
+
 		// One fixed step: move the bodies, then send the messages for the contacts that began or
 		// ended. A contact whose collider went away (disabled, inactive, destroyed or its layers
 		// now ignored) ends without a message.
 		static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
-			List<Collider> colliders = LiveColliders();
-			Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
-			foreach (Rigidbody body in bodies)
-			{
-				if (body != null && body.gameObject.activeInHierarchy)
-					Move(body, dt, colliders);
-			}
+			List<Shape> shapes = new List<Shape>();
+			foreach (Collider c in LiveColliders())
+				shapes.Add(new Shape { collider = c, body = c.attachedRigidbody });
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+				Move(body, dt, shapes);
+			foreach (Shape shape in shapes)
+				shape.bounds = shape.collider.bounds;
 
 			Dictionary<ColliderPair, bool> now = new Dictionary<ColliderPair, bool>();
-			foreach (Collider a in colliders)
+			foreach (Shape a in shapes)
 			{
-				Rigidbody ra = a.attachedRigidbody;
-				if (ra == null)
+				if (a.body == null)
 					continue;
-				Bounds ba = a.bounds;
-				foreach (Collider b in colliders)
+				foreach (Shape b in shapes)
 				{
-					if (a == b)
+					if (a == b || b.body == a.body)
 						continue;
-					Rigidbody rb = b.attachedRigidbody;
-					if (rb == ra)
-						continue;
-					ColliderPair pair = new ColliderPair(a, b);
+					ColliderPair pair = new ColliderPair(a.collider, b.collider);
 					if (now.ContainsKey(pair))
 						continue;
-					if (!Collides(a, b) || !Overlap(ba, b.bounds))
+					if (!Collides(a.collider, b.collider) || !Overlap(a.bounds, b.bounds))
 						continue;
-					now[pair] = a.isTrigger || b.isTrigger;
+					now[pair] = a.collider.isTrigger || b.collider.isTrigger;
 				}
 			}
 
@@ -250,7 +253,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void Move(Rigidbody body, float dt, List<Collider> colliders)
+		static void Move(Rigidbody body, float dt, List<Shape> shapes)
 		{
 			if (body.isKinematic || body.sleeping)
 				return;
@@ -261,12 +264,12 @@ namespace UnityEngine
 				return;
 			List<Collider> own = new List<Collider>();
 			float oldBottom = float.PositiveInfinity;
-			foreach (Collider c in colliders)
+			foreach (Shape shape in shapes)
 			{
-				if (c.attachedRigidbody == body && !c.isTrigger)
+				if (shape.body == body && !shape.collider.isTrigger)
 				{
-					own.Add(c);
-					oldBottom = Mathf.Min(oldBottom, c.bounds.min.y);
+					own.Add(shape.collider);
+					oldBottom = Mathf.Min(oldBottom, shape.collider.bounds.min.y);
 				}
 			}
 			Transform t = body.transform;
@@ -279,11 +282,11 @@ namespace UnityEngine
 				foreach (Collider mine in own)
 				{
 					Bounds bm = mine.bounds;
-					foreach (Collider other in colliders)
+					foreach (Shape other in shapes)
 					{
-						if (other.isTrigger || other.attachedRigidbody == body || !Collides(mine, other))
+						if (other.collider.isTrigger || other.body == body || !Collides(mine, other.collider))
 							continue;
-						Bounds bo = other.bounds;
+						Bounds bo = other.collider.bounds;
 						if (!Overlap(bm, bo))
 							continue;
 						float top = bo.max.y;
