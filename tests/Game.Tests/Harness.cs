@@ -1,0 +1,70 @@
+// Shared ground for the tests: the engine stand-in is static, as Unity's is, so tests run one at a
+// time, each from a reset engine, a clean web page, its own PlayerPrefs file and cleared GAPI
+// statics; a test that needs the stand-in GAPI server starts it here on a free loopback port.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using GAPI;
+using GapiStandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Harness : IDisposable {
+
+	protected readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+	protected Server Server;
+
+	protected Harness () {
+		Scenes.RegisterAll();
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);
+		Environment.SetEnvironmentVariable("WWW_BASE", null);
+		Engine.Reset();
+		WebPage.Reset();
+		foreach (FieldInfo f in typeof(EvreNex).GetFields(BindingFlags.Public | BindingFlags.Static)) {
+			f.SetValue(null, null);
+		}
+		((System.Collections.IDictionary)typeof(JSInterface).GetField("completeHandlers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+	}
+
+	// The stand-in GAPI server, with every WWW request sent to it.
+	protected Server StartServer () {
+		Server = GapiServer.Start(0);
+		Environment.SetEnvironmentVariable("WWW_BASE", Server.BaseUrl);
+		return Server;
+	}
+
+	// Loads a scene and runs its first frame (Start).
+	protected static void Load (string scene) {
+		Engine.LoadScene(scene);
+		Engine.Step(1f / 60f);
+	}
+
+	// Runs frames until the condition holds, at most maxFrames; returns whether it held.
+	protected static bool RunUntil (Func<bool> condition, int maxFrames = 600) {
+		for (int i = 0; i < maxFrames && !condition(); i++) {
+			Engine.Step(1f / 60f);
+		}
+		return condition();
+	}
+
+	// As RunUntil, sleeping a little between batches of frames for real-time timers.
+	protected static bool RunUntilRealTime (Func<bool> condition, int batches = 200) {
+		for (int i = 0; i < batches && !condition(); i++) {
+			Engine.Run(0.5f);
+			Thread.Sleep(50);
+		}
+		return condition();
+	}
+
+	public virtual void Dispose () {
+		Engine.Reset();
+		Environment.SetEnvironmentVariable("WWW_BASE", null);
+		if (Server != null) {
+			Server.Stop();
+		}
+		File.Delete(PrefsFile);
+	}
+}
