@@ -151,7 +151,7 @@ public class ObstacleManager : MonoBehaviour
         for (int i = 0; i < groupObstacleAmount; i++)
             if (roll <= currentCheckpoint.groupTypePercentages[i])
             {
-                GameObject obj = poolmanager.GetObjectPool(singleObstacleAmount + i + (int)lanetype);
+                GameObject obj = poolmanager.GetObjectPool(singleObstacleAmount + i);
                 if (obj != null)
                 {
                     return obj;

@@ -6,5 +6,7 @@ public static partial class Scenes {
 
 	public static void RegisterAll () {
 		Engine.RegisterScene("gapi_tests", GapiTests);
+		RegisterGame();
+		Engine.RegisterScene("game_endless", GameEndless);
 	}
 }

@@ -156,7 +156,7 @@ namespace UnityEngine
 		}
 
 		// The types Unity serializes: primitives, strings, enums, engine objects, structs, classes
-		// marked [Serializable], and arrays or List<> of those.
+		// marked [Serializable] or of the engine (AnimationCurve...), and arrays or List<> of those.
 		static bool Serializable(Type t)
 		{
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType)
@@ -167,7 +167,7 @@ namespace UnityEngine
 				return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && Serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 				return Serializable(t.GetGenericArguments()[0]);
-			return t.IsClass && !t.IsAbstract && MarkedSerializable(t)
+			return t.IsClass && !t.IsAbstract && (MarkedSerializable(t) || IsEngine(t))
 				&& !typeof(IEnumerable).IsAssignableFrom(t);
 		}
 
