@@ -59,7 +59,7 @@ public class ComicSceneController : MonoBehaviour {
 		// Restores normal time in case a camera pause set it to 0.
 		Time.timeScale = 1;
 		if(_cutsceneManager != null){
-			_cutsceneManager.GetComponent<CutsceneManager>().EndCutscene();
+			_cutsceneManager.GetComponent<CutsceneManager>().EndCutscene(true);
 		}
 		
 	}

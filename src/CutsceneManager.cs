@@ -37,7 +37,7 @@ public class CutsceneManager : MonoBehaviour
 		// line above.
 		Application.LoadLevel(_currentSceneName);
 		CullButtons();
-		
+		zenrara.ZenraRaManager.Instance.CutSceneStarted();
 	}
 	
 	// Update is called once per frame
@@ -62,14 +62,17 @@ public class CutsceneManager : MonoBehaviour
 		
 	}
 	
-	public void EndCutscene()
+	public void EndCutscene(bool skipped = false)
 	{
 		Debug.Log("All scenes done");
 		
 		Destroy(transform.gameObject);
 		// Called after Destroy is queued; Unity removes the object only at the end of the frame,
 		// so this call still runs.
-		zenrara.ZenraRaManager.Instance.CutSceneComplete();
+		if(skipped)
+			zenrara.ZenraRaManager.Instance.CutSceneSkipped(_currentSceneIndex);
+		else
+			zenrara.ZenraRaManager.Instance.CutSceneComplete();
 	}
 	
 	//hides the button layer from the cutscene cameras

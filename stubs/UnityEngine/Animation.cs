@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animation, AnimationState, AnimationClip, AnimationCurve, Keyframe and WrapMode (the engine is not here).
+// Stand-in for UnityEngine's Animation, AnimationState, AnimationClip, AnimationEvent, AnimationCurve, Keyframe and WrapMode (the engine is not here).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -14,10 +14,38 @@ namespace UnityEngine
 		Clamp = 1,
 	}
 
-	// Animates nothing; keeps which states play and how far they are.
+	// Animates nothing; keeps which states play and how far they are. A playing clip's events are
+	// sent to the object (SendMessage) once per frame as its time passes them.
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> m_States = new List<AnimationState>();
+		static readonly List<Animation> s_WithEvents = new List<Animation>();
+
+		static Animation()
+		{
+			Engine.UpdateHooks.Add(Tick);
+			Engine.ResetHooks.Add(s_WithEvents.Clear);
+		}
+
+		static void Tick()
+		{
+			foreach (Animation anim in s_WithEvents.ToArray())
+			{
+				if (anim == null || anim.gameObject == null)
+				{
+					s_WithEvents.Remove(anim);
+					continue;
+				}
+				if (!anim.enabled || !anim.gameObject.activeInHierarchy)
+					continue;
+				foreach (AnimationState state in anim.m_States.ToArray())
+				{
+					bool advance = state.playing;
+					foreach (AnimationEvent e in state.TakeDue())
+						anim.gameObject.SendMessage(e.functionName, e.intParameter, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+		}
 
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
@@ -56,6 +84,8 @@ namespace UnityEngine
 		{
 			if (clip == null)
 				return false;
+			if (this[clip.name] == null)
+				AddClip(clip, clip.name);
 			return Play(clip.name);
 		}
 
@@ -70,6 +100,8 @@ namespace UnityEngine
 					state.Stop();
 			}
 			target.Start();
+			if (target.clip != null && target.clip.events.Length > 0 && !s_WithEvents.Contains(this))
+				s_WithEvents.Add(this);
 			return true;
 		}
 
@@ -124,6 +156,7 @@ namespace UnityEngine
 		float m_Time;
 		float m_Speed = 1f;
 		float m_Since;
+		readonly List<AnimationEvent> m_Due = new List<AnimationEvent>();
 
 		internal AnimationState(string name, WrapMode wrapMode)
 		{
@@ -181,7 +214,16 @@ namespace UnityEngine
 			float now = Time.time;
 			if (m_Playing)
 			{
+				float before = m_Time;
 				m_Time += (now - m_Since) * m_Speed;
+				if (clip != null)
+				{
+					foreach (AnimationEvent e in clip.events)
+					{
+						if (e.time > before && e.time <= m_Time)
+							m_Due.Add(e);
+					}
+				}
 				bool loops = wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever;
 				if (!loops && m_Time >= length)
 				{
@@ -190,6 +232,14 @@ namespace UnityEngine
 				}
 			}
 			m_Since = now;
+		}
+
+		// The events passed since the last call.
+		internal AnimationEvent[] TakeDue()
+		{
+			AnimationEvent[] due = m_Due.ToArray();
+			m_Due.Clear();
+			return due;
 		}
 
 		internal void Start()
@@ -209,12 +259,37 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		// A blank clip, one second long.
+		readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
+
+		// A blank clip, one second long or as long as its last event.
 		public AnimationClip()
 		{
 		}
 
-		public float length { get { return 1f; } }
+		public float length
+		{
+			get
+			{
+				float last = 1f;
+				foreach (AnimationEvent e in m_Events)
+					last = Mathf.Max(last, e.time);
+				return last;
+			}
+		}
+
+		public AnimationEvent[] events { get { return m_Events.ToArray(); } }
+
+		public void AddEvent(AnimationEvent evt)
+		{
+			m_Events.Add(evt);
+		}
+	}
+
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+		public int intParameter { get; set; }
 	}
 
 	public struct Keyframe

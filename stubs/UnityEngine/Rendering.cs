@@ -60,8 +60,8 @@ namespace UnityEngine
 			}
 		}
 
-		// The world box around what is drawn: the mesh of a MeshFilter on this object, or a point
-		// at the object's position.
+		// The world box around what is drawn: the mesh of a MeshFilter on this object, the text of
+		// a TextMesh on it (0.1 wide a character, 0.2 high a line), or a point at its position.
 		public Bounds bounds
 		{
 			get
@@ -79,6 +79,16 @@ namespace UnityEngine
 			if (filter != null && filter.sharedMesh != null)
 			{
 				local = filter.sharedMesh.bounds;
+				return true;
+			}
+			TextMesh textMesh = GetComponent<TextMesh>();
+			if (textMesh != null && !string.IsNullOrEmpty(textMesh.text))
+			{
+				string[] lines = textMesh.text.Split('\n');
+				int longest = 0;
+				foreach (string line in lines)
+					longest = Mathf.Max(longest, line.Length);
+				local = new Bounds(Vector3.zero, new Vector3(longest * 0.1f, lines.Length * 0.2f, 0f));
 				return true;
 			}
 			local = new Bounds();
