@@ -8,5 +8,6 @@ public static partial class Scenes {
 		Engine.RegisterScene("gapi_tests", GapiTests);
 		RegisterGame();
 		Engine.RegisterScene("game_endless", GameEndless);
+		RegisterCutscenes();
 	}
 }
