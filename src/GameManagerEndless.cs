@@ -426,8 +426,8 @@ public class GameManagerEndless : GameManager
 			}
 		}
 		
-		// Past the last checkpoint the index equals the array length and this indexing throws.
-		return checkpointArray[checkpointIndex];
+		// Past the last checkpoint its data stays in use.
+		return checkpointArray[Mathf.Min((int)checkpointIndex, checkpointArray.Length - 1)];
 	}
 
 

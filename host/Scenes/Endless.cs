@@ -33,6 +33,7 @@ public static partial class Scenes {
 			prefabs = new[] { ObstaclePrefab(assets, Obstacle.Type.Smashable), ObstaclePrefab(assets, Obstacle.Type.Avoidable), ObstaclePrefab(assets, Obstacle.Type.Jump) } } } } };
 
 		CollectionManager collection = Node("CollectionManager").AddComponent<CollectionManager>();
+		collection.scentsPerPool = 30;
 		Node("CollectionPoolManager", collection.gameObject).AddComponent<CollectionPoolManager>();
 		collection.powerups = new GameObject[4];
 		for (int i = 0; i < 4; i++) {
