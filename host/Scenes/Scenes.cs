@@ -6,5 +6,7 @@ public static partial class Scenes {
 
 	public static void RegisterAll () {
 		Engine.RegisterScene("gapi_tests", GapiTests);
+		Engine.RegisterScene("preloader", PreloaderScene);
+		Engine.RegisterScene("menu_background", MenuBackgroundScene);
 	}
 }

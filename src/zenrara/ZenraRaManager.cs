@@ -151,8 +151,8 @@ namespace zenrara
 			Globals.sceneActive = Application.loadedLevelName;
 			HideAllMenus();
 		
-			// Ignore if we are in the boot scene
-			if (Globals.sceneActive == "boot") return;
+			// Ignore if we are in the preloader scene
+			if (Globals.sceneActive == "preloader") return;
 			
 			// Crossfade to scenes
 			CameraFade.StartAlphaFade(Color.black, true, 0.6f, 0f);
@@ -170,6 +170,12 @@ namespace zenrara
 				// Show the current menu
 				CurrentMenu.Show(ZenraRaMenu.MenuType.FadeIn);
 			}
+		}
+
+		void Start() {
+			Init();
+			_achievementManager.Init();
+			ShowMenu(_mainMenu, null, false, false);
 		}
 
 		void OnApplicationQuit() {

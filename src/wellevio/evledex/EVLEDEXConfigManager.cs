@@ -21,7 +21,7 @@ namespace wellevio.evledex{
 		[SerializeField] private string _configBaseUrl;
 		[SerializeField] private string _configMobileUrl;
 		[SerializeField] private string _configDesktopUrl;
-		[SerializeField] private string _localConfigFile = "ui/app-config.json";
+		[SerializeField] private string _localConfigFile = "ui/app-config";
 		[SerializeField] private EVLEDEXKillSwitch _killSwitch;
 		
 		private string _configJSON;

@@ -16,7 +16,7 @@ public class Preloader : MonoBehaviour
 		[SerializeField]
 		private UISlider _slider;
 		[SerializeField]
-		private string _levelName = "menus";
+		private string _levelName = "menu_background";
 		
 		private AsyncOperation _levelAsyncOperation = null;
 		private bool _loadingComplete = false;
