@@ -8,5 +8,8 @@ public static partial class Scenes {
 		Engine.RegisterScene("gapi_tests", GapiTests);
 		Engine.RegisterScene("preloader", PreloaderScene);
 		Engine.RegisterScene("menu_background", MenuBackgroundScene);
+		RegisterGame();
+		Engine.RegisterScene("game_endless", GameEndless);
+		RegisterCutscenes();
 	}
 }
