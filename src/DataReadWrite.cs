@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class DataReadWrite
@@ -9,9 +10,9 @@ public class DataReadWrite
 	/// </summary>
 	public static void ReadBasicTRS(string[] data, GameObject gameObject)
 	{
-		gameObject.transform.position = new Vector3(float.Parse(data[1]), float.Parse(data[2]), float.Parse(data[3]));
-		gameObject.transform.eulerAngles = new Vector3(float.Parse(data[4]), float.Parse(data[5]), float.Parse(data[6]));
-		gameObject.transform.localScale = new Vector3(float.Parse(data[7]), float.Parse(data[8]), float.Parse(data[9]));
+		gameObject.transform.position = new Vector3(float.Parse(data[1], CultureInfo.InvariantCulture), float.Parse(data[2], CultureInfo.InvariantCulture), float.Parse(data[3], CultureInfo.InvariantCulture));
+		gameObject.transform.eulerAngles = new Vector3(float.Parse(data[4], CultureInfo.InvariantCulture), float.Parse(data[5], CultureInfo.InvariantCulture), float.Parse(data[6], CultureInfo.InvariantCulture));
+		gameObject.transform.localScale = new Vector3(float.Parse(data[7], CultureInfo.InvariantCulture), float.Parse(data[8], CultureInfo.InvariantCulture), float.Parse(data[9], CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>
@@ -23,17 +24,17 @@ public class DataReadWrite
 	{
 		Transform transform = levelObject.gameObject.transform;
 		// Ten comma-separated fields; resourcePath must hold no comma or ReadBasicTRS reads
-		// shifted values. Numbers format and parse with the current culture.
+		// shifted values. Numbers format and parse with the invariant culture.
 		string data = levelObject.resourcePath
-						+ ',' + transform.position.x
-						+ ',' + transform.position.y
-						+ ',' + transform.position.z
-						+ ',' + transform.eulerAngles.x
-						+ ',' + transform.eulerAngles.y
-						+ ',' + transform.eulerAngles.z
-						+ ',' + transform.localScale.x
-						+ ',' + transform.localScale.y
-						+ ',' + transform.localScale.z;
+						+ ',' + transform.position.x.ToString(CultureInfo.InvariantCulture)
+						+ ',' + transform.position.y.ToString(CultureInfo.InvariantCulture)
+						+ ',' + transform.position.z.ToString(CultureInfo.InvariantCulture)
+						+ ',' + transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture)
+						+ ',' + transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture)
+						+ ',' + transform.eulerAngles.z.ToString(CultureInfo.InvariantCulture)
+						+ ',' + transform.localScale.x.ToString(CultureInfo.InvariantCulture)
+						+ ',' + transform.localScale.y.ToString(CultureInfo.InvariantCulture)
+						+ ',' + transform.localScale.z.ToString(CultureInfo.InvariantCulture);
 
 		return data;
 	}

@@ -80,10 +80,6 @@ public class LevelData : MonoBehaviour {
 				}
 				
 			}
-			
-			newObject.transform.localPosition = Vector3.zero;
-			newObject.transform.localRotation = Quaternion.identity;
-			newObject.transform.localScale = Vector3.one;
 		}
 	}
 	

@@ -85,7 +85,7 @@ public class ReadWriteSettings {
 					Color col = materials[i].GetColor(properties[j]);
 					mat += properties[j] + ":" + ParseColor.ToString(col) + "/";
 					if (properties[j] == "LightColor") {
-						mat += materials[i].GetFloat("Intensity");
+						mat += materials[i].GetFloat("Intensity") + "/";
 					}
 				}	
 			}

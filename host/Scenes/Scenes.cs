@@ -6,5 +6,6 @@ public static partial class Scenes {
 
 	public static void RegisterAll () {
 		Engine.RegisterScene("gapi_tests", GapiTests);
+		RegisterTools();
 	}
 }

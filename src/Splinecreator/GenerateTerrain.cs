@@ -288,7 +288,8 @@ namespace Splinecreator
 
         public override string GetSerializedData()
         {
-            // Comma-separated world y of every MeshFilter, in GetComponentsInChildren order. Empty
+            // Comma-separated far-edge height of every MeshFilter, in GetComponentsInChildren order:
+            // the next one's world y, endHeight for the last, as SetSerializedData reads them. Empty
             // when none is found.
             string serialization = string.Empty;
             MeshFilter[] sections = transform.GetComponentsInChildren<MeshFilter>();
@@ -296,7 +297,7 @@ namespace Splinecreator
             for (int i = 0; i < sections.Length; i++)
             {
                 if (i != 0) serialization += ",";
-                serialization += sections[i].transform.position.y;
+                serialization += (i + 1 < sections.Length ? sections[i + 1].transform.position.y : endHeight).ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             return serialization;
         }

@@ -89,13 +89,16 @@ namespace UnityEngine
 			return AsyncOperation.Done();
 		}
 
-		// The prefab itself, or its component of the type asked for.
+		// The prefab itself, or its component of the type asked for; a material is asked of the
+		// prefab's renderer (a prefab holding a material stands for the material asset).
 		static Object AsType(GameObject prefab, Type type)
 		{
 			if (prefab == null)
 				return null;
 			if (type.IsInstanceOfType(prefab))
 				return prefab;
+			if (type == typeof(Material))
+				return prefab.renderer != null ? prefab.renderer.sharedMaterial : null;
 			if (typeof(Component).IsAssignableFrom(type))
 				return prefab.GetComponent(type);
 			return null;
