@@ -7,5 +7,8 @@ public static partial class Scenes {
 	public static void RegisterAll () {
 		Engine.RegisterScene("gapi_tests", GapiTests);
 		RegisterTools();
+		RegisterGame();
+		Engine.RegisterScene("game_endless", GameEndless);
+		RegisterCutscenes();
 	}
 }
