@@ -8,6 +8,7 @@ public static partial class Scenes {
 		Engine.RegisterScene("gapi_tests", GapiTests);
 		Engine.RegisterScene("preloader", PreloaderScene);
 		Engine.RegisterScene("menu_background", MenuBackgroundScene);
+		RegisterTools();
 		RegisterGame();
 		Engine.RegisterScene("game_endless", GameEndless);
 		RegisterCutscenes();
