@@ -243,8 +243,9 @@ public class ShadowrunnerAudio : MonoBehaviour {
 
 	public void SetMuteMusic(bool val) 
 	{
+		// A pause (val true) mutes on top of the sound manager's setting.
 		if(SoundManager.Instance!=null)
-			val=SoundManager.Instance.IsMuteMusic;
+			val=val || SoundManager.Instance.IsMuteMusic;
 
 			
 		foreach (CompliantAudioSource audiosource in audiosourceCollection)

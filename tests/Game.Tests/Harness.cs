@@ -29,9 +29,10 @@ public abstract class Harness : IDisposable {
 		((System.Collections.IDictionary)typeof(JSInterface).GetField("completeHandlers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 
-	// The stand-in GAPI server, with every WWW request sent to it.
-	protected Server StartServer () {
-		Server = GapiServer.Start(0);
+	// The stand-in GAPI server, with every WWW request sent to it; filesFolder: what it serves for
+	// other paths (the remote config).
+	protected Server StartServer (string filesFolder = null) {
+		Server = GapiServer.Start(0, filesFolder);
 		Environment.SetEnvironmentVariable("WWW_BASE", Server.BaseUrl);
 		return Server;
 	}

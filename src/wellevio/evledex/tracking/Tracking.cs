@@ -159,13 +159,17 @@ namespace wellevio.evledex.tracking {
 			 
 			// Ignore dupes or disabled tracking
 			if (!IsEnabled || _currentPage == pageCounterName) {
-				// Repeat pages are compared against _currentPage, but this method never sets it;
-				// only the CurrentPage setter changes it.
 				return;
 			}
 
 			if (showLog) {
 				Debug.Log("♦ (Tracking) TrackPageView:"+pageCounterName);
+			}
+
+			// The page's counter name is the page view (web only, as TrackEvent).
+			_currentPage = pageCounterName;
+			if (P3Globals.isWeb && EvreNex.iStats != null) {
+				EvreNex.iStats.Countername = pageCounterName;
 			}
 		}
 

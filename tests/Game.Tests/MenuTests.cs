@@ -1,0 +1,386 @@
+// Issue C: the start and the menus, from the host's preloader scene against the stand-in server
+// (which serves the remote config), clicked through as a player would; then the rules they rest on.
+using System;
+using System.IO;
+using System.Linq;
+using achievements;
+using I2.Loc;
+using UnityEngine;
+using wellevio.evledex;
+using wellevio.evledex.tracking;
+using wellevio.sound;
+using Xunit;
+using zenrara;
+
+public class MenuTests : Harness {
+
+	// What the stand-in server serves: the remote config under config/.
+	static readonly string Files = FindFiles();
+	string configFolder;
+
+	static string FindFiles () {
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent) {
+			string files = Path.Combine(d.FullName, "stubs", "GapiServer", "files");
+			if (Directory.Exists(files)) {
+				return files;
+			}
+		}
+		throw new DirectoryNotFoundException("stubs/GapiServer/files");
+	}
+
+	public MenuTests () {
+		LocalizationManager.Reset();
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+	}
+
+	public override void Dispose () {
+		base.Dispose();
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+		if (configFolder != null) {
+			Directory.Delete(configFolder, true);
+		}
+	}
+
+	// A folder serving the config with one change.
+	string ConfigWith (string from, string to) {
+		configFolder = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(configFolder, "config"));
+		ChangeConfig(from, to);
+		return configFolder;
+	}
+
+	void ChangeConfig (string from, string to) {
+		string text = File.ReadAllText(Path.Combine(Files, "config", "desktop.json"));
+		Assert.Contains(from, text);
+		File.WriteAllText(Path.Combine(configFolder, "config", "desktop.json"), text.Replace(from, to));
+	}
+
+	static int ConfigModule () {
+		return EVLEDEXConfigManager.Instance.Config["app-specific"]["module"].AsInt;
+	}
+
+	// From the preloader until the menu scene shows the main menu and the config is in.
+	static ZenraRaManager StartGame () {
+		Load("preloader");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background" && EVLEDEXConfigManager.Instance.Config != null));
+		Engine.Run(1f);
+		return ZenraRaManager.Instance;
+	}
+
+	// Clicks the active object of that name and lets the menus move.
+	static void Click (string name) {
+		Assert.True(UIClick.Send(GameObject.Find(name)), "click " + name);
+		Engine.Run(1f);
+	}
+
+	static bool Shown (string name) {
+		return GameObject.Find(name) != null;
+	}
+
+	static string Text (string name) {
+		return GameObject.Find(name).GetComponent<UILabel>().text;
+	}
+
+	static string[] Events () {
+		return WebPage.Calls.Where(c => c.StartsWith("gapiUnityCall(gapiActionEvent, ")).ToArray();
+	}
+
+	[Fact]
+	public void TheLoadingBarFillsAndTheMenuSceneOpensOnTheMainMenu () {
+		StartServer(Files);
+		Load("preloader");
+		UISlider bar = GameObject.Find("Preloader/Slider").GetComponent<UISlider>();
+
+		Assert.Equal(0f, bar.value);
+		Assert.True(RunUntil(() => bar.value == 1f));
+		Assert.Equal("preloader", Application.loadedLevelName);
+		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
+		Engine.Run(1f);
+		Assert.False(Shown("Preloader"));
+		Assert.Equal("Menu - MainMenu", ZenraRaManager.Instance.CurrentMenu.name);
+		Assert.Equal(new[] { "Menu - MainMenu" }, GameObject.FindGameObjectsWithTag("ZenraRaMenu").Select(m => m.name));
+		Assert.Equal(1f, ZenraRaManager.Instance.CurrentMenu.GetComponent<UIPanel>().alpha);
+	}
+
+	[Fact]
+	public void StoryIsOnWolfoutOpensAtThreeStoryLevelsTheWebShowsTheSignedInNameAndMobileItsLinks () {
+		StartServer(Files);
+		StartGame();
+
+		Assert.True(GameObject.Find("Story").GetComponent<UIButton>().isEnabled);
+		Assert.Equal("SIGNED IN AS\n" + Server.Settings.DisplayName.ToUpper(), Text("SignedInLabel"));
+		Assert.False(Shown("ComingSoon") || Shown("Privacy") || Shown("MoreGames") || Shown("Visit"));
+		foreach (int levels in new[] { 0, 2, 3 }) {
+			PlayerPrefs.SetInt("Story_Levels_Complete", levels);
+			Click("Stats");
+			Click("Back");
+			Assert.Equal(levels >= 3, UIClick.Send(GameObject.Find("Wolfout")));
+		}
+		Engine.Run(1f);
+		Assert.Equal("Menu - Wolf Select", ZenraRaManager.Instance.CurrentMenu.name);
+
+		Engine.Reset();
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+		StartGame();
+		Assert.True(Shown("Privacy") && Shown("MoreGames") && Shown("Visit"));
+		Assert.False(Shown("SignIn") || Shown("SignedIn"));
+	}
+
+	[Fact]
+	public void TheConfigComesFromTheServerThenFromItsCacheThenFromTheLocalCopy () {
+		StartServer(Files);
+		StartGame();
+		Assert.Equal(7, ConfigModule());
+		Assert.Contains("\"module\": 7", PlayerPrefs.GetString("EVLEDEXConfig"));
+		Assert.False(Shown("KillSwitch"));
+
+		Server.Stop();
+		Engine.Reset();
+		StartGame();
+		Assert.Equal(7, ConfigModule());
+
+		PlayerPrefs.DeleteKey("EVLEDEXConfig");
+		Engine.Reset();
+		StartGame();
+		Assert.Equal(0, ConfigModule());
+		Assert.Equal(ZenraRaManager.Instance.CurrentMenu, ZenraRaManager.Instance.GelManager.Menus.home);
+	}
+
+	[Fact]
+	public void TheMainMenuReloadsTheConfigOnlyOnceItsCacheTimeHasPassed () {
+		StartServer(ConfigWith("\"module\": 7", "\"module\": 7"));
+		StartGame();
+		Assert.InRange(new TimeSpan(long.Parse(PlayerPrefs.GetString("Config_Refresh_Time")) - DateTime.Now.Ticks).TotalMinutes, 59, 60);
+		ChangeConfig("\"module\": 7", "\"module\": 3");
+
+		Click("Stats");
+		Click("Back");
+		Assert.Equal(7, ConfigModule());
+
+		PlayerPrefs.SetString("Config_Refresh_Time", DateTime.Now.AddMinutes(-1).Ticks.ToString());
+		Click("Stats");
+		Click("Back");
+		Assert.Equal(3, ConfigModule());
+		Assert.True(long.Parse(PlayerPrefs.GetString("Config_Refresh_Time")) > DateTime.Now.AddMinutes(59).Ticks);
+	}
+
+	[Fact]
+	public void AConfigWithTheKillSwitchOnShowsItsMessageAndCompletesNoLoad () {
+		StartServer(ConfigWith("\"shouldKillApp\": false", "\"shouldKillApp\": true"));
+		StartGame();
+
+		Assert.Equal("This version of the game is no longer available. Please update it.", Text("KillSwitch/Label"));
+		Assert.Equal(0, EVLEDEXConfigManager.Instance.ConfigTimeout);
+		Assert.False(PlayerPrefs.HasKey("Config_Refresh_Time"));
+	}
+
+	[Fact]
+	public void TheOverlayButtonsGoBackHomeToSettingsInstructionsAndPause () {
+		StartServer(Files);
+		ZenraRaManager manager = StartGame();
+		Assert.True(Shown("Settings") && Shown("Mute"));
+		Assert.False(Shown("Back") || Shown("Pause") || Shown("Instructions"));
+
+		Click("Settings");
+		Assert.True(Shown("Menu - Settings"));
+		Click("Close");
+		Assert.False(Shown("Menu - Settings"));
+		PlayerPrefs.SetInt("Story_Levels_Complete", 3);
+		Click("Stats");
+		Click("Back");
+		Assert.False(Shown("Menu - Stats"));
+		Assert.Equal("Menu - MainMenu", manager.CurrentMenu.name);
+		Click("Wolfout");
+		Click("Instructions");
+		Assert.True(Shown("Menu - Instructions"));
+		Click("Close");
+		Assert.False(Shown("Menu - Instructions"));
+
+		manager.LevelSelected(Globals.GameMode.wolfout, -1, 0);
+		manager.CutSceneComplete();
+		Assert.True(RunUntil(() => Shown("Pause")));
+		Engine.Run(1f);
+		Click("Pause");
+		Assert.True(Shown("Menu - Pause"));
+		Assert.Equal(0f, Time.timeScale);
+		CompliantAudioSource[] music = UnityEngine.Object.FindObjectsOfType<CompliantAudioSource>().Where(a => a.soundtype == CompliantAudioSource.SoundType.music).ToArray();
+		Assert.NotEmpty(music);
+		Assert.All(music, a => Assert.True(a.audio.mute));
+		Click("Resume");
+		Assert.False(Shown("Menu - Pause"));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.All(music, a => Assert.False(a.audio.mute));
+		Click("Pause");
+		Click("Home");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
+		Engine.Run(1f);
+		Assert.True(Shown("Menu - MainMenu"));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void TheParentGateOpensItsMenuOnASwipeAndCloseLeavesItShut () {
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+		StartServer(Files);
+		ZenraRaManager manager = StartGame();
+
+		Click("MoreGames");
+		Assert.True(Shown("Menu - ParentGate"));
+		Click("Close");
+		Assert.False(Shown("Menu - ParentGate") || Shown("Menu - MoreGames"));
+		Assert.Equal("Menu - MainMenu", manager.CurrentMenu.name);
+		Assert.True(Shown("InstructionsMobile"));
+
+		Click("MoreGames");
+		Input.QueueSwipe(new Vector2(500, 300), new Vector2(550, 300), 5);
+		Engine.Run(1f);
+		Assert.True(Shown("Menu - ParentGate"));
+		Input.QueueSwipe(new Vector2(500, 300), new Vector2(300, 300), 5);
+		Engine.Run(1f);
+		Assert.False(Shown("Menu - ParentGate"));
+		Assert.True(Shown("Menu - MoreGames"));
+		Assert.Equal("Menu - MoreGames", manager.CurrentMenu.name);
+	}
+
+	[Fact]
+	public void PrivacyMoreGamesVisitAndContactOpenTheirLinksThroughTheGate () {
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+		StartServer(Files);
+		StartGame();
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try {
+			foreach (string button in new[] { "Visit", "Privacy", "FullPolicy", "Contact", "Back", "MoreGames", "AppStore" }) {
+				Click(button);
+				if (Shown("Menu - ParentGate")) {
+					Click("Menu - ParentGate");
+				}
+			}
+		} finally {
+			Console.SetOut(console);
+		}
+
+		Assert.Equal(new[] { "http://www.kidschannel.example/kids", "http://www.kidschannel.example/kids/privacy",
+			"http://www.kidschannel.example/kids/articles/contact-us", "http://play.store.example/apps/kidschannel" },
+			output.ToString().Split('\n').Where(l => l.StartsWith("OpenURL: ")).Select(l => l.Substring(9).Trim()));
+	}
+
+	[Fact]
+	public void MuteAllMusicAndEffectsAndTheMuteIsKeptForTheNextStart () {
+		StartServer(Files);
+		StartGame();
+		SoundManager sound = SoundManager.Instance;
+		AudioSource music = GameObject.Find("Music Channel 1").GetComponent<AudioSource>();
+		Assert.Equal("menu_music", music.clip.name);
+		Assert.True(music.isPlaying);
+
+		Click("Settings");
+		Click("MuteMusic");
+		Assert.True(sound.IsMuteMusic && Shown("MuteMusic/Off"));
+		Assert.Equal(0f, music.volume);
+		Click("MuteMusic");
+		Assert.Equal(1f, music.volume);
+		Click("MuteSFX");
+		Assert.True(sound.IsMuteSFX && !sound.IsMute);
+		Click("MuteAll");
+		Assert.True(sound.IsMute && sound.IsMuteMusic);
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.Equal(1, PlayerPrefs.GetInt("IsMute"));
+
+		Engine.Reset();
+		StartGame();
+		Assert.True(SoundManager.Instance.IsMute);
+		Assert.Equal(0f, GameObject.Find("Music Channel 1").GetComponent<AudioSource>().volume);
+		Click("Settings");
+		Assert.True(Shown("MuteAll/Off"));
+		Click("MuteAll");
+		Assert.Equal(0, PlayerPrefs.GetInt("IsMute"));
+		Assert.Equal(1f, AudioListener.volume);
+	}
+
+	[Fact]
+	public void EachLanguageScriptSwitchesTheLabelsAndAnUnknownLanguageIsIgnored () {
+		StartServer(Files);
+		StartGame();
+		UILabel story = GameObject.Find("Story/Label").GetComponent<UILabel>();
+		Click("Settings");
+
+		Click("French");
+		Assert.Equal(("Histoire", "Réglages"), (story.text, Text("Title")));
+		Click("Spanish");
+		Assert.Equal("Historia", story.text);
+		Click("English");
+		Assert.Equal("Story", story.text);
+		GameObject.Find("English").GetComponent<SetLanguage>().Language = "Klingon";
+		Click("English");
+		Assert.Equal("Story", story.text);
+		UnityEngine.Object.FindObjectOfType<UIPopupList>().value = "French";
+		Assert.Equal("Histoire", story.text);
+		new GameObject("Toggle").AddComponent<ToggleLanguage>();
+		Engine.Run(3.1f);
+		Assert.Equal("Historia", story.text);
+	}
+
+	[Fact]
+	public void WhileStatsAreOffNoEventReachesThePageAndTheChoiceIsSaved () {
+		StartServer(Files);
+		StartGame();
+		Click("Stats");
+		Assert.True(Shown("On"));
+
+		Click("On");
+		Assert.Equal((false, 0), (Tracking.IsEnabled, PlayerPrefs.GetInt("Tracking_Enabled")));
+		Assert.True(Shown("Off"));
+		Assert.Contains("\"actionType\":\"app_share_stats\",\"actionName\":\"off\"", Events().Last());
+		int sent = Events().Length;
+		Click("Back");
+		Click("Settings");
+		Assert.Equal(sent, Events().Length);
+
+		Click("Close");
+		Click("Stats");
+		Click("Off");
+		Assert.Equal((true, 1), (Tracking.IsEnabled, PlayerPrefs.GetInt("Tracking_Enabled")));
+		Click("Back");
+		Click("Settings");
+		Assert.Contains("\"actionType\":\"game_click\",\"actionName\":\"settings\",\"additionalParams\":{\"game_referring_page\":\"main\"", Events().Last());
+	}
+
+	[Fact]
+	public void TheMenusPagesAndActionsReachThePage () {
+		StartServer(Files);
+		StartGame();
+		Assert.Contains(Events(), e => e.Contains("{\"actionType\":\"game_loaded\",\"actionName\":\"true\",\"additionalParams\":{\"game_entry_point\":\"main\""));
+		Assert.Equal("cbbc.wolfblood.shadow_runners.game.page", WebPage.Countername);
+
+		Click("Stats");
+		Assert.Equal("cbbc.wolfblood.shadow_runners.statistics.page", WebPage.Countername);
+	}
+
+	[Fact]
+	public void TheAchievementsScreenListsTheLocalAchievementsWithTheAwardedOnesOn () {
+		StartServer(Files);
+		StartGame();
+		AchievementManager.Instance.AddValue("smash10", 10);
+
+		Click("Achievements");
+		Assert.Equal(30, GameObject.Find("Menu - Achievements/ScrollView/Grid").GetComponent<UIGrid>().GetChildList().size);
+		Assert.Equal("SMASH 10 OBSTACLES", Text("Achievement 18/Label"));
+		Assert.True(Shown("Achievement 18/smash_on") && Shown("Achievement 19/smash_off"));
+		Assert.False(Shown("Achievement 18/smash_off") || Shown("Achievement 19/smash_on") || Shown("Achievement 18/run_off"));
+	}
+
+	[Fact]
+	public void TheLeaderboardFillsItsRowsFromTheServerAndHidesTheSpareOnes () {
+		StartServer(Files);
+		StartGame();
+		P3EVLEDEXEvreNexManager.Instance.SendScore(1234);
+		Engine.Run(1f);
+
+		Click("Leaderboard");
+		Assert.True(RunUntil(() => Shown("Row 0")));
+		Assert.Equal((Server.Settings.DisplayName, "1234"), (Text("Row 0/Label - name"), Text("Row 0/Label - score")));
+		Assert.False(Shown("Row 1") || Shown("Row 4"));
+	}
+}
