@@ -4,7 +4,7 @@ using UnityEngine;
 public static partial class Scenes {
 
 	// A box from min to max: eight corners, twelve triangles, corner normals.
-	static Mesh Box (Vector3 min, Vector3 max) {
+	static Mesh BoxMesh (Vector3 min, Vector3 max) {
 		Mesh mesh = new Mesh();
 		Vector3[] v = new Vector3[8];
 		Vector3[] n = new Vector3[8];
@@ -36,12 +36,12 @@ public static partial class Scenes {
 	static void RegisterTools () {
 		Engine.RegisterScene("tools", Tools);
 		Engine.RegisterPrefab("tools/Block", delegate {
-			GameObject go = Shown("Block", Box(-Vector3.one, Vector3.one), null);
+			GameObject go = Shown("Block", BoxMesh(-Vector3.one, Vector3.one), NamedMaterial("Block"));
 			go.AddComponent<LevelObject>().resourcePath = "tools/Block";
 			return go;
 		});
 		Engine.RegisterPrefab("tools/TerrainPiece", delegate {
-			GameObject go = Shown("TerrainPiece", Box(new Vector3(-1, -1, -1), new Vector3(1, 0, 1)), null);
+			GameObject go = Shown("TerrainPiece", BoxMesh(new Vector3(0, -1, -1), new Vector3(2, 0, 1)), NamedMaterial("Terrain"));
 			go.AddComponent<MeshCollider>().sharedMesh = go.GetComponent<MeshFilter>().sharedMesh;
 			return go;
 		});
@@ -72,7 +72,7 @@ public static partial class Scenes {
 			});
 		}
 		Engine.RegisterPrefab("tools/TrackPiece", delegate {
-			Mesh mesh = Box(new Vector3(-1, -1, -1), new Vector3(1, 0, 1));
+			Mesh mesh = BoxMesh(new Vector3(-1, -1, -1), new Vector3(1, 0, 1));
 			GameObject go = Shown("TrackPiece", mesh, NamedMaterial("Track"));
 			go.AddComponent<TrackPiece>().originalMesh = mesh;
 			return go;
@@ -95,5 +95,23 @@ public static partial class Scenes {
 		generator.referenceTrackPieces = new GameObject[] { Resources.Load<GameObject>("tools/TrackPiece") };
 		track.AddComponent<TrackInformation>();
 		generator.GenerateTrackCurvePieces(new AnimationCurve(new Keyframe(0, 0), new Keyframe(10, 2), new Keyframe(20, 0)), 1, 20);
+
+		// A longer track finished in the editor: laid, moulded, its collider built, then copied
+		// into static batches (TrackBatch) in place of the generator.
+		generator = new GameObject("EditorTrack").AddComponent<GenerateTrack>();
+		generator.referenceTrackPieces = new GameObject[] { Resources.Load<GameObject>("tools/TrackPiece") };
+		generator.GenerateTrackCurvePieces(new AnimationCurve(new Keyframe(0, 0), new Keyframe(120, 12)), 1, 120);
+		generator.MouldTrack();
+		generator.GenerateTrackColliders(Vector3.zero);
+		generator.FinalizeTrackInEditor();
+
+		// Meshes under one CombineChildren: two share a material, one has its own.
+		GameObject props = new GameObject("Props");
+		props.AddComponent<CombineChildren>();
+		Material shared = NamedMaterial("Shared");
+		for (int i = 0; i < 3; i++) {
+			Shown("Prop", BoxMesh(Vector3.zero, Vector3.one), i < 2 ? shared : NamedMaterial("Own")).transform.parent = props.transform;
+			props.transform.GetChild(i).localPosition = new Vector3(i * 2, 0, 0);
+		}
 	}
 }

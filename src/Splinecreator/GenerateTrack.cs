@@ -354,7 +354,7 @@ public class GenerateTrack : MonoBehaviour {
 		Transform batchHolder = new GameObject("TrackBatch").transform;
 		
 		// Go through all of the chlidren and instantiate the objects within the batch holder
-		for (int i = startChild; i < startChild + amount - 1; i++)
+		for (int i = startChild; i < startChild + amount; i++)
 		{
 			Transform child = sortedChildren[i];
 			Transform instance = (Transform)Instantiate(child, child.position, child.rotation);

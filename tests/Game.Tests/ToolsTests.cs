@@ -118,4 +118,71 @@ public class ToolsTests : Harness {
 		Assert.Equal(3, ground.GetFloat("Intensity"));
 		Assert.Equal(new Color(0.5f, 0, 1, 1), ground.GetColor("_Color"));
 	}
+
+	// A vertex on the curve, or one unit below it (the pieces' bottom).
+	static void AssertOnCurve (float curveHeight, Vector3 v) {
+		float d = v.y - curveHeight;
+		Assert.True(Mathf.Abs(d) < 1e-4f || Mathf.Abs(d + 1) < 1e-4f, v + " is off the curve at " + curveHeight);
+	}
+
+	static Vector3[] WorldVertices (MeshFilter filter) {
+		return filter.sharedMesh.vertices.Select(v => filter.transform.TransformPoint(v)).ToArray();
+	}
+
+	[Fact]
+	public void TrackIsLaidMouldedCollidedAndBatchedAndTerrainGroups () {
+		Load("tools");
+		GenerateTrack track = Find<GenerateTrack>();
+		Assert.Equal(10, track.trackpieces.Length);
+		Assert.Null(Find<TrackPiece>());
+		MeshFilter batch = GameObject.Find("Batch").GetComponent<MeshFilter>();
+		Assert.Equal(80, batch.sharedMesh.vertexCount);
+		Assert.All(WorldVertices(batch), v => AssertOnCurve(track.getHeightAtCurveZ(v.z), v));
+		GameObject strip = GameObject.Find("Track Collider");
+		Assert.Equal(28, strip.layer);
+		Assert.Equal(20, strip.GetComponent<MeshCollider>().sharedMesh.bounds.max.z);
+		TrackInformation info = track.GetComponent<TrackInformation>();
+		AssertNear(Vector3.zero, info.startPoint.transform.position);
+		AssertNear(new Vector3(0, 0, 20), info.endPoint.transform.position);
+		Assert.Equal(2, track.getHeightAtCurveZ(10));
+
+		// The editor's batches hold every piece of its 60, each moulded to its curve.
+		MeshFilter[] batches = Object.FindObjectsOfType<MeshFilter>().Where(f => f.name == "TrackBatch").ToArray();
+		Assert.Equal(60 * 8, batches.Sum(b => b.sharedMesh.vertexCount));
+		Assert.All(batches.SelectMany(WorldVertices), v => AssertOnCurve(Mathf.Max(v.z, 0) / 10, v));
+
+		LevelData.Instance.LoadLevel(Resources.Load<TextAsset>("tools/level"));
+		Find<GenerateTerrain>().CombineSectionsIntoGroups();
+		Assert.Null(Find<GenerateTerrain>());
+		MeshCollider[] groups = Object.FindObjectsOfType<MeshCollider>().Where(c => c.transform.parent == null).ToArray();
+		Assert.Equal(new int[] { 24, 8 }, groups.Select(c => c.sharedMesh.vertexCount).ToArray());
+		Assert.All(groups, c => Assert.Equal(28, c.gameObject.layer));
+	}
+
+	// The collider strip keeps to the curve between its points, the peak included.
+	[Fact]
+	public void TrackColliderFollowsTheCurveHeight () {
+		Load("tools");
+		GenerateTrack track = Find<GenerateTrack>();
+		Vector3[] left = GameObject.Find("Track Collider").GetComponent<MeshCollider>().sharedMesh.vertices.Where(v => v.x < 0).ToArray();
+		for (float z = 0; z <= 20; z += 0.25f) {
+			int i = System.Array.FindLastIndex(left, v => v.z <= z);
+			Vector3 a = left[i], b = left[System.Math.Min(i + 1, left.Length - 1)];
+			float height = b.z > a.z ? Mathf.Lerp(a.y, b.y, (z - a.z) / (b.z - a.z)) : a.y;
+			Assert.True(Mathf.Abs(height - track.getHeightAtCurveZ(z)) < 0.05f, "at " + z + ": " + height);
+		}
+	}
+
+	[Fact]
+	public void CombineChildrenMergesMeshesByMaterial () {
+		Load("tools");
+		Transform props = GameObject.Find("Props").transform;
+		Assert.Equal(2, props.childCount);
+		MeshFilter[] merged = props.GetComponentsInChildren<MeshFilter>();
+		Assert.Equal(new string[] { "Combined mesh", "Combined mesh" }, merged.Select(f => f.name).ToArray());
+		MeshFilter shared = merged.Single(f => f.renderer.sharedMaterial.name == "Shared");
+		Assert.Equal(16, shared.sharedMesh.vertexCount);
+		Assert.Equal(new Vector3(3, 1, 1), shared.sharedMesh.bounds.max);
+		Assert.Equal(8, merged.Single(f => f.renderer.sharedMaterial.name == "Own").sharedMesh.vertexCount);
+	}
 }
