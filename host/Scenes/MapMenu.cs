@@ -38,7 +38,9 @@ public static partial class Scenes {
 		Set(button, "_gameMode", Globals.GameMode.story);
 		Set(button, "_levelID", levelID);
 		Set(button, "_isTX", isTX);
-		Set(button, "_levelLabel", Add<UILabel>("Label", sprite.gameObject));
+		UILabel label = Add<UILabel>("Label", sprite.gameObject);
+		label.gameObject.SetActive(!isTX);
+		Set(button, "_levelLabel", label);
 		Set(button, "_flag", Add<UI2DSprite>("Flag", sprite.gameObject).gameObject);
 		Set(button, "_bone", Add<UI2DSprite>("Bone", sprite.gameObject).gameObject);
 		Set(button, "_portrait", Add<UI2DSprite>("Portrait", sprite.gameObject).gameObject);

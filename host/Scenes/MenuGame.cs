@@ -67,6 +67,7 @@ public static partial class Scenes {
 	static ZenraRaMenu ResultsMenu (GameObject root) {
 		ZenraRaMenu menu = Menu("Menu - Results", root);
 		GameObject go = menu.gameObject;
+		GelFor(go, "_homeButton", "_muteButton");
 		zenrara.menus.ResultsMenu results = go.AddComponent<zenrara.menus.ResultsMenu>();
 		GameObject wolfout = Obj("Wolfout", go);
 		Set(results, "_wolfoutMenu", wolfout);
