@@ -1,0 +1,188 @@
+// Issue F: the level, settings and track tools and the scene components no menu or level drives,
+// through the host's tools scene.
+using System.Globalization;
+using System.Linq;
+using Splinecreator;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class ToolsTests : Harness {
+
+	static T Find<T> () where T : Object {
+		return Object.FindObjectOfType<T>();
+	}
+
+	// The highest world y of a piece's vertices on its far (x > 0) side.
+	static float FarEdge (MeshFilter piece) {
+		return piece.mesh.vertices.Where(v => v.x > 0).Max(v => piece.transform.TransformPoint(v).y);
+	}
+
+	static void AssertNear (Vector3 expected, Vector3 actual) {
+		Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", was " + actual);
+	}
+
+	[Fact]
+	public void LevelLayoutLoadsSavesAndClears () {
+		Load("tools");
+		LevelData level = LevelData.Instance;
+		TextAsset layout = Resources.Load<TextAsset>("tools/level");
+
+		level.LoadLevel(layout);
+		Transform block = GameObject.Find("Block(Clone)").transform;
+		AssertNear(new Vector3(1.5f, 2, 3), block.position);
+		AssertNear(new Vector3(0, 90, 0), block.eulerAngles);
+		AssertNear(new Vector3(2, 2, 2), block.localScale);
+		GenerateTerrain terrain = Find<GenerateTerrain>();
+		AssertNear(new Vector3(0, 0, 5), terrain.transform.position);
+		MeshFilter[] pieces = terrain.GetComponentsInChildren<MeshFilter>();
+		Assert.Equal(new float[] { 0, 1.5f, 3, 2 }, pieces.Select(FarEdge).ToArray());
+		Assert.Equal(8, terrain.GetTrackLength());
+
+		string saved = level.SaveLevel();
+		Assert.Equal(layout.text.Replace(",90,", ",90.00001,"), saved);
+		level.ClearLevel();
+		Assert.Empty(Object.FindObjectsOfType<LevelObject>());
+		level.LoadLevel(saved);
+		Assert.Equal(saved, level.SaveLevel());
+	}
+
+	// Numbers keep their '.' whatever the device's culture.
+	[Fact]
+	public void LevelLayoutRoundTripsUnderACommaDecimalCulture () {
+		Load("tools");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			LevelData level = LevelData.Instance;
+			level.LoadLevel(Resources.Load<TextAsset>("tools/level"));
+			string saved = level.SaveLevel();
+			level.LoadLevel(saved);
+			Assert.Equal(saved, level.SaveLevel());
+			AssertNear(new Vector3(1.5f, 2, 3), GameObject.Find("Block(Clone)").transform.position);
+			Assert.Equal(1.5f, FarEdge(Find<GenerateTerrain>().GetComponentsInChildren<MeshFilter>()[1]));
+		}
+		finally {
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void EnvironmentSettingsApplyOnAwakeAndLightsettingsSwapTheEnvironment () {
+		Load("tools");
+		Material ground = Resources.Load<Material>("tools/Ground");
+		Assert.Equal(new Color(0.25f, 0.5f, 0.75f, 1), RenderSettings.fogColor);
+		Assert.Equal(FogMode.Linear, RenderSettings.fogMode);
+		Assert.Equal(new Color(1, 0.5f, 0, 1), ground.GetColor("LightColor"));
+		Assert.Equal(2, ground.GetFloat("Intensity"));
+
+		LightsettingsManager lights = Find<LightsettingsManager>();
+		lights.specificLightSettingsLoad = 1;
+		lights.Loading();
+		Engine.Step(1f / 60f);
+		Assert.Equal("EnvironmentB(Clone)", Find<SerializePrefab>().name);
+		Assert.Single(Object.FindObjectsOfType<SerializePrefab>());
+		Assert.Equal(new Color(0.5f, 0.25f, 0, 1), RenderSettings.fogColor);
+		Assert.Equal(FogMode.ExponentialSquared, RenderSettings.fogMode);
+		Assert.Equal(100, RenderSettings.fogEndDistance);
+		Assert.Equal(new Color(1, 1, 0, 1), ground.GetColor("_Color"));
+		Assert.Equal(0.5f, ground.GetFloat("Intensity"));
+	}
+
+	[Fact]
+	public void SettingsRoundTripFogAndTwoMaterialProperties () {
+		Load("tools");
+		Material ground = Resources.Load<Material>("tools/Ground");
+		RenderSettings.fog = false;
+		RenderSettings.fogColor = new Color(0.125f, 0.25f, 0.5f, 1);
+		RenderSettings.fogMode = FogMode.Exponential;
+		RenderSettings.fogDensity = 0.75f;
+		RenderSettings.fogStartDistance = 5;
+		RenderSettings.fogEndDistance = 50;
+		RenderSettings.ambientLight = new Color(0.75f, 0.75f, 0.75f, 1);
+		ground.SetColor("LightColor", new Color(0, 1, 0, 1));
+		ground.SetFloat("Intensity", 3);
+		ground.SetColor("_Color", new Color(0.5f, 0, 1, 1));
+		string[] written = (ReadWriteSettings.WriteFogSettings() + "@" + ReadWriteSettings.WriteMaterialSettings(new Material[] { ground }, new string[] { "LightColor", "_Color" })).Split('@');
+
+		Load("tools");
+		ground = Resources.Load<Material>("tools/Ground");
+		ReadWriteSettings.LoadFogSettings(written[1]);
+		ReadWriteSettings.LoadMaterialSettings(written[3]);
+		Assert.False(RenderSettings.fog);
+		Assert.Equal(new Color(0.125f, 0.25f, 0.5f, 1), RenderSettings.fogColor);
+		Assert.Equal(FogMode.Exponential, RenderSettings.fogMode);
+		Assert.Equal(new float[] { 0.75f, 5, 50 }, new float[] { RenderSettings.fogDensity, RenderSettings.fogStartDistance, RenderSettings.fogEndDistance });
+		Assert.Equal(new Color(0.75f, 0.75f, 0.75f, 1), RenderSettings.ambientLight);
+		Assert.Equal(new Color(0, 1, 0, 1), ground.GetColor("LightColor"));
+		Assert.Equal(3, ground.GetFloat("Intensity"));
+		Assert.Equal(new Color(0.5f, 0, 1, 1), ground.GetColor("_Color"));
+	}
+
+	// A vertex on the curve, or one unit below it (the pieces' bottom).
+	static void AssertOnCurve (float curveHeight, Vector3 v) {
+		float d = v.y - curveHeight;
+		Assert.True(Mathf.Abs(d) < 1e-4f || Mathf.Abs(d + 1) < 1e-4f, v + " is off the curve at " + curveHeight);
+	}
+
+	static Vector3[] WorldVertices (MeshFilter filter) {
+		return filter.sharedMesh.vertices.Select(v => filter.transform.TransformPoint(v)).ToArray();
+	}
+
+	[Fact]
+	public void TrackIsLaidMouldedCollidedAndBatchedAndTerrainGroups () {
+		Load("tools");
+		GenerateTrack track = Find<GenerateTrack>();
+		Assert.Equal(10, track.trackpieces.Length);
+		Assert.Null(Find<TrackPiece>());
+		MeshFilter batch = GameObject.Find("Batch").GetComponent<MeshFilter>();
+		Assert.Equal(80, batch.sharedMesh.vertexCount);
+		Assert.All(WorldVertices(batch), v => AssertOnCurve(track.getHeightAtCurveZ(v.z), v));
+		GameObject strip = GameObject.Find("Track Collider");
+		Assert.Equal(28, strip.layer);
+		Assert.Equal(20, strip.GetComponent<MeshCollider>().sharedMesh.bounds.max.z);
+		TrackInformation info = track.GetComponent<TrackInformation>();
+		AssertNear(Vector3.zero, info.startPoint.transform.position);
+		AssertNear(new Vector3(0, 0, 20), info.endPoint.transform.position);
+		Assert.Equal(2, track.getHeightAtCurveZ(10));
+
+		// The editor's batches hold every piece of its 60, each moulded to its curve.
+		MeshFilter[] batches = Object.FindObjectsOfType<MeshFilter>().Where(f => f.name == "TrackBatch").ToArray();
+		Assert.Equal(60 * 8, batches.Sum(b => b.sharedMesh.vertexCount));
+		Assert.All(batches.SelectMany(WorldVertices), v => AssertOnCurve(Mathf.Max(v.z, 0) / 10, v));
+
+		LevelData.Instance.LoadLevel(Resources.Load<TextAsset>("tools/level"));
+		Find<GenerateTerrain>().CombineSectionsIntoGroups();
+		Assert.Null(Find<GenerateTerrain>());
+		MeshCollider[] groups = Object.FindObjectsOfType<MeshCollider>().Where(c => c.transform.parent == null).ToArray();
+		Assert.Equal(new int[] { 24, 8 }, groups.Select(c => c.sharedMesh.vertexCount).ToArray());
+		Assert.All(groups, c => Assert.Equal(28, c.gameObject.layer));
+	}
+
+	// The collider strip keeps to the curve between its points, the peak included.
+	[Fact]
+	public void TrackColliderFollowsTheCurveHeight () {
+		Load("tools");
+		GenerateTrack track = Find<GenerateTrack>();
+		Vector3[] left = GameObject.Find("Track Collider").GetComponent<MeshCollider>().sharedMesh.vertices.Where(v => v.x < 0).ToArray();
+		for (float z = 0; z <= 20; z += 0.25f) {
+			int i = System.Array.FindLastIndex(left, v => v.z <= z);
+			Vector3 a = left[i], b = left[System.Math.Min(i + 1, left.Length - 1)];
+			float height = b.z > a.z ? Mathf.Lerp(a.y, b.y, (z - a.z) / (b.z - a.z)) : a.y;
+			Assert.True(Mathf.Abs(height - track.getHeightAtCurveZ(z)) < 0.05f, "at " + z + ": " + height);
+		}
+	}
+
+	[Fact]
+	public void CombineChildrenMergesMeshesByMaterial () {
+		Load("tools");
+		Transform props = GameObject.Find("Props").transform;
+		Assert.Equal(2, props.childCount);
+		MeshFilter[] merged = props.GetComponentsInChildren<MeshFilter>();
+		Assert.Equal(new string[] { "Combined mesh", "Combined mesh" }, merged.Select(f => f.name).ToArray());
+		MeshFilter shared = merged.Single(f => f.renderer.sharedMaterial.name == "Shared");
+		Assert.Equal(16, shared.sharedMesh.vertexCount);
+		Assert.Equal(new Vector3(3, 1, 1), shared.sharedMesh.bounds.max);
+		Assert.Equal(8, merged.Single(f => f.renderer.sharedMaterial.name == "Own").sharedMesh.vertexCount);
+	}
+}
