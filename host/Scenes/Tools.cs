@@ -79,8 +79,64 @@ public static partial class Scenes {
 		});
 	}
 
+	static T Placed<T> (string name, Vector3 position) where T : Component {
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		return go.AddComponent<T>();
+	}
+
 	// Public tools and scene parts that no menu or level drives.
 	static void Tools () {
+		AudioManager audioManager = Placed<AudioSource>("AudioManager", Vector3.zero).gameObject.AddComponent<AudioManager>();
+		audioManager.masterSoundVolume = 0.5f;
+		Placed<AudioSource>("Music", Vector3.zero).gameObject.AddComponent<CompliantAudioSource>();
+		AudioSource ambience = Placed<AudioSource>("Ambience", Vector3.zero);
+		ambience.gameObject.AddComponent<AudioSource>();
+		ambience.gameObject.AddComponent<CompliantMultiAudioSources>().selfVolumeRatio = 0.5f;
+
+		Camera main = Placed<Camera>("Main Camera", Vector3.zero);
+		main.tag = "MainCamera";
+		main.orthographic = true;
+		UIViewport viewport = Placed<Camera>("Viewport", Vector3.zero).gameObject.AddComponent<UIViewport>();
+		viewport.topLeft = Placed<Transform>("TopLeft", new Vector3(-10 / 3f, 2.5f, 10));
+		viewport.bottomRight = Placed<Transform>("BottomRight", new Vector3(10 / 3f, -2.5f, 10));
+		viewport.fullSize = 10;
+		OrthographicSizes sizes = Placed<Camera>("UICamera", Vector3.zero).gameObject.AddComponent<OrthographicSizes>();
+		sizes.states = new OrthographicSizes.State[] { new OrthographicSizes.State { screenHeight = 600, orthographicSize = 5 }, new OrthographicSizes.State { screenHeight = 768, orthographicSize = 7 } };
+		GameObject button = Placed<BoxCollider>("Button", new Vector3(0, 0, 10)).gameObject;
+		button.AddComponent<UIButton>();
+		button.AddComponent<DisableButton>();
+		button.AddComponent<Button>();
+		Placed<UILabel>("FPS", Vector3.zero).gameObject.AddComponent<UIFPSLabel>();
+
+		Placed<MeshRenderer>("Blur", Vector3.zero).gameObject.AddComponent<BlurControl>().blurFraction = 0.5f;
+		Placed<LightParam>("ShadowLight", new Vector3(20, 0, -10));
+		UVScrolling water = Placed<UVScrolling>("Water", Vector3.zero);
+		water.scrollSpeed = new Vector2(0.5f, 0);
+		water.scrollingMaterial = NamedMaterial("Water");
+		Placed<MeshRenderer>("Signal", Vector3.zero).gameObject.AddComponent<signal>();
+		Placed<Rotate>("Spinner", Vector3.zero).direction = new Vector3(0, 90, 0);
+		Placed<Translate>("Mover", Vector3.zero).direction = new Vector3(0, 0, 2);
+		Shown("Wobble", BoxMesh(-Vector3.one, Vector3.one), null).AddComponent<MeshTest>();
+		ParticleRenderLayer sparks = Placed<ParticleSystem>("Sparks", Vector3.zero).gameObject.AddComponent<ParticleRenderLayer>();
+		sparks.gameObject.AddComponent<MeshRenderer>();
+		sparks.layerName = "Foreground";
+		sparks.layerOrder = 3;
+		Shown("Triggerbox", BoxMesh(-Vector3.one, Vector3.one), null).AddComponent<BoxCollider>().gameObject.AddComponent<TriggerboxVisibilityOff>();
+		Placed<Light>("Cookie", Vector3.zero);
+		Placed<Storm>("Storm", Vector3.zero);
+		Placed<QualityManager>("Quality", Vector3.zero);
+		Placed<EchoClientInit>("Echo", Vector3.zero).useDebugServer = true;
+
+		// The game manager the effects ask for, switched off: only its Instance is wanted, given its
+		// wolf and lanes (on the track below) as a game manager's Start would.
+		Placed<GameManager>("GameManager", Vector3.zero).enabled = false;
+		Placed<LanesManagerStory>("LanesManager", Vector3.zero);
+		ProjectorShadow shadow = Placed<ProjectorShadow>("Shadow", Vector3.zero);
+		shadow.followTransform = Placed<Player>("Wolf", new Vector3(0, 0, 4)).transform;
+		shadow.offset = new Vector3(0, 5, 0);
+		Placed<FollowWaypoints>("Mist", new Vector3(0, 3, 0));
+
 		new GameObject("Level").AddComponent<LevelData>();
 
 		LightsettingsManager lights = new GameObject("Lightsettings").AddComponent<LightsettingsManager>();

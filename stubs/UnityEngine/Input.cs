@@ -70,9 +70,33 @@ namespace UnityEngine
 		static Vector3 pointer;
 		static int frame = -1;
 
+		static GameObject mouseDownOn;
+
 		static Input()
 		{
 			Engine.ResetHooks.Add(Clear);
+			Engine.UpdateHooks.Add(SendMouseEvents);
+		}
+
+		// OnMouseDown to the collider's object under the pointer, seen from the main camera, as the
+		// button goes down; OnMouseUp to that object as it goes up.
+		static void SendMouseEvents()
+		{
+			if (GetMouseButtonDown(0))
+			{
+				Camera cam = Camera.main;
+				Ray ray = cam != null ? cam.ScreenPointToRay(mousePosition) : new Ray();
+				RaycastHit hit;
+				mouseDownOn = cam != null && Physics.Raycast(ray.origin, ray.direction, out hit, cam.farClipPlane) ? hit.collider.gameObject : null;
+				if (mouseDownOn != null)
+					mouseDownOn.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			}
+			if (GetMouseButtonUp(0) && mouseDownOn != null)
+			{
+				GameObject go = mouseDownOn;
+				mouseDownOn = null;
+				go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+			}
 		}
 
 		// A key held for one frame.
@@ -114,6 +138,7 @@ namespace UnityEngine
 		public static void Clear()
 		{
 			queued.Clear();
+			mouseDownOn = null;
 			current = new Frame();
 			previous = new Frame();
 			frame = Time.frameCount;
