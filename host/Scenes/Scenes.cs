@@ -9,5 +9,6 @@ public static partial class Scenes {
 		RegisterGame();
 		Engine.RegisterScene("game_endless", GameEndless);
 		RegisterCutscenes();
+		RegisterStory();
 	}
 }

@@ -56,6 +56,15 @@ namespace UnityEngine
 			Vector3 min = local.min;
 			Vector3 max = local.max;
 			Bounds world = new Bounds(t.TransformPoint(min), Vector3.zero);
+			// Unrotated all the way up: two opposite corners give the box.
+			Transform up = t;
+			while (up != null && up.localRotation == Quaternion.identity)
+				up = up.parent;
+			if (up == null)
+			{
+				world.Encapsulate(t.TransformPoint(max));
+				return world;
+			}
 			for (int i = 1; i < 8; i++)
 			{
 				Vector3 corner = new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z);

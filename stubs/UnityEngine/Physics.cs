@@ -27,11 +27,14 @@ namespace UnityEngine
 		{
 			Engine.FixedStepHooks.Add(Step);
 			Engine.ResetHooks.Add(Reset);
+			Reset();
 		}
 
+		// The project's collision matrix: the flashlight runs through the obstacles (layer 31).
 		static void Reset()
 		{
 			System.Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
+			IgnoreLayerCollision(LayerMask.NameToLayer("Flashlight"), 31);
 			contacts = new Dictionary<ColliderPair, bool>();
 		}
 
@@ -212,11 +215,14 @@ namespace UnityEngine
 			float dt = Time.fixedDeltaTime;
 			List<Shape> shapes = new List<Shape>();
 			foreach (Collider c in LiveColliders())
-				shapes.Add(new Shape { collider = c, body = c.attachedRigidbody });
+				shapes.Add(new Shape { collider = c, body = c.attachedRigidbody, bounds = c.bounds });
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
 				Move(body, dt, shapes);
 			foreach (Shape shape in shapes)
-				shape.bounds = shape.collider.bounds;
+			{
+				if (shape.body != null)
+					shape.bounds = shape.collider.bounds;
+			}
 
 			Dictionary<ColliderPair, bool> now = new Dictionary<ColliderPair, bool>();
 			foreach (Shape a in shapes)
@@ -286,7 +292,8 @@ namespace UnityEngine
 					{
 						if (other.collider.isTrigger || other.body == body || !Collides(mine, other.collider))
 							continue;
-						Bounds bo = other.collider.bounds;
+						// Boxes without a body keep the one gathered at the start of the step.
+						Bounds bo = other.body == null ? other.bounds : other.collider.bounds;
 						if (!Overlap(bm, bo))
 							continue;
 						float top = bo.max.y;
@@ -384,10 +391,11 @@ namespace UnityEngine
 		}
 
 		// The built-in layers and the project's own that the code names. Floor is 28, where
-		// GenerateTrack puts the track collider; Flashlight's number is this stand-in's choice.
+		// GenerateTrack puts the track collider; 29 to 31 are taken (ProjectorShadow's Collidables,
+		// Wolf, Obstacles), so Flashlight's number, 27, is this stand-in's choice.
 		static readonly Dictionary<string, int> layers = new Dictionary<string, int> {
 			{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
-			{ "Floor", 28 }, { "Flashlight", 29 },
+			{ "Floor", 28 }, { "Flashlight", 27 },
 		};
 
 		// An unknown name gives -1.
