@@ -6,6 +6,9 @@ public static partial class Scenes {
 
 	public static void RegisterAll () {
 		Engine.RegisterScene("gapi_tests", GapiTests);
+		Engine.RegisterScene("preloader", PreloaderScene);
+		Engine.RegisterScene("menu_background", MenuBackgroundScene);
+		RegisterTools();
 		RegisterGame();
 		Engine.RegisterScene("game_endless", GameEndless);
 		RegisterCutscenes();
