@@ -12,5 +12,6 @@ public static partial class Scenes {
 		RegisterGame();
 		Engine.RegisterScene("game_endless", GameEndless);
 		RegisterCutscenes();
+		RegisterStory();
 	}
 }
