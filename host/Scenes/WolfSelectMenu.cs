@@ -20,7 +20,10 @@ public static partial class Scenes {
 		UIGrid grid = Add<UIGrid>("Grid", scrollView.gameObject);
 		UIGrid dots = Add<UIGrid>("Dots", all);
 		GameObject[] wolves = new GameObject[11];
-		GameObject models = Obj("Wolves", go);
+		// The 3D wolves stand beside the menu, not in it (the menu wakes them the first time it
+		// opens), so they hear the menu's first wolf change.
+		GameObject models = Obj("Wolves", root);
+		models.SetActive(false);
 		for (int i = 0; i < 11; i++) {
 			GameObject page = Obj("Wolf " + i, grid.gameObject);
 			Add<UI2DSprite>("Lock", page);

@@ -1,0 +1,80 @@
+// Issue D: the wolf select menu and its upgrade shop, reached from the main menu's Wolfout button.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using zenrara;
+
+public class WolfSelectTests : WolfoutHarness {
+
+	// The skill row's dots: (available, the player's, the wolf's).
+	static (int, int, int) Dots (string skill) {
+		Transform[] dots = GameObject.Find("Skill " + skill + "/Dots").transform.Cast<Transform>().ToArray();
+		return (dots.Count(d => d.Find("Available").gameObject.activeSelf), dots.Count(d => d.Find("UserValue").gameObject.activeSelf),
+			dots.Count(d => d.Find("WolfValue").gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void PagesTurnBySwipeStoryProgressUnlocksWolvesPlayOnlyOnAnUnlockedOneTheBarsShowBothLevelsAndTheTutorialShowsOnce () {
+		StartGame(6, tutorialSeen: false);
+		Click("Wolfout");
+		Assert.True(Shown("Tutorial1") && !Shown("Tutorial2"));
+		Click("Tutorial Next");
+		Assert.True(Shown("Tutorial2") && !Shown("Tutorial1"));
+		Click("Tutorial Close");
+		Assert.False(Shown("Tutorial1") || Shown("Tutorial2"));
+
+		Assert.Equal(("GREY", "BLACK", "LOCKED"), (Text("Wolf 0/Label - name"), Text("Wolf 2/Label - name"), Text("Wolf 3/Label - name")));
+		Assert.True(Shown("Wolf 3/Lock") && !Shown("Wolf 2/Lock"));
+		PageScrollManager pager = Object.FindObjectOfType<PageScrollManager>();
+		UIButton play = GameObject.Find("Play").GetComponent<UIButton>();
+		Assert.Equal((0, true, (6, 1, 0)), (pager.PageID, play.isEnabled, Dots("Moon_Path")));
+		Swipe(Vector2.left);
+		Assert.Equal((1, true, (6, 1, 1)), (pager.PageID, play.isEnabled, Dots("Moon_Path")));
+		Swipe(Vector2.left);
+		Assert.Equal((2, (6, 1, 0), (6, 1, 1)), (pager.PageID, Dots("Moon_Path"), Dots("Super_Sense")));
+		Swipe(Vector2.left);
+		Assert.Equal((3, false, (6, 1, 0)), (pager.PageID, play.isEnabled, Dots("Super_Sense")));
+		Assert.False(UIClick.Send(play.gameObject));
+		Swipe(Vector2.right);
+		Assert.Equal((2, true), (pager.PageID, play.isEnabled));
+		Assert.Equal((6, 3, 0), Dots("Life"));
+
+		Click("Back");
+		Click("Wolfout");
+		Assert.False(Shown("Tutorial1"));
+	}
+
+	[Fact]
+	public void BuyingAnAffordableSkillSpendsScentAndIsKeptOneTooDearOrAtItsLimitOpensTheNoMoneyPopup () {
+		StartGame(scent: 300);
+		Click("Wolfout");
+		Assert.Equal("300", Text("ScentValue"));
+		Click("Upgrade Moon_Path");
+		Assert.Equal("Upgrade: 100", Text("BuyPopup Moon_Path/Cost"));
+		Click("Buy Moon_Path");
+		Assert.False(Shown("BuyPopup Moon_Path"));
+		Assert.Equal((200, 2, "200", (6, 2, 0)), (PlayerPrefs.GetInt("wolfpack_scent"), PlayerPrefs.GetInt("wolfpack_autopilot"), Text("ScentValue"), Dots("Moon_Path")));
+
+		// Strength is at 3, whose upgrade costs 500.
+		Click("Upgrade Life");
+		Assert.False(Shown("BuyPopup Life"));
+		Assert.Equal("YOU NEED 500 SCENT FOR THIS UPGRADE", Text("NoMoneyPopup/Sub2"));
+		Click("Close NoMoney");
+		Assert.False(Shown("NoMoneyPopup"));
+		Assert.Equal((200, 3), (PlayerPrefs.GetInt("wolfpack_scent"), PlayerPrefs.GetInt("wolfpack_strength")));
+
+		// The next start keeps the purchase; a skill at its limit (5) is not for sale at any price.
+		PlayerPrefs.SetInt("wolfpack_shield", 5);
+		PlayerPrefs.SetInt("wolfpack_scent", 5000);
+		PlayerPrefs.Save();
+		Engine.Reset();
+		Load("preloader");
+		Assert.True(RunUntil(() => Shown("Wolfout")));
+		Engine.Run(1f);
+		Click("Wolfout");
+		Assert.Equal(("5000", (6, 2, 0), (6, 5, 0)), (Text("ScentValue"), Dots("Moon_Path"), Dots("Shadow_Shield")));
+		Click("Upgrade Shadow_Shield");
+		Assert.True(Shown("NoMoneyPopup") && !Shown("BuyPopup Shadow_Shield"));
+		Assert.Equal((5000, 5), (PlayerPrefs.GetInt("wolfpack_scent"), PlayerPrefs.GetInt("wolfpack_shield")));
+	}
+}
