@@ -65,7 +65,8 @@ public static class Commands {
 	// A swipe's frames, from press to release.
 	const int SwipeFrames = 6;
 
-	// The loaded scene, the current menu, the active menus and the text of every active label.
+	// The loaded scene, the current menu, the active menus and the text of every active label and
+	// text mesh (the cutscene's speech bubbles).
 	static void Show () {
 		Console.WriteLine("scene: " + Application.loadedLevelName);
 		zenrara.ZenraRaManager manager = UnityEngine.Object.FindObjectOfType<zenrara.ZenraRaManager>();
@@ -75,6 +76,9 @@ public static class Commands {
 		}
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>()) {
 			Console.WriteLine("label " + (label.transform.parent != null ? label.transform.parent.name + "/" : "") + label.name + ": " + label.text.Replace("\n", " / "));
+		}
+		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>()) {
+			Console.WriteLine("text " + text.transform.parent.name + ": " + text.text);
 		}
 	}
 }

@@ -34,6 +34,13 @@ public class ComicSceneController : MonoBehaviour {
 	{
 	}
 	
+	void OnDestroy()
+	{
+		// The skip button outlives this subscene, so its listener goes with it.
+		if(_cutsceneGUI != null)
+			UIEventListener.Get(_cutsceneGUI.GetComponent<CutsceneGUI>().GetButton(CutsceneGUI.ButtonType.SkipButton)).onClick -= SkipCutscene;
+	}
+	
 	
 	/// <summary>
 	/// Fills every SpeechBubble-tagged object with the entry at its bubbleID under this level's

@@ -44,6 +44,13 @@ public class SpeechBubbleTimingController : MonoBehaviour {
 		
 	}
 	
+	void OnDestroy()
+	{
+		// The next button outlives this subscene, so its listener goes with it.
+		if(_cutsceneGUI != null)
+			UIEventListener.Get(_cutsceneGUI.GetComponent<CutsceneGUI>().GetButton(CutsceneGUI.ButtonType.NextButton)).onClick -= ResumeCameraPan;
+	}
+	
 	//3D Cutscenes are kept at a fixed 16:9 ratio, letterboxed on narrower screens.
 	void SetFixedRatio(){
 		// 16:9 target; a 4:3 screen gives 1.333/1.778 = 0.75, so the viewport height is 0.75 with

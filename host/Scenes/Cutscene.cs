@@ -1,7 +1,6 @@
 // The cutscene: the scene holding the CutsceneManager with its Next and Skip buttons, and each comic
 // subscene its scene list names (cameras on a rig whose clip's events show the bubbles, pause for
 // Next and end the subscene; speech bubbles; the texture sheet importer and the sprites it feeds).
-using System.Reflection;
 using SimpleJSON;
 using UnityEngine;
 
@@ -23,7 +22,7 @@ public static partial class Scenes {
 	static void CutsceneManagerScene () {
 		GameObject manager = new GameObject("CutsceneManagerGameObject");
 		manager.tag = "CutsceneManager";
-		SetSerialized(manager.AddComponent<CutsceneManager>(), "cutsceneJSON", Resources.Load("Cutscene/cutscene_scenes"));
+		Set(manager.AddComponent<CutsceneManager>(), "cutsceneJSON", Resources.Load("Cutscene/cutscene_scenes"));
 		GameObject gui = ComicChild(manager, "CutsceneGUI", 21);
 		gui.tag = "CutsceneGUI";
 		gui.AddComponent<CutsceneGUI>();
@@ -87,10 +86,5 @@ public static partial class Scenes {
 		child.transform.parent = parent.transform;
 		child.transform.localPosition = Vector3.zero;
 		return child;
-	}
-
-	// A value the scene's inspector sets on a serialized field.
-	static void SetSerialized (object target, string field, object value) {
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

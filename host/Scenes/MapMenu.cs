@@ -1,5 +1,6 @@
 // The map level select menu: ten story level buttons and seven bonus (TX) level buttons in a
-// scroll view.
+// scroll view; a level button's click, after MapLevelButton has selected the level, opens the
+// cutscene with the cutscene menu (its back button leaves the cutscene for the map).
 using UnityEngine;
 using zenrara;
 using zenrara.menus;
@@ -12,10 +13,14 @@ public static partial class Scenes {
 		GelFor(go, "_backButton");
 		MapLevelSelect map = go.AddComponent<MapLevelSelect>();
 		UIScrollView scrollView = Add<UIScrollView>("ScrollView", go);
+		ZenraRaMenu cutscene = Menu("Menu - Cutscene", root);
+		cutscene.isCutscene = true;
+		GelFor(cutscene.gameObject, "_backButton", "_homeButton");
 		MapLevelButton[] levels = new MapLevelButton[10];
 		MapLevelButton[] tx = new MapLevelButton[7];
 		for (int i = 0; i < 17; i++) {
 			MapLevelButton button = LevelButton(i + 1, i >= 10, scrollView.gameObject);
+			EventDelegate.Add(button.GetComponent<UIButton>().onClick, () => Manager.LoadScene(ZenraRaManager.UISceneType.CUTSCENEMANAGER, Manager.CurrentMenu, cutscene));
 			if (i < 10) {
 				levels[i] = button;
 			} else {
