@@ -81,7 +81,7 @@ public static partial class Scenes {
 			npc = Wolf(mode == Mode.Escape ? "Flashlight" : "Rival");
 			Player values = npc.GetComponent<Player>();
 			values.currentLane = ChaserLane;
-			values.runspeed = mode == Mode.Race ? 8.5f : mode == Mode.Chase ? 8f : 8.7f;
+			values.runspeed = mode == Mode.Race ? 8.5f : mode == Mode.Chase ? 7.8f : 8.7f;
 			if (mode == Mode.Escape) {
 				npc.layer = LayerMask.NameToLayer("Flashlight");
 			}
@@ -102,7 +102,7 @@ public static partial class Scenes {
 		Tip[] tips = { Tip.Move, Tip.Jump, Tip.Duck, Tip.Smash };
 		for (int i = 0; i < tips.Length; i++) {
 			float z = 30f + 30f * i;
-			TutorialTrigger(course, tips[i], z - 4f, true);
+			TutorialTrigger(course, tips[i], z - 3f, true);
 			Obstacle.Type type = new[] { Obstacle.Type.Avoidable, Obstacle.Type.Jump, Obstacle.Type.Duck, Obstacle.Type.Smashable }[i];
 			for (int lane = i == 0 ? 1 : 0; lane < (i == 0 ? 2 : 3); lane++) {
 				Place(ObstaclePrefab(course, type), lane, z);
@@ -115,7 +115,7 @@ public static partial class Scenes {
 			}
 		}
 		for (int i = 0; i < bones; i++) {
-			Place(StoryBone(course), i % 3, 44f + 30f * i);
+			Place(StoryBone(course), 1, 44f + 30f * i);
 		}
 	}
 
