@@ -310,4 +310,54 @@ public class ToolsTests : Harness {
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
 		}
 	}
+
+	// The camera's turn over each of the next frames, in degrees.
+	static float[] Turns (Transform camera, int frames) {
+		float[] turns = new float[frames];
+		for (int i = 0; i < frames; i++) {
+			Quaternion before = camera.rotation;
+			Engine.Step(1f / 60f);
+			turns[i] = Quaternion.Angle(before, camera.rotation);
+		}
+		return turns;
+	}
+
+	// In the endless run: the camera behind and right of the wolf by its lane, shaken for a moment,
+	// lowered onto the wolf at the end; the wolf's particles and a power-up trail on the wolf.
+	[Fact]
+	public void GameCameraFollowsShakesAndEndsAndParticlesAndTrailsRideTheWolf () {
+		UnityEngine.Random.seed = 1;
+		Load("game_endless");
+		Engine.Run(1.5f);
+		Transform camera = CameraControl.Instance.transform;
+		Player wolf = GameManager.Instance.player;
+		Assert.InRange(camera.position.x, 6, 6.5f);
+		Assert.InRange(camera.position.y - wolf.transform.position.y, 4.5f, 5.5f);
+		Assert.InRange(wolf.transform.position.z - camera.position.z, 4, 5);
+		Wolfparticles particles = GameManager.Instance.wolfparticles;
+		Assert.True(particles.runParticles.activeSelf);
+		Assert.Equal(wolf.transform.position, particles.transform.position);
+		PowerupTrails trails = GameManagerEndless.Instance.collectionmanager.poweruptrails;
+		trails.StartTrail(3);
+		Engine.Step(1f / 60f);
+		Assert.Equal(new bool[] { false, false, true, false }, new GameObject[] { trails.shieldTrail, trails.moonpathTrail, trails.supersenseTrail, trails.multiplierTrail }.Select(t => t.activeSelf));
+		Assert.Equal(wolf.transform.position, trails.transform.position);
+		trails.StopTrail();
+
+		Assert.True(Turns(camera, 10).Max() < 0.05f);
+		CameraControl.Instance.Shake();
+		Assert.True(Turns(camera, 18).Max() > 0.5f);
+		Assert.True(Turns(camera, 10).Max() < 0.05f);
+
+		Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+		Input.QueueSwipe(centre, centre - new Vector2(300, 0), 5);
+		Engine.Run(2);
+		Assert.Equal(0, wolf.currentLane);
+		Assert.InRange(camera.position.x, 5, 5.5f);
+
+		CameraControl.Instance.EndGameMode(0);
+		Engine.Run(2);
+		Assert.InRange(camera.position.y - wolf.transform.position.y, 2, 3);
+		Assert.True(Vector3.Angle(camera.forward, wolf.transform.position - camera.position) < 5);
+	}
 }
