@@ -43,6 +43,7 @@ public static partial class Scenes {
 		camera.effect = camera.gameObject.AddComponent<GrayscaleEffect>();
 		camera.effect.enabled = false;
 		camera.particle = Node("Rain", camera.gameObject).AddComponent<ParticleSystem>();
+		camera.particle.gameObject.SetActive(false);
 		Swipe();
 		GameAudio();
 		Node("LanesManager").AddComponent<LanesManagerStory>();

@@ -323,9 +323,10 @@ public class ToolsTests : Harness {
 	}
 
 	// In the endless run: the camera behind and right of the wolf by its lane, shaken for a moment,
-	// lowered onto the wolf at the end; the wolf's particles and a power-up trail on the wolf.
+	// lowered onto the wolf at the end, grey in story level 7; the wolf's particles and a power-up
+	// trail on the wolf.
 	[Fact]
-	public void GameCameraFollowsShakesAndEndsAndParticlesAndTrailsRideTheWolf () {
+	public void GameCameraFollowsShakesEndsAndGreysLevelSevenAndWolfEffectsFollowTheWolf () {
 		UnityEngine.Random.seed = 1;
 		Load("game_endless");
 		Engine.Run(1.5f);
@@ -359,5 +360,18 @@ public class ToolsTests : Harness {
 		Engine.Run(2);
 		Assert.InRange(camera.position.y - wolf.transform.position.y, 2, 3);
 		Assert.True(Vector3.Angle(camera.forward, wolf.transform.position - camera.position) < 5);
+
+		// Story level 7 is grey, with its particles on.
+		zenrara.Globals.gameMode = zenrara.Globals.GameMode.story;
+		zenrara.Globals.levelID = 7;
+		try {
+			Load("storymode_level7");
+			Assert.True(CameraControl.Instance.effect.enabled);
+			Assert.True(CameraControl.Instance.particle.gameObject.activeSelf);
+		}
+		finally {
+			zenrara.Globals.gameMode = zenrara.Globals.GameMode.wolfout;
+			zenrara.Globals.levelID = -1;
+		}
 	}
 }
