@@ -1,3 +1,5 @@
+// The tools scene: the level, settings and track tools and the scene components that no menu or
+// level drives, each with what it needs; the prefabs and materials the tools load by path (tools/*).
 using Splinecreator;
 using UnityEngine;
 
