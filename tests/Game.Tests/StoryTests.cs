@@ -196,6 +196,7 @@ public class StoryTests : Harness {
 		Assert.Equal("5/5", Text("Menu - Game/Bones", "Label"));
 		Engine.Run(4f);
 		Assert.Equal("5", Text("Menu - Results/Story", "storyBonesLbl"));
+		Assert.Equal("5", Text("Menu - Results/Story", "storyScentLbl"));
 		Assert.Equal(5, ZenraRaManager.Instance.LevelScoreData.ScentsCollected);
 		Assert.Equal(3, ZenraRaManager.Instance.LevelScoreData.Lives);
 		Assert.Equal(1, PlayerPrefs.GetInt(Globals.STORY_LEVELS_COMPLETE));
