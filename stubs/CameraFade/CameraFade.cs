@@ -4,17 +4,13 @@ using UnityEngine;
 
 /// <summary>
 /// A fade of a full-screen colour overlay: in (from the colour to clear) or out (from clear to the
-/// colour), after a delay. There is no screen, so only the overlay's colour and alpha are kept. It
+/// colour), after a delay. There is no screen, so only its end is timed. It
 /// runs on real frame time, so a fade started while the game is paused still ends; a new fade
 /// replaces the one running, and its callback with it.
 /// </summary>
 public class CameraFade
 {
-	static Color _color;
-	static float _alpha;
 	static bool _fading;
-	static float _from;
-	static float _to;
 	static float _duration;
 	// Time is summed in double: 60 frames of 1/60 s in float fall short of 1 s.
 	static double _delayLeft;
@@ -32,10 +28,6 @@ public class CameraFade
 	/// </summary>
 	public static void StartAlphaFade(Color newScreenOverlayColor, bool isFadeIn, float fadeDuration, float fadeDelay, Action OnFadeFinish = null)
 	{
-		_color = newScreenOverlayColor;
-		_from = isFadeIn ? 1f : 0f;
-		_to = isFadeIn ? 0f : 1f;
-		_alpha = _from;
 		_duration = fadeDuration;
 		_delayLeft = fadeDelay;
 		_elapsed = 0;
@@ -45,7 +37,6 @@ public class CameraFade
 
 	static void Reset()
 	{
-		_alpha = 0f;
 		_fading = false;
 		_onFadeFinish = null;
 	}
@@ -61,11 +52,7 @@ public class CameraFade
 			_delayLeft = 0;
 		}
 		_elapsed += deltaTime;
-		if (_elapsed < _duration) {
-			_alpha = _from + (_to - _from) * (float)(_elapsed / _duration);
-			return;
-		}
-		_alpha = _to;
+		if (_elapsed < _duration) return;
 		_fading = false;
 		Action onFadeFinish = _onFadeFinish;
 		_onFadeFinish = null;

@@ -110,26 +110,4 @@ public class EventDelegate
 		}
 		list.Add(ev);
 	}
-
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return;
-		list.Clear();
-		list.Add(new EventDelegate(callback));
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return false;
-		EventDelegate ev = new EventDelegate(callback);
-		for (int i = 0; i < list.Count; ++i)
-		{
-			if (ev.Matches(list[i]))
-			{
-				list.RemoveAt(i);
-				return true;
-			}
-		}
-		return false;
-	}
 }

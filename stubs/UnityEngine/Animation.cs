@@ -105,41 +105,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation)
-		{
-			Play(animation);
-		}
-
-		public void Stop()
-		{
-			foreach (AnimationState state in m_States)
-				state.Stop();
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState state = this[name];
-			if (state != null)
-				state.Stop();
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState state = this[name];
 			return state != null && state.playing;
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState state in m_States)
-				{
-					if (state.playing)
-						return true;
-				}
-				return false;
-			}
 		}
 
 		public IEnumerator GetEnumerator()
@@ -178,26 +147,6 @@ namespace UnityEngine
 				Advance();
 				m_Speed = value;
 			}
-		}
-
-		public float time
-		{
-			get
-			{
-				Advance();
-				return m_Time;
-			}
-			set
-			{
-				Advance();
-				m_Time = value;
-			}
-		}
-
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
 		}
 
 		internal bool playing

@@ -18,7 +18,6 @@ namespace UnityEngine
 	public sealed class Application
 	{
 		static string levelName = string.Empty;
-		static int levelIndex;
 		static int frameRate = -1;
 
 		// Default WindowsWebPlayer (the web build).
@@ -55,11 +54,6 @@ namespace UnityEngine
 			get { return levelName; }
 		}
 
-		public static int loadedLevel
-		{
-			get { return levelIndex; }
-		}
-
 		// The load happens at the end of the frame.
 		public static void LoadLevel(string name)
 		{
@@ -86,22 +80,14 @@ namespace UnityEngine
 			WebPage.ExternalEval(script);
 		}
 
-		public static void Quit()
-		{
-			Engine.SendToAll("OnApplicationQuit", null);
-			Engine.HasQuit = true;
-		}
-
-		internal static void SetLoaded(string name, int index)
+		internal static void SetLoaded(string name)
 		{
 			levelName = name;
-			levelIndex = index;
 		}
 
 		internal static void ResetState()
 		{
 			levelName = string.Empty;
-			levelIndex = 0;
 			frameRate = -1;
 		}
 	}

@@ -16,25 +16,10 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent)
 		{
 			m_Type0 = requiredComponent;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
 		}
 	}
 
@@ -60,11 +45,6 @@ namespace UnityEngine
 	public class SpaceAttribute : PropertyAttribute
 	{
 		public readonly float height;
-
-		public SpaceAttribute()
-		{
-			height = 8f;
-		}
 
 		public SpaceAttribute(float height)
 		{
@@ -100,16 +80,5 @@ namespace UnityEngine.Serialization
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
 	public class FormerlySerializedAsAttribute : Attribute
 	{
-		public FormerlySerializedAsAttribute(string oldName)
-		{
-			oldName_ = oldName;
-		}
-
-		readonly string oldName_;
-
-		public string oldName
-		{
-			get { return oldName_; }
-		}
 	}
 }

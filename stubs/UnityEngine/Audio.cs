@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		bool m_Playing;
-		bool m_Paused;
 		float m_Time;
 		float m_Since;
 
@@ -16,23 +15,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
-		public int priority { get; set; } = 128;
-
-		// Seconds into the clip.
-		public float time
-		{
-			get
-			{
-				Advance();
-				return m_Time;
-			}
-			set
-			{
-				Advance();
-				m_Time = value;
-			}
-		}
 
 		public bool isPlaying
 		{
@@ -69,9 +51,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			Advance();
-			if (!m_Paused)
-				m_Time = 0f;
-			m_Paused = false;
+			m_Time = 0f;
 			m_Playing = clip != null;
 		}
 
@@ -85,26 +65,11 @@ namespace UnityEngine
 		{
 		}
 
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-		}
-
 		public void Stop()
 		{
 			Advance();
 			m_Playing = false;
-			m_Paused = false;
 			m_Time = 0f;
-		}
-
-		public void Pause()
-		{
-			Advance();
-			if (m_Playing)
-			{
-				m_Playing = false;
-				m_Paused = true;
-			}
 		}
 	}
 
@@ -121,6 +86,5 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

@@ -245,21 +245,6 @@ namespace UnityEngine
 			running.RemoveAll(c => c.done);
 		}
 
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in running)
-			{
-				if ((object)co.owner == owner && co.routine == routine)
-					co.done = true;
-			}
-		}
-
-		internal static void Stop(MonoBehaviour owner, Coroutine routine)
-		{
-			if (routine != null && (object)routine.owner == owner)
-				routine.done = true;
-		}
-
 		internal static void Stop(MonoBehaviour owner, string methodName)
 		{
 			foreach (Coroutine co in running)

@@ -23,17 +23,7 @@ namespace UnityEngine
 			Write(Text(message));
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write(Text(message));
-		}
-
 		public static void LogWarning(object message)
-		{
-			Write("Warning: " + Text(message));
-		}
-
-		public static void LogWarning(object message, Object context)
 		{
 			Write("Warning: " + Text(message));
 		}
@@ -43,19 +33,9 @@ namespace UnityEngine
 			Write("Error: " + Text(message));
 		}
 
-		public static void LogError(object message, Object context)
-		{
-			Write("Error: " + Text(message));
-		}
-
 		public static void LogException(Exception exception)
 		{
 			Write("Exception: " + exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
-		}
-
-		public static void LogException(Exception exception, Object context)
-		{
-			LogException(exception);
 		}
 	}
 }

@@ -38,15 +38,6 @@ namespace UnityEngine
 		static bool anySceneLoaded;
 		static double fixedAccumulator;
 
-		// The name of the scene loaded last (Application.loadedLevelName).
-		public static string LoadedScene
-		{
-			get { return Application.loadedLevelName; }
-		}
-
-		// Set by Application.Quit.
-		public static bool HasQuit { get; internal set; }
-
 		// Registration (kept across Reset)
 
 		public static void RegisterScene(string name, Action build)
@@ -95,7 +86,7 @@ namespace UnityEngine
 		public static void Run(float seconds)
 		{
 			int frames = (int)Math.Round(seconds * 60.0);
-			for (int i = 0; i < frames && !HasQuit; i++)
+			for (int i = 0; i < frames; i++)
 				Step(1f / 60f);
 		}
 
@@ -160,7 +151,6 @@ namespace UnityEngine
 			asyncLoads.Clear();
 			anySceneLoaded = false;
 			fixedAccumulator = 0;
-			HasQuit = false;
 			Coroutines.Clear();
 			Invokes.Clear();
 			Time.Reset();
@@ -555,11 +545,6 @@ namespace UnityEngine
 			return sceneOrder.IndexOf(name);
 		}
 
-		internal static string SceneName(int index)
-		{
-			return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null;
-		}
-
 		static void LogUnknownScene(string name)
 		{
 			Debug.LogError("Level '" + name + "' can't be loaded: no such scene is registered");
@@ -624,8 +609,7 @@ namespace UnityEngine
 					DestroyNow(go);
 			}
 			int index = SceneIndex(name);
-			Application.SetLoaded(name, index);
-			Time.LevelLoaded();
+			Application.SetLoaded(name);
 			loadingDepth++;
 			try
 			{

@@ -123,23 +123,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> found = new List<Component>();
-			CollectComponents(type, found);
-			return found.ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<Component> found = new List<Component>();
 			CollectComponents(typeof(T), found);
 			return Cast<T>(found);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
 		}
 
 		public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -161,23 +149,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			return (T)(object)GetComponentInChildren(typeof(T), false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> found = new List<Component>();
-			CollectInChildren(type, includeInactive, found);
-			return found.ToArray();
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -252,11 +223,8 @@ namespace UnityEngine
 				return transformValue;
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type needed in new Type[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-				{
-					if (needed != null && GetComponent(needed) == null)
-						AddComponent(needed);
-				}
+				if (require.m_Type0 != null && GetComponent(require.m_Type0) == null)
+					AddComponent(require.m_Type0);
 			}
 			Component c = NewComponent(componentType);
 			if (c == null)
@@ -303,11 +271,6 @@ namespace UnityEngine
 
 		// Messages
 
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -323,68 +286,6 @@ namespace UnityEngine
 			bool received = Messages.Send(this, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = Broadcast(this, methodName, parameter);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		static bool Broadcast(GameObject go, string methodName, object parameter)
-		{
-			if (!go.activeInHierarchy)
-				return false;
-			bool received = Messages.Send(go, methodName, parameter);
-			foreach (Transform child in go.transform.children.ToArray())
-			{
-				if (Broadcast(child.gameObject, methodName, parameter))
-					received = true;
-			}
-			return received;
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			SendMessageUpwards(methodName, null, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = transformValue; t != null; t = t.parent)
-			{
-				if (Messages.Send(t.gameObject, methodName, value))
-					received = true;
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 
 		// Finding
@@ -411,11 +312,6 @@ namespace UnityEngine
 					return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)

@@ -38,16 +38,11 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		internal int m_FingerId;
 		internal Vector2 m_Position;
-		internal Vector2 m_Delta;
 		internal TouchPhase m_Phase;
 
-		public int fingerId { get { return m_FingerId; } }
 		public Vector2 position { get { return m_Position; } }
-		public Vector2 deltaPosition { get { return m_Delta; } }
 		public TouchPhase phase { get { return m_Phase; } }
-		public int tapCount { get { return 1; } }
 	}
 
 	// The host queues what the player does, frame by frame: each frame of the game takes the next
@@ -126,7 +121,6 @@ namespace UnityEngine
 				Vector2 at = Vector2.Lerp(from, to, (float)i / frames);
 				Touch touch = new Touch();
 				touch.m_Position = at;
-				touch.m_Delta = at - last;
 				touch.m_Phase = i == 0 ? TouchPhase.Began : i == frames ? TouchPhase.Ended : at == last ? TouchPhase.Stationary : TouchPhase.Moved;
 				queued.Enqueue(new Frame { mousePosition = at, mouseHeld = i < frames, touches = new Touch[] { touch } });
 				last = at;
@@ -170,12 +164,6 @@ namespace UnityEngine
 		}
 
 		// Only the left button (0) is ever pressed.
-		public static bool GetMouseButton(int button)
-		{
-			Sync();
-			return button == 0 && current.mouseHeld;
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			Sync();
@@ -188,51 +176,10 @@ namespace UnityEngine
 			return button == 0 && !current.mouseHeld && previous.mouseHeld;
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			Sync();
-			return key != KeyCode.None && current.key == key;
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			Sync();
 			return key != KeyCode.None && current.key == key && previous.key != key;
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			Sync();
-			return key != KeyCode.None && current.key != key && previous.key == key;
-		}
-
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-
-		// The engine's key names: "a", "1", "up", "space", "escape", "return", "left shift"...
-		static KeyCode KeyFromName(string name)
-		{
-			switch (name)
-			{
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "enter": return KeyCode.Return;
-				case "left shift": return KeyCode.LeftShift;
-				case "right shift": return KeyCode.RightShift;
-				case "left ctrl": return KeyCode.LeftControl;
-				case "right ctrl": return KeyCode.RightControl;
-			}
-			if (name.Length == 1 && name[0] >= '0' && name[0] <= '9')
-				return KeyCode.Alpha0 + (name[0] - '0');
-			foreach (KeyCode key in System.Enum.GetValues(typeof(KeyCode)))
-			{
-				if (string.Equals(key.ToString(), name, System.StringComparison.OrdinalIgnoreCase))
-					return key;
-			}
-			throw new System.ArgumentException("Input Key named: " + name + " is unknown");
 		}
 
 		public static int touchCount
@@ -251,12 +198,6 @@ namespace UnityEngine
 				Sync();
 				return (Touch[])current.touches.Clone();
 			}
-		}
-
-		public static Touch GetTouch(int index)
-		{
-			Sync();
-			return current.touches[index];
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Invoke and InvokeRepeating timers (scaled time; they fire after
+// Stand-in for the engine's Invoke timers (scaled time; they fire after
 // Update, whether or not the behaviour is enabled, until it is destroyed).
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,19 +12,17 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string methodName;
 			public double due;
-			public float repeatRate;
 			public bool cancelled;
 		}
 
 		static readonly List<Entry> entries = new List<Entry>();
 
-		internal static void Add(MonoBehaviour owner, string methodName, float time, float repeatRate)
+		internal static void Add(MonoBehaviour owner, string methodName, float time)
 		{
 			Entry e = new Entry();
 			e.owner = owner;
 			e.methodName = methodName;
 			e.due = Time.timeD + time;
-			e.repeatRate = repeatRate;
 			entries.Add(e);
 		}
 
@@ -35,16 +33,6 @@ namespace UnityEngine
 				if ((object)e.owner == owner && (methodName == null || e.methodName == methodName))
 					e.cancelled = true;
 			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (Entry e in entries)
-			{
-				if (!e.cancelled && (object)e.owner == owner && (methodName == null || e.methodName == methodName))
-					return true;
-			}
-			return false;
 		}
 
 		internal static void Run()
@@ -58,10 +46,7 @@ namespace UnityEngine
 				}
 				if (e.due > Time.timeD + 1e-6)
 					continue;
-				if (e.repeatRate > 0f)
-					e.due += e.repeatRate;
-				else
-					e.cancelled = true;
+				e.cancelled = true;
 				MethodInfo method = Messages.FindPlain(e.owner.GetType(), e.methodName);
 				if (method == null)
 				{

@@ -76,14 +76,6 @@ namespace UnityEngine
 			return (int[])m_SubMeshes[submesh].Clone();
 		}
 
-		public void SetTriangles(int[] triangles, int submesh)
-		{
-			// A new list, so a memberwise copy of this mesh keeps its own triangles.
-			List<int[]> subs = new List<int[]>(m_SubMeshes);
-			subs[submesh] = triangles != null ? (int[])triangles.Clone() : new int[0];
-			m_SubMeshes = subs;
-		}
-
 		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
 		public void RecalculateBounds()

@@ -65,13 +65,12 @@ namespace UnityEngine
 				if (!InMask(c, layerMask))
 					continue;
 				float distance;
-				Vector3 normal;
-				if (!RayBox(origin, dir, c.bounds, out distance, out normal) || distance <= 0f || distance > maxDistance)
+				if (!RayBox(origin, dir, c.bounds, out distance) || distance <= 0f || distance > maxDistance)
 					continue;
 				if (found && distance >= hitInfo.distance)
 					continue;
 				found = true;
-				hitInfo = new RaycastHit(c, origin + dir * distance, normal, distance);
+				hitInfo = new RaycastHit(c, origin + dir * distance, distance);
 			}
 			return found;
 		}
@@ -89,7 +88,7 @@ namespace UnityEngine
 				Bounds b = c.bounds;
 				if (b.SqrDistance(origin) <= radius * radius)
 				{
-					hits.Add(new RaycastHit(c, origin, -dir, 0f));
+					hits.Add(new RaycastHit(c, origin, 0f));
 					continue;
 				}
 				if (dir == Vector3.zero)
@@ -97,11 +96,10 @@ namespace UnityEngine
 				Bounds grown = b;
 				grown.Expand(radius * 2f);
 				float distance;
-				Vector3 normal;
-				if (!RayBox(origin, dir, grown, out distance, out normal) || distance > maxDistance)
+				if (!RayBox(origin, dir, grown, out distance) || distance > maxDistance)
 					continue;
 				Vector3 centre = origin + dir * distance;
-				hits.Add(new RaycastHit(c, b.ClosestPoint(centre), normal, distance));
+				hits.Add(new RaycastHit(c, b.ClosestPoint(centre), distance));
 			}
 			return hits.ToArray();
 		}
@@ -123,16 +121,13 @@ namespace UnityEngine
 		}
 
 		// Slab test giving where the ray enters the box and the face it enters through.
-		static bool RayBox(Vector3 origin, Vector3 dir, Bounds box, out float distance, out Vector3 normal)
+		static bool RayBox(Vector3 origin, Vector3 dir, Bounds box, out float distance)
 		{
 			Vector3 lo = box.min;
 			Vector3 hi = box.max;
 			float tMin = float.NegativeInfinity;
 			float tMax = float.PositiveInfinity;
-			int axis = 0;
-			float side = 0f;
 			distance = 0f;
-			normal = Vector3.zero;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Mathf.Abs(dir[i]) < 1E-08f)
@@ -143,27 +138,18 @@ namespace UnityEngine
 				}
 				float t1 = (lo[i] - origin[i]) / dir[i];
 				float t2 = (hi[i] - origin[i]) / dir[i];
-				float s = -1f;
 				if (t1 > t2)
 				{
 					float t = t1; t1 = t2; t2 = t;
-					s = 1f;
 				}
 				if (t1 > tMin)
-				{
 					tMin = t1;
-					axis = i;
-					side = s;
-				}
 				if (t2 < tMax)
 					tMax = t2;
 			}
 			if (tMax < 0f || tMin > tMax || float.IsNegativeInfinity(tMin))
 				return false;
 			distance = tMin;
-			Vector3 n = Vector3.zero;
-			n[axis] = side;
-			normal = n;
 			return true;
 		}
 
@@ -377,19 +363,6 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		int m_Mask;
-
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-
-		public static implicit operator LayerMask(int intVal)
-		{
-			LayerMask mask;
-			mask.m_Mask = intVal;
-			return mask;
-		}
-
 		// The built-in layers and the project's own that the code names. Floor is 28, where
 		// GenerateTrack puts the track collider; 29 to 31 are taken (ProjectorShadow's Collidables,
 		// Wolf, Obstacles), so Flashlight's number, 27, is this stand-in's choice.
@@ -412,22 +385,18 @@ namespace UnityEngine
 	{
 		Collider m_Collider;
 		Vector3 m_Point;
-		Vector3 m_Normal;
 		float m_Distance;
 
-		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+		internal RaycastHit(Collider collider, Vector3 point, float distance)
 		{
 			m_Collider = collider;
 			m_Point = point;
-			m_Normal = normal;
 			m_Distance = distance;
 		}
 
 		public Collider collider { get { return m_Collider; } }
 		public Vector3 point { get { return m_Point; } }
-		public Vector3 normal { get { return m_Normal; } }
 		public float distance { get { return m_Distance; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 	}
 
 	// What a collision message receives: the other collider and its object.
@@ -442,7 +411,6 @@ namespace UnityEngine
 
 		public Collider collider { get { return m_Collider; } }
 		public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 	}
 
 	// Only held by colliders; nothing reads it.

@@ -165,12 +165,6 @@ namespace UnityEngine
 				Write();
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Write();
-		}
-
 		public static void Save()
 		{
 			Write();

@@ -107,7 +107,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 
 		internal override bool LocalBox(out Bounds local)
 		{
@@ -126,9 +125,7 @@ namespace UnityEngine
 	{
 		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 		Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader)
 		{
@@ -147,9 +144,7 @@ namespace UnityEngine
 		{
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 			m_Floats = new Dictionary<string, float>(source.m_Floats);
-			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
-			m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
 		}
 
 		// Instantiate gives the copy values of its own.
@@ -163,15 +158,12 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = 2000;
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		// A property counts once a value was set for it.
 		public bool HasProperty(string propertyName)
 		{
-			return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName);
+			return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName);
 		}
 
 		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
@@ -190,28 +182,12 @@ namespace UnityEngine
 			return m_Floats.TryGetValue(propertyName, out value) ? value : 0f;
 		}
 
-		public void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
-
-		public Texture GetTexture(string propertyName)
-		{
-			Texture value;
-			return m_Textures.TryGetValue(propertyName, out value) ? value : null;
-		}
-
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets[propertyName] = offset; }
 
 		public Vector2 GetTextureOffset(string propertyName)
 		{
 			Vector2 value;
 			return m_Offsets.TryGetValue(propertyName, out value) ? value : Vector2.zero;
-		}
-
-		public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
-
-		public Vector2 GetTextureScale(string propertyName)
-		{
-			Vector2 value;
-			return m_Scales.TryGetValue(propertyName, out value) ? value : Vector2.one;
 		}
 	}
 
@@ -274,7 +250,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		Texture2D m_Texture;
 		Rect m_Rect;
 		Vector2 m_Pivot;
 		float m_PixelsPerUnit;
@@ -283,15 +258,11 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
 			Sprite sprite = new Sprite();
-			sprite.m_Texture = texture;
 			sprite.m_Rect = rect;
 			sprite.m_Pivot = pivot;
 			sprite.m_PixelsPerUnit = pixelsPerUnit;
 			return sprite;
 		}
-
-		public Texture2D texture { get { return m_Texture; } }
-		public Rect rect { get { return m_Rect; } }
 
 		// In units, around the pivot.
 		public Bounds bounds
@@ -308,8 +279,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = string.Empty;
-		public Color color { get; set; } = Color.white;
-		public int fontSize { get; set; }
 	}
 
 	public class Projector : Behaviour
@@ -320,43 +289,25 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity { get; set; } = 1f;
-		public Color color { get; set; } = Color.white;
-		public float range { get; set; } = 10f;
 	}
 
 	// Emits nothing; keeps whether it plays.
 	public class ParticleSystem : Component
 	{
 		bool m_Playing;
-		bool m_Paused;
 
 		public float startSize { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
-		public float emissionRate { get; set; } = 10f;
 
 		public bool isPlaying { get { return m_Playing; } }
-		public bool isPaused { get { return m_Paused; } }
 
 		public void Play()
 		{
 			m_Playing = true;
-			m_Paused = false;
 		}
 
 		public void Pause()
 		{
 			m_Playing = false;
-			m_Paused = true;
-		}
-
-		public void Stop()
-		{
-			m_Playing = false;
-			m_Paused = false;
-		}
-
-		public void Clear()
-		{
 		}
 	}
 }

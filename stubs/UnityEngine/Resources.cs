@@ -41,11 +41,6 @@ namespace UnityEngine
 			return (T)Load(path, typeof(T));
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
 		// Prefabs registered under the folder, then text files under it, each once.
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 		internal static double timeD;
 		static double realtimeD;
 		static double fixedTimeD;
-		static double levelLoadTimeD;
 		static float delta;
 		static float unscaledDelta;
 		static float smoothDelta;
@@ -40,11 +39,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup
 		{
 			get { return (float)realtimeD; }
-		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return (float)(timeD - levelLoadTimeD); }
 		}
 
 		public static int frameCount
@@ -98,17 +92,11 @@ namespace UnityEngine
 			inFixedStep = false;
 		}
 
-		internal static void LevelLoaded()
-		{
-			levelLoadTimeD = timeD;
-		}
-
 		internal static void Reset()
 		{
 			timeD = 0;
 			realtimeD = 0;
 			fixedTimeD = 0;
-			levelLoadTimeD = 0;
 			delta = 0f;
 			unscaledDelta = 0f;
 			smoothDelta = 0f;

@@ -32,11 +32,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform parent)
-		{
-			SetParent(parent, true);
-		}
-
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if ((object)parent == (object)parentValue)
@@ -94,12 +89,6 @@ namespace UnityEngine
 			return children[index];
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-				child.SetParent(null, true);
-		}
-
 		// A child name, or a path such as "a/b" below this transform; inactive children too.
 		public Transform Find(string name)
 		{
@@ -154,12 +143,6 @@ namespace UnityEngine
 			set { localScaleValue = value; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotationValue.eulerAngles; }
-			set { localRotationValue = Quaternion.Euler(value); }
-		}
-
 		// World values
 
 		public Vector3 position
@@ -188,16 +171,6 @@ namespace UnityEngine
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
 		}
 
 		public Matrix4x4 localToWorldMatrix
@@ -234,22 +207,12 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		static float Divide(float a, float b)
 		{
 			return b == 0f ? 0f : a / b;
 		}
 
 		// Movement
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
 
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
@@ -282,11 +245,6 @@ namespace UnityEngine
 		{
 			if (target != null)
 				LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
 		}
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)

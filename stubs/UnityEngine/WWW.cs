@@ -15,30 +15,22 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		static readonly List<Task> running = new List<Task>();
 
-		readonly string requestUrl;
 		volatile bool done;
 		byte[] body = new byte[0];
 		string errorText;
 
 		public WWW(string url)
 		{
-			requestUrl = url;
 			Begin(new HttpRequestMessage(HttpMethod.Get, Target(url)));
 		}
 
 		public WWW(string url, WWWForm form)
 		{
-			requestUrl = url;
 			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Target(url));
 			ByteArrayContent content = new ByteArrayContent(form.data);
 			content.Headers.ContentType = new MediaTypeHeaderValue(form.headers["Content-Type"]);
 			request.Content = content;
 			Begin(request);
-		}
-
-		public string url
-		{
-			get { return requestUrl; }
 		}
 
 		public bool isDone
@@ -50,11 +42,6 @@ namespace UnityEngine
 		public string error
 		{
 			get { return done ? errorText : null; }
-		}
-
-		public byte[] bytes
-		{
-			get { return done ? body : new byte[0]; }
 		}
 
 		public string text

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
 		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
 
@@ -44,24 +43,6 @@ namespace UnityEngine
 			m_Extents += new Vector3(amount, amount, amount);
 		}
 
-		public void Expand(Vector3 amount)
-		{
-			m_Extents += amount * 0.5f;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
-			return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-		}
-
 		public Vector3 ClosestPoint(Vector3 point)
 		{
 			return Vector3.Min(Vector3.Max(point, min), max);
@@ -71,50 +52,6 @@ namespace UnityEngine
 		{
 			return (ClosestPoint(point) - point).sqrMagnitude;
 		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
-
-		// Slab test; distance is where the ray enters the box (0 when it starts inside).
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			Vector3 o = ray.origin;
-			Vector3 d = ray.direction;
-			Vector3 lo = min;
-			Vector3 hi = max;
-			float tMin = float.NegativeInfinity;
-			float tMax = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Mathf.Abs(d[i]) < 1E-08f)
-				{
-					if (o[i] < lo[i] || o[i] > hi[i])
-					{
-						distance = 0f;
-						return false;
-					}
-					continue;
-				}
-				float t1 = (lo[i] - o[i]) / d[i];
-				float t2 = (hi[i] - o[i]) / d[i];
-				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-				if (t1 > tMin) tMin = t1;
-				if (t2 < tMax) tMax = t2;
-			}
-			if (tMax < 0f || tMin > tMax)
-			{
-				distance = 0f;
-				return false;
-			}
-			distance = tMin > 0f ? tMin : 0f;
-			return true;
-		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
 
 		public override bool Equals(object other)
 		{
@@ -126,7 +63,5 @@ namespace UnityEngine
 		public override int GetHashCode() { return center.GetHashCode() ^ (extents.GetHashCode() << 2); }
 
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
-
-		public string ToString(string format) { return "Center: " + m_Center.ToString(format) + ", Extents: " + m_Extents.ToString(format); }
 	}
 }

@@ -83,27 +83,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isIdentity { get { return this == identity; } }
-
-		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-
-		public void SetColumn(int i, Vector4 v)
-		{
-			this[0, i] = v.x;
-			this[1, i] = v.y;
-			this[2, i] = v.z;
-			this[3, i] = v.w;
-		}
-
-		public void SetRow(int i, Vector4 v)
-		{
-			this[i, 0] = v.x;
-			this[i, 1] = v.y;
-			this[i, 2] = v.z;
-			this[i, 3] = v.w;
-		}
-
 		// Full transform with the perspective divide.
 		public Vector3 MultiplyPoint(Vector3 v)
 		{
@@ -142,32 +121,6 @@ namespace UnityEngine
 				}
 			}
 			return m;
-		}
-
-		public static Vector4 operator *(Matrix4x4 lhs, Vector4 v)
-		{
-			return new Vector4(
-				lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w,
-				lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
-				lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
-				lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-		}
-
-		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
-		{
-			for (int i = 0; i < 16; i++) if (lhs[i] != rhs[i]) return false;
-			return true;
-		}
-
-		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !(lhs == rhs); }
-
-		public Matrix4x4 transpose { get { return Transpose(this); } }
-
-		public static Matrix4x4 Transpose(Matrix4x4 m)
-		{
-			Matrix4x4 t = new Matrix4x4();
-			for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[r, c] = m[c, r];
-			return t;
 		}
 
 		public Matrix4x4 inverse { get { return Inverse(this); } }
@@ -242,8 +195,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
 		public static Matrix4x4 Scale(Vector3 v)
 		{
 			Matrix4x4 m = new Matrix4x4();
@@ -265,32 +216,6 @@ namespace UnityEngine
 			m.m13 = -(top + bottom) / (top - bottom);
 			m.m23 = -(zFar + zNear) / (zFar - zNear);
 			return m;
-		}
-
-		// OpenGL-style perspective projection; fov is the vertical angle in degrees.
-		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-		{
-			float f = 1f / Mathf.Tan(fov * Mathf.Deg2Rad * 0.5f);
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = f / aspect;
-			m.m11 = f;
-			m.m22 = (zFar + zNear) / (zNear - zFar);
-			m.m23 = 2f * zFar * zNear / (zNear - zFar);
-			m.m32 = -1f;
-			return m;
-		}
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Matrix4x4)) return false;
-			Matrix4x4 m = (Matrix4x4)other;
-			for (int i = 0; i < 16; i++) if (!this[i].Equals(m[i])) return false;
-			return true;
-		}
-
-		public override int GetHashCode()
-		{
-			return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
 		}
 
 		public override string ToString() { return ToString("F5"); }

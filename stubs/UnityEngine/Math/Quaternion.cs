@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Quaternion (the engine is not here).
-using System;
-
 namespace UnityEngine
 {
 	public struct Quaternion
@@ -20,41 +18,7 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-		public void Set(float new_x, float new_y, float new_z, float new_w)
-		{
-			x = new_x;
-			y = new_y;
-			z = new_z;
-			w = new_w;
-		}
 
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
@@ -67,10 +31,6 @@ namespace UnityEngine
 				return new Quaternion(x / mag, y / mag, z / mag, w / mag);
 			}
 		}
-
-		public void Normalize() { this = normalized; }
-
-		public static Quaternion Normalize(Quaternion q) { return q.normalized; }
 
 		public static Quaternion Inverse(Quaternion rotation)
 		{
@@ -87,16 +47,6 @@ namespace UnityEngine
 			float half = angle * Mathf.Deg2Rad * 0.5f;
 			float s = Mathf.Sin(half);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, Mathf.Cos(half));
-		}
-
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = normalized;
-			if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = 2f * Mathf.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float s = Mathf.Sqrt(Mathf.Max(0f, 1f - q.w * q.w));
-			if (s < 0.0001f) axis = Vector3.right;
-			else axis = new Vector3(q.x / s, q.y / s, q.z / s);
 		}
 
 		// Rotates z degrees about z, then x degrees about x, then y degrees about y.
@@ -151,8 +101,6 @@ namespace UnityEngine
 			return a;
 		}
 
-		public void SetEulerAngles(float x, float y, float z) { this = Euler(x, y, z); }
-
 		// The rotation taking the unit axes to the orthonormal columns right, up, forward.
 		static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
 		{
@@ -184,16 +132,6 @@ namespace UnityEngine
 			return q.normalized;
 		}
 
-		internal static Quaternion FromMatrix(Matrix4x4 m)
-		{
-			Vector3 r = new Vector3(m.m00, m.m10, m.m20).normalized;
-			Vector3 u = new Vector3(m.m01, m.m11, m.m21).normalized;
-			Vector3 f = new Vector3(m.m02, m.m12, m.m22).normalized;
-			return FromBasis(r, u, f);
-		}
-
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
 		// Forward goes along +z, up as near the given up as it can.
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
@@ -205,9 +143,6 @@ namespace UnityEngine
 			Vector3 u = Vector3.Cross(f, r);
 			return FromBasis(r, u, f);
 		}
-
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
 		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
@@ -227,8 +162,6 @@ namespace UnityEngine
 			Vector3 c = Vector3.Cross(a, b);
 			return new Quaternion(c.x, c.y, c.z, 1f + d).normalized;
 		}
-
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
 
 		// Angle in degrees between two rotations.
 		public static float Angle(Quaternion a, Quaternion b)
@@ -250,37 +183,6 @@ namespace UnityEngine
 				from.z + (to.z - from.z) * t,
 				from.w + (to.w - from.w) * t);
 			return q.normalized;
-		}
-
-		public static Quaternion Slerp(Quaternion from, Quaternion to, float t) { return SlerpUnclamped(from, to, Mathf.Clamp01(t)); }
-
-		public static Quaternion SlerpUnclamped(Quaternion from, Quaternion to, float t)
-		{
-			from = from.normalized;
-			to = to.normalized;
-			float d = Dot(from, to);
-			if (d < 0f)
-			{
-				to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
-				d = -d;
-			}
-			if (d > 0.9995f) return LerpUnclamped(from, to, t);
-			float theta = Mathf.Acos(Mathf.Clamp(d, -1f, 1f));
-			float sin = Mathf.Sin(theta);
-			float wa = Mathf.Sin((1f - t) * theta) / sin;
-			float wb = Mathf.Sin(t * theta) / sin;
-			return new Quaternion(
-				from.x * wa + to.x * wb,
-				from.y * wa + to.y * wb,
-				from.z * wa + to.z * wb,
-				from.w * wa + to.w * wb).normalized;
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f) return to;
-			return SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
 		}
 
 		// lhs * rhs applies rhs first, then lhs.

@@ -19,10 +19,6 @@ namespace UnityEngine
 		// Always kept at unit length.
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
 
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-
 		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
-
-		public string ToString(string format) { return "Origin: " + m_Origin.ToString(format) + ", Dir: " + m_Direction.ToString(format); }
 	}
 }
