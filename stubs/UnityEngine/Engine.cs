@@ -67,21 +67,6 @@ namespace UnityEngine
 			ProcessDestroys();
 		}
 
-		// Runs build inside a loading scope: objects it creates get Awake and OnEnable when it
-		// returns, once their fields are set, as objects of a scene do.
-		public static void Build(Action build)
-		{
-			loadingDepth++;
-			try
-			{
-				build();
-			}
-			finally
-			{
-				EndLoading();
-			}
-		}
-
 		// Runs frames of 1/60 s for the given seconds of game time.
 		public static void Run(float seconds)
 		{
