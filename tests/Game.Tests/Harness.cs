@@ -17,6 +17,19 @@ public abstract class Harness : IDisposable {
 	protected readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 	protected Server Server;
 
+	// What the stand-in server serves for other paths: the remote config under config/.
+	protected static readonly string ServerFiles = FindFiles();
+
+	static string FindFiles () {
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent) {
+			string files = Path.Combine(d.FullName, "stubs", "GapiServer", "files");
+			if (Directory.Exists(files)) {
+				return files;
+			}
+		}
+		throw new DirectoryNotFoundException("stubs/GapiServer/files");
+	}
+
 	protected Harness () {
 		Scenes.RegisterAll();
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);

@@ -14,19 +14,7 @@ using zenrara;
 
 public class MenuTests : Harness {
 
-	// What the stand-in server serves: the remote config under config/.
-	static readonly string Files = FindFiles();
 	string configFolder;
-
-	static string FindFiles () {
-		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent) {
-			string files = Path.Combine(d.FullName, "stubs", "GapiServer", "files");
-			if (Directory.Exists(files)) {
-				return files;
-			}
-		}
-		throw new DirectoryNotFoundException("stubs/GapiServer/files");
-	}
 
 	public MenuTests () {
 		LocalizationManager.Reset();
@@ -50,7 +38,7 @@ public class MenuTests : Harness {
 	}
 
 	void ChangeConfig (string from, string to) {
-		string text = File.ReadAllText(Path.Combine(Files, "config", "desktop.json"));
+		string text = File.ReadAllText(Path.Combine(ServerFiles, "config", "desktop.json"));
 		Assert.Contains(from, text);
 		File.WriteAllText(Path.Combine(configFolder, "config", "desktop.json"), text.Replace(from, to));
 	}
@@ -87,7 +75,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void TheLoadingBarFillsAndTheMenuSceneOpensOnTheMainMenu () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		Load("preloader");
 		UISlider bar = GameObject.Find("Preloader/Slider").GetComponent<UISlider>();
 
@@ -104,7 +92,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void StoryIsOnWolfoutOpensAtThreeStoryLevelsTheWebShowsTheSignedInNameAndMobileItsLinks () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 
 		Assert.True(GameObject.Find("Story").GetComponent<UIButton>().isEnabled);
@@ -128,7 +116,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void TheConfigComesFromTheServerThenFromItsCacheThenFromTheLocalCopy () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 		Assert.Equal(7, ConfigModule());
 		Assert.Contains("\"module\": 7", PlayerPrefs.GetString("EVLEDEXConfig"));
@@ -176,7 +164,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void TheOverlayButtonsGoBackHomeToSettingsInstructionsAndPause () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		ZenraRaManager manager = StartGame();
 		Assert.True(Shown("Settings") && Shown("Mute"));
 		Assert.False(Shown("Back") || Shown("Pause") || Shown("Instructions"));
@@ -221,7 +209,7 @@ public class MenuTests : Harness {
 	[Fact]
 	public void TheParentGateOpensItsMenuOnASwipeAndCloseLeavesItShut () {
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
-		StartServer(Files);
+		StartServer(ServerFiles);
 		ZenraRaManager manager = StartGame();
 
 		Click("MoreGames");
@@ -245,7 +233,7 @@ public class MenuTests : Harness {
 	[Fact]
 	public void PrivacyMoreGamesVisitAndContactOpenTheirLinksThroughTheGate () {
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 		StringWriter output = new StringWriter();
 		TextWriter console = Console.Out;
@@ -268,7 +256,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void MuteAllMusicAndEffectsAndTheMuteIsKeptForTheNextStart () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 		SoundManager sound = SoundManager.Instance;
 		AudioSource music = GameObject.Find("Music Channel 1").GetComponent<AudioSource>();
@@ -301,7 +289,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void EachLanguageScriptSwitchesTheLabelsAndAnUnknownLanguageIsIgnored () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 		UILabel story = GameObject.Find("Story/Label").GetComponent<UILabel>();
 		Click("Settings");
@@ -324,7 +312,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void WhileStatsAreOffNoEventReachesThePageAndTheChoiceIsSaved () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 		Click("Stats");
 		Assert.True(Shown("On"));
@@ -349,7 +337,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void TheMenusPagesAndActionsReachThePage () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 		Assert.Contains(Events(), e => e.Contains("{\"actionType\":\"game_loaded\",\"actionName\":\"true\",\"additionalParams\":{\"game_entry_point\":\"main\""));
 		Assert.Equal("cbbc.wolfblood.shadow_runners.game.page", WebPage.Countername);
@@ -360,7 +348,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void TheAchievementsScreenListsTheLocalAchievementsWithTheAwardedOnesOn () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 		AchievementManager.Instance.AddValue("smash10", 10);
 
@@ -373,7 +361,7 @@ public class MenuTests : Harness {
 
 	[Fact]
 	public void TheLeaderboardFillsItsRowsFromTheServerAndHidesTheSpareOnes () {
-		StartServer(Files);
+		StartServer(ServerFiles);
 		StartGame();
 		P3EVLEDEXEvreNexManager.Instance.SendScore(1234);
 		Engine.Run(1f);

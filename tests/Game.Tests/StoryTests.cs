@@ -101,7 +101,7 @@ public class StoryTests : Harness {
 	// module is cut back to it.
 	[Fact]
 	public void TxLevelsOpenAsFarAsTheModule () {
-		StartServer(FindFiles());
+		StartServer(ServerFiles);
 		PlayerPrefs.SetInt(Globals.TX_LEVELS_UNLOCKED, 3);
 		StartGame();
 		Assert.Equal(7, EVLEDEXConfigManager.Instance.GetAppSpecific()["module"].AsInt);
@@ -120,16 +120,6 @@ public class StoryTests : Harness {
 		Assert.Equal(7, PlayerPrefs.GetInt(Globals.TX_LEVELS_UNLOCKED));
 		Assert.Equal(1f, GameObject.Find("Level 17").transform.localScale.x);
 		Assert.True(Enabled(17));
-	}
-
-	static string FindFiles () {
-		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent) {
-			string files = Path.Combine(d.FullName, "stubs", "GapiServer", "files");
-			if (Directory.Exists(files)) {
-				return files;
-			}
-		}
-		throw new DirectoryNotFoundException("stubs/GapiServer/files");
 	}
 
 	[Fact]
