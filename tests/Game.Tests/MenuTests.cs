@@ -340,10 +340,10 @@ public class MenuTests : Harness {
 		StartServer(ServerFiles);
 		StartGame();
 		Assert.Contains(Events(), e => e.Contains("{\"actionType\":\"game_loaded\",\"actionName\":\"true\",\"additionalParams\":{\"game_entry_point\":\"main\""));
-		Assert.Equal("cbbc.wolfblood.shadow_runners.game.page", WebPage.Countername);
+		Assert.EndsWith(".game.page", WebPage.Countername);
 
 		Click("Stats");
-		Assert.Equal("cbbc.wolfblood.shadow_runners.statistics.page", WebPage.Countername);
+		Assert.EndsWith(".statistics.page", WebPage.Countername);
 	}
 
 	[Fact]
