@@ -1,7 +1,5 @@
 // Issue D: the endless run ("wolfout"), started from the main menu through wolf select and Play
 // as a player would, driven by gestures through SwipeGestures; then the rules it rests on.
-using System;
-using System.IO;
 using System.Linq;
 using achievements;
 using UnityEngine;
@@ -10,56 +8,28 @@ using zenrara;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// What the wolf select and endless tests share: starting the game, clicks, gestures and a run.
+// What the wolf select and endless tests share: starting the game with progress, gestures and a run.
 public abstract class WolfoutHarness : Harness {
-
-	// What the game logs (Debug goes to the console).
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter console = Console.Out;
 
 	protected WolfoutHarness () {
 		I2.Loc.LocalizationManager.Reset();
 		StartServer();
-		Console.SetOut(log);
-	}
-
-	public override void Dispose () {
-		Console.SetOut(console);
-		base.Dispose();
 	}
 
 	protected void AssertNoException () {
-		Assert.DoesNotContain("Exception:", log.ToString());
+		Assert.DoesNotContain("Exception:", Log.ToString());
 	}
 
 	// Starts the game once, sets the progress a player would have (three story levels by default,
 	// the wolf select tutorial seen) and starts it again; ends on the main menu.
-	protected static void StartGame (int storyLevels = 3, bool tutorialSeen = true, int scent = 0) {
-		for (int start = 0; start < 2; start++) {
-			Load("preloader");
-			Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
-			Engine.Run(1f);
-			if (start == 0) {
-				PlayerPrefs.SetInt("Story_Levels_Complete", storyLevels);
-				PlayerPrefs.SetInt("Tutorial_WolfSelect_Complete", tutorialSeen ? 1 : 0);
-				PlayerPrefs.SetInt("wolfpack_scent", scent);
-				PlayerPrefs.Save();
-				Engine.Reset();
-			}
-		}
-	}
-
-	protected static void Click (string name) {
-		Assert.True(UIClick.Send(GameObject.Find(name)), "click " + name);
-		Engine.Run(1f);
-	}
-
-	protected static bool Shown (string name) {
-		return GameObject.Find(name) != null;
-	}
-
-	protected static string Text (string name) {
-		return GameObject.Find(name).GetComponent<UILabel>().text;
+	protected static void StartWithProgress (int storyLevels = 3, bool tutorialSeen = true, int scent = 0) {
+		StartGame();
+		PlayerPrefs.SetInt("Story_Levels_Complete", storyLevels);
+		PlayerPrefs.SetInt("Tutorial_WolfSelect_Complete", tutorialSeen ? 1 : 0);
+		PlayerPrefs.SetInt("wolfpack_scent", scent);
+		PlayerPrefs.Save();
+		Engine.Reset();
+		StartGame();
 	}
 
 	// A swipe across the middle of the screen, through Input, until just after its release.
@@ -77,7 +47,7 @@ public abstract class WolfoutHarness : Harness {
 	// Main menu, Wolfout, wolf select, Play; returns the wolf once it runs.
 	protected static Player StartRun (int storyLevels = 3) {
 		Random.seed = 1;
-		StartGame(storyLevels);
+		StartWithProgress(storyLevels);
 		Click("Wolfout");
 		Click("Play");
 		Assert.True(RunUntil(() => GameManagerEndless.Instance != null && GameManager.Instance.player.fsm != null
@@ -331,7 +301,7 @@ public class EndlessTests : WolfoutHarness {
 
 	[Fact]
 	public void LivesComeFromTheWolfsAndTheBoughtStrength () {
-		StartGame(12, scent: 500);
+		StartWithProgress(12, scent: 500);
 		Click("Wolfout");
 		for (int page = 0; page < 5; page++) {
 			Swipe(Vector2.left);

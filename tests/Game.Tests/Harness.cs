@@ -1,6 +1,7 @@
 // Shared ground for the tests: the engine stand-in is static, as Unity's is, so tests run one at a
-// time, each from a reset engine, a clean web page, its own PlayerPrefs file and cleared GAPI
-// statics; a test that needs the stand-in GAPI server starts it here on a free loopback port.
+// time, each from a reset engine, a clean web page, its own PlayerPrefs file, cleared GAPI statics
+// and the console captured; a test that needs the stand-in GAPI server starts it here on a free
+// loopback port.
 using System;
 using System.IO;
 using System.Reflection;
@@ -8,7 +9,9 @@ using System.Threading;
 using GAPI;
 using GapiStandIn;
 using UnityEngine;
+using wellevio.evledex;
 using Xunit;
+using zenrara;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -16,6 +19,10 @@ public abstract class Harness : IDisposable {
 
 	protected readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 	protected Server Server;
+
+	// What the game logs (Debug goes to the console).
+	protected readonly StringWriter Log = new StringWriter();
+	readonly TextWriter console = Console.Out;
 
 	// What the stand-in server serves for other paths: the remote config under config/.
 	protected static readonly string ServerFiles = FindFiles();
@@ -34,6 +41,8 @@ public abstract class Harness : IDisposable {
 		Scenes.RegisterAll();
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);
 		Environment.SetEnvironmentVariable("WWW_BASE", null);
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+		Console.SetOut(Log);
 		Engine.Reset();
 		WebPage.Reset();
 		foreach (FieldInfo f in typeof(EvreNex).GetFields(BindingFlags.Public | BindingFlags.Static)) {
@@ -56,6 +65,33 @@ public abstract class Harness : IDisposable {
 		Engine.Step(1f / 60f);
 	}
 
+	// From the preloader until the menu scene shows the main menu.
+	protected static ZenraRaManager StartGame () {
+		Load("preloader");
+		return WaitForMenus();
+	}
+
+	// Runs until the menu scene is loaded with the config in, then a second for the menus to move.
+	protected static ZenraRaManager WaitForMenus () {
+		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background" && EVLEDEXConfigManager.Instance.Config != null));
+		Engine.Run(1f);
+		return ZenraRaManager.Instance;
+	}
+
+	// Clicks the active object of that name and lets the menus move.
+	protected static void Click (string name) {
+		Assert.True(UIClick.Send(GameObject.Find(name)), "click " + name);
+		Engine.Run(1f);
+	}
+
+	protected static bool Shown (string name) {
+		return GameObject.Find(name) != null;
+	}
+
+	protected static string Text (string name) {
+		return GameObject.Find(name).GetComponent<UILabel>().text;
+	}
+
 	// Runs frames until the condition holds, at most maxFrames; returns whether it held.
 	protected static bool RunUntil (Func<bool> condition, int maxFrames = 600) {
 		for (int i = 0; i < maxFrames && !condition(); i++) {
@@ -75,7 +111,9 @@ public abstract class Harness : IDisposable {
 
 	public virtual void Dispose () {
 		Engine.Reset();
+		Console.SetOut(console);
 		Environment.SetEnvironmentVariable("WWW_BASE", null);
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
 		if (Server != null) {
 			Server.Stop();
 		}

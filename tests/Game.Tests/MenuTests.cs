@@ -18,12 +18,10 @@ public class MenuTests : Harness {
 
 	public MenuTests () {
 		LocalizationManager.Reset();
-		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
 	}
 
 	public override void Dispose () {
 		base.Dispose();
-		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
 		if (configFolder != null) {
 			Directory.Delete(configFolder, true);
 		}
@@ -47,28 +45,6 @@ public class MenuTests : Harness {
 		return EVLEDEXConfigManager.Instance.Config["app-specific"]["module"].AsInt;
 	}
 
-	// From the preloader until the menu scene shows the main menu and the config is in.
-	static ZenraRaManager StartGame () {
-		Load("preloader");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background" && EVLEDEXConfigManager.Instance.Config != null));
-		Engine.Run(1f);
-		return ZenraRaManager.Instance;
-	}
-
-	// Clicks the active object of that name and lets the menus move.
-	static void Click (string name) {
-		Assert.True(UIClick.Send(GameObject.Find(name)), "click " + name);
-		Engine.Run(1f);
-	}
-
-	static bool Shown (string name) {
-		return GameObject.Find(name) != null;
-	}
-
-	static string Text (string name) {
-		return GameObject.Find(name).GetComponent<UILabel>().text;
-	}
-
 	static string[] Events () {
 		return WebPage.Calls.Where(c => c.StartsWith("gapiUnityCall(gapiActionEvent, ")).ToArray();
 	}
@@ -82,8 +58,7 @@ public class MenuTests : Harness {
 		Assert.Equal(0f, bar.value);
 		Assert.True(RunUntil(() => bar.value == 1f));
 		Assert.Equal("preloader", Application.loadedLevelName);
-		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
-		Engine.Run(1f);
+		WaitForMenus();
 		Assert.False(Shown("Preloader"));
 		Assert.Equal("Menu - MainMenu", ZenraRaManager.Instance.CurrentMenu.name);
 		Assert.Equal(new[] { "Menu - MainMenu" }, GameObject.FindGameObjectsWithTag("ZenraRaMenu").Select(m => m.name));
@@ -200,8 +175,7 @@ public class MenuTests : Harness {
 		Assert.All(music, a => Assert.False(a.audio.mute));
 		Click("Pause");
 		Click("Home");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
-		Engine.Run(1f);
+		WaitForMenus();
 		Assert.True(Shown("Menu - MainMenu"));
 		Assert.Equal(1f, Time.timeScale);
 	}
@@ -235,23 +209,16 @@ public class MenuTests : Harness {
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
 		StartServer(ServerFiles);
 		StartGame();
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try {
-			foreach (string button in new[] { "Visit", "Privacy", "FullPolicy", "Contact", "Back", "MoreGames", "AppStore" }) {
-				Click(button);
-				if (Shown("Menu - ParentGate")) {
-					Click("Menu - ParentGate");
-				}
+		foreach (string button in new[] { "Visit", "Privacy", "FullPolicy", "Contact", "Back", "MoreGames", "AppStore" }) {
+			Click(button);
+			if (Shown("Menu - ParentGate")) {
+				Click("Menu - ParentGate");
 			}
-		} finally {
-			Console.SetOut(console);
 		}
 
 		Assert.Equal(new[] { "http://www.kidschannel.example/kids", "http://www.kidschannel.example/kids/privacy",
 			"http://www.kidschannel.example/kids/articles/contact-us", "http://play.store.example/apps/kidschannel" },
-			output.ToString().Split('\n').Where(l => l.StartsWith("OpenURL: ")).Select(l => l.Substring(9).Trim()));
+			Log.ToString().Split('\n').Where(l => l.StartsWith("OpenURL: ")).Select(l => l.Substring(9).Trim()));
 	}
 
 	[Fact]

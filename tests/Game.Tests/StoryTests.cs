@@ -28,17 +28,6 @@ public class StoryTests : Harness {
 		PlayerPrefs.SetInt(Globals.STORY_LEVELS_COMPLETE, levels);
 	}
 
-	static void StartGame () {
-		Load("preloader");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background" && EVLEDEXConfigManager.Instance.Config != null));
-		Engine.Run(1f);
-	}
-
-	static void Click (string name) {
-		Assert.True(UIClick.Send(GameObject.Find(name)), "click " + name);
-		Engine.Run(1f);
-	}
-
 	static GameObject Child (string parent, string child) {
 		return GameObject.Find(parent).transform.Find(child).gameObject;
 	}
@@ -53,7 +42,7 @@ public class StoryTests : Harness {
 
 	static Player Wolf { get { return GameManager.Instance.player; } }
 	static bool Paused { get { return Time.timeScale == 0f; } }
-	static bool ResultsShown { get { return GameObject.Find("Menu - Results") != null; } }
+	static bool ResultsShown { get { return Shown("Menu - Results"); } }
 
 	// Map → the level's button → its cutscene, skipped → the level, its wolf about to run.
 	static void EnterLevel (int level) {
@@ -127,7 +116,7 @@ public class StoryTests : Harness {
 		StartGame();
 		Click("Story");
 		Click("Level 1");
-		Assert.True(RunUntil(() => GameObject.Find("SpeechBubble0") != null));
+		Assert.True(RunUntil(() => Shown("SpeechBubble0")));
 		Assert.Equal("cutscene1a", Application.loadedLevelName);
 		Engine.Step(1f / 60f);
 		TextMesh line = GameObject.Find("SpeechBubble0").GetComponentInChildren<TextMesh>();
@@ -135,7 +124,7 @@ public class StoryTests : Harness {
 		Assert.Equal((line.text.Length * 0.05f + 0.8f) * 2f, GameObject.Find("SpeechBubble0/Bubble").transform.localScale.x, 3);
 		Assert.True(RunUntil(() => Paused));
 		UIClick.Send(GameObject.Find("NextButton"));
-		Assert.True(RunUntil(() => GameObject.Find("SpeechBubble1") != null));
+		Assert.True(RunUntil(() => Shown("SpeechBubble1")));
 		Assert.Null(GameObject.Find("SpeechBubble0"));
 		Assert.True(RunUntil(() => Paused));
 		UIClick.Send(GameObject.Find("NextButton"));
@@ -159,16 +148,14 @@ public class StoryTests : Harness {
 		Click("Level 1");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "cutscene1a"));
 		Click("Back");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
-		Engine.Run(1f);
+		WaitForMenus();
 		Assert.Null(GameObject.FindGameObjectWithTag("CutsceneManager"));
 		Assert.NotNull(GameObject.Find("Menu - MapLevelSelect"));
 
 		Click("Level 1");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "cutscene1a"));
 		Click("Home");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
-		Engine.Run(1f);
+		WaitForMenus();
 		Assert.Null(GameObject.FindGameObjectWithTag("CutsceneManager"));
 		Assert.NotNull(GameObject.Find("Menu - MainMenu"));
 	}
@@ -194,7 +181,7 @@ public class StoryTests : Harness {
 		Assert.Equal(1, AchievementManager.Instance.GetValue("complete-2-stamp-level"));
 
 		Click("Continue");
-		Assert.True(RunUntil(() => GameObject.Find("Menu - MapLevelSelect") != null));
+		Assert.True(RunUntil(() => Shown("Menu - MapLevelSelect")));
 		Engine.Run(1f);
 		Assert.True(Enabled(2));
 		Assert.False(Enabled(3));
@@ -294,7 +281,7 @@ public class StoryTests : Harness {
 		Assert.Equal("WELL DONE!", Text("TutorialPopup/Panel", "Title"));
 		Assert.False(ResultsShown);
 		Click("Close");
-		Assert.True(RunUntil(() => GameObject.Find("Menu - MainMenu") != null));
+		Assert.True(RunUntil(() => Shown("Menu - MainMenu")));
 		Assert.False(Globals.isTutorial);
 	}
 }

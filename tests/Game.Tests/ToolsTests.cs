@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Splinecreator;
@@ -212,8 +211,7 @@ public class ToolsTests : Harness {
 		Assert.Equal(1, manager.audio.volume);
 
 		// A cutscene's speech, with the persistent UI's sound manager.
-		Load("preloader");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
+		StartGame();
 		Load("cutscene1a");
 		Engine.Run(0.6f);
 		AudioSource speech = GameObject.Find("SpeechAudioSource").audio;
@@ -227,88 +225,74 @@ public class ToolsTests : Harness {
 
 	[Fact]
 	public void SceneEffectsChangeTheToolsScene () {
-		StringWriter log = new StringWriter();
-		TextWriter stdout = Console.Out;
-		Console.SetOut(log);
-		try {
-			Load("tools");
-			// Given the wolf on its lanes, as a game manager's Start does.
-			GameManager game = GameManager.Instance;
-			LanesManager lanes = game.lanesmanager = Find<LanesManagerStory>();
-			lanes.Loading();
-			game.player = Find<Player>();
-			game.player.nextWaypoint = lanes.GetWayPoint(0, true);
-			Input.QueueTap(new Vector2(Screen.width / 2, Screen.height / 2));
-			Engine.Run(1.5f);
+		Load("tools");
+		// Given the wolf on its lanes, as a game manager's Start does.
+		GameManager game = GameManager.Instance;
+		LanesManager lanes = game.lanesmanager = Find<LanesManagerStory>();
+		lanes.Loading();
+		game.player = Find<Player>();
+		game.player.nextWaypoint = lanes.GetWayPoint(0, true);
+		Input.QueueTap(new Vector2(Screen.width / 2, Screen.height / 2));
+		Engine.Run(1.5f);
 
-			Vector3 ahead = lanes.GetWayPointAheadOfCurrentWaypoint(0, 4);
-			AssertNear(ahead + new Vector3(0, 3, 0), GameObject.Find("Mist").transform.position);
-			AssertNear(new Vector3(0, 5, 4), GameObject.Find("Shadow").transform.position);
-			Assert.Equal(90 * Time.time, GameObject.Find("Spinner").transform.eulerAngles.y, 2);
-			Assert.Equal(2 * Time.time, GameObject.Find("Mover").transform.position.z, 3);
-			Assert.Equal(0.5f * Time.fixedTime, Find<UVScrolling>().scrollingMaterial.mainTextureOffset.x, 4);
-			Assert.Equal(0.5f * Time.time, GameObject.Find("Signal").renderer.material.mainTextureOffset.x, 4);
-			Assert.Equal(15, GameObject.Find("Blur").renderer.material.GetFloat("_blurSizeXY"));
-			// The light's origin, doubled, lands on the right edge of its 80 wide box.
-			Matrix4x4 light = ((Dictionary<string, Matrix4x4>)typeof(Shader).GetField("globalMatrices", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))["_LightMatrixe0"];
-			Assert.Equal(1, light.MultiplyPoint(Vector3.zero).x, 4);
-			Assert.DoesNotContain(Vector3.one, GameObject.Find("Wobble").GetComponent<MeshFilter>().sharedMesh.vertices);
-			Renderer sparks = GameObject.Find("Sparks").renderer;
-			Assert.Equal("Foreground3", sparks.sortingLayerName + sparks.sortingOrder);
-			GameObject triggerbox = GameObject.Find("Triggerbox");
-			Assert.Null(triggerbox.renderer);
-			Assert.Null(triggerbox.GetComponent<MeshFilter>());
-			Assert.NotNull(triggerbox.collider);
-			Assert.False(GameObject.Find("Button").GetComponent<UIButton>().isEnabled);
-			UILabel fps = GameObject.Find("FPS").GetComponent<UILabel>();
-			Assert.Equal("60.00 FPS", fps.text);
-			Assert.Equal(Color.green, fps.color);
-			Camera viewport = GameObject.Find("Viewport").camera;
-			Assert.Equal(new float[] { 0.25f, 0.25f, 0.5f, 0.5f, 5 }, new float[] { viewport.rect.x, viewport.rect.y, viewport.rect.width, viewport.rect.height, viewport.orthographicSize }.Select(f => (float)Math.Round(f, 4)));
-			Assert.Equal(7, GameObject.Find("UICamera").camera.orthographicSize);
+		Vector3 ahead = lanes.GetWayPointAheadOfCurrentWaypoint(0, 4);
+		AssertNear(ahead + new Vector3(0, 3, 0), GameObject.Find("Mist").transform.position);
+		AssertNear(new Vector3(0, 5, 4), GameObject.Find("Shadow").transform.position);
+		Assert.Equal(90 * Time.time, GameObject.Find("Spinner").transform.eulerAngles.y, 2);
+		Assert.Equal(2 * Time.time, GameObject.Find("Mover").transform.position.z, 3);
+		Assert.Equal(0.5f * Time.fixedTime, Find<UVScrolling>().scrollingMaterial.mainTextureOffset.x, 4);
+		Assert.Equal(0.5f * Time.time, GameObject.Find("Signal").renderer.material.mainTextureOffset.x, 4);
+		Assert.Equal(15, GameObject.Find("Blur").renderer.material.GetFloat("_blurSizeXY"));
+		// The light's origin, doubled, lands on the right edge of its 80 wide box.
+		Matrix4x4 light = ((Dictionary<string, Matrix4x4>)typeof(Shader).GetField("globalMatrices", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))["_LightMatrixe0"];
+		Assert.Equal(1, light.MultiplyPoint(Vector3.zero).x, 4);
+		Assert.DoesNotContain(Vector3.one, GameObject.Find("Wobble").GetComponent<MeshFilter>().sharedMesh.vertices);
+		Renderer sparks = GameObject.Find("Sparks").renderer;
+		Assert.Equal("Foreground3", sparks.sortingLayerName + sparks.sortingOrder);
+		GameObject triggerbox = GameObject.Find("Triggerbox");
+		Assert.Null(triggerbox.renderer);
+		Assert.Null(triggerbox.GetComponent<MeshFilter>());
+		Assert.NotNull(triggerbox.collider);
+		Assert.False(GameObject.Find("Button").GetComponent<UIButton>().isEnabled);
+		UILabel fps = GameObject.Find("FPS").GetComponent<UILabel>();
+		Assert.Equal("60.00 FPS", fps.text);
+		Assert.Equal(Color.green, fps.color);
+		Camera viewport = GameObject.Find("Viewport").camera;
+		Assert.Equal(new float[] { 0.25f, 0.25f, 0.5f, 0.5f, 5 }, new float[] { viewport.rect.x, viewport.rect.y, viewport.rect.width, viewport.rect.height, viewport.orthographicSize }.Select(f => (float)Math.Round(f, 4)));
+		Assert.Equal(7, GameObject.Find("UICamera").camera.orthographicSize);
 
-			// Lightning flashes the cookie light, then fades it back.
-			Light cookie = Find<Light>();
-			Assert.True(RunUntil(() => cookie.intensity == 6, 3000));
-			Assert.True(RunUntil(() => cookie.intensity < 6 && cookie.intensity > 1));
-		}
-		finally {
-			Console.SetOut(stdout);
-		}
-		Assert.Contains("Quality level: 0", log.ToString());
-		Assert.DoesNotContain("Exception", log.ToString());
+		// Lightning flashes the cookie light, then fades it back.
+		Light cookie = Find<Light>();
+		Assert.True(RunUntil(() => cookie.intensity == 6, 3000));
+		Assert.True(RunUntil(() => cookie.intensity < 6 && cookie.intensity > 1));
+		Assert.Contains("Quality level: 0", Log.ToString());
+		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]
 	public void MenuBackgroundHowlsAnimatesAndSlidesWithTheMenusAndInstructionsShowTheMobileImages () {
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
-		try {
-			Load("preloader");
-			Assert.True(RunUntil(() => Application.loadedLevelName == "menu_background"));
-			ParticleSystem breath = GameObject.Find("BreathParticles").particleSystem;
-			Assert.True(RunUntil(() => breath.isPlaying));
-			Assert.True(GameObject.Find("Wolf").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("HowlTrigger"));
-			Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == "howl");
-			Engine.Run(1.5f);
-			Assert.InRange(GameObject.Find("Bird 0").GetComponent<Animator>().GetFloat("Delay"), 0.001f, 2);
+		StartGame();
+		ParticleSystem breath = GameObject.Find("BreathParticles").particleSystem;
+		Assert.True(RunUntil(() => breath.isPlaying));
+		Assert.True(GameObject.Find("Wolf").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("HowlTrigger"));
+		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == "howl");
+		Engine.Run(1.5f);
+		Assert.InRange(GameObject.Find("Bird 0").GetComponent<Animator>().GetFloat("Delay"), 0.001f, 2);
 
-			Transform camera = GameObject.Find("Background Camera").transform;
-			UIClick.Send(GameObject.Find("Story"));
-			Engine.Run(1.2f);
-			Assert.Equal(5, camera.position.x, 3);
-			UIClick.Send(GameObject.Find("Back"));
-			Engine.Run(1.2f);
-			Assert.Equal(0, camera.position.x, 3);
+		Transform camera = GameObject.Find("Background Camera").transform;
+		UIClick.Send(GameObject.Find("Story"));
+		Engine.Run(1.2f);
+		Assert.Equal(5, camera.position.x, 3);
+		UIClick.Send(GameObject.Find("Back"));
+		Engine.Run(1.2f);
+		Assert.Equal(0, camera.position.x, 3);
 
-			UIClick.Send(GameObject.Find("InstructionsMobile"));
-			Engine.Run(0.5f);
-			Assert.NotNull(GameObject.Find("Mobile"));
-			Assert.Null(GameObject.Find("Desktop"));
-			Assert.True(GameObject.Find("Prev").GetComponent<UIButton>().isEnabled && GameObject.Find("Next").GetComponent<UIButton>().isEnabled);
-		}
-		finally {
-			Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
-		}
+		UIClick.Send(GameObject.Find("InstructionsMobile"));
+		Engine.Run(0.5f);
+		Assert.NotNull(GameObject.Find("Mobile"));
+		Assert.Null(GameObject.Find("Desktop"));
+		Assert.True(GameObject.Find("Prev").GetComponent<UIButton>().isEnabled && GameObject.Find("Next").GetComponent<UIButton>().isEnabled);
 	}
 
 	// The camera's turn over each of the next frames, in degrees.

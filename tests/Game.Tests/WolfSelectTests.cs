@@ -15,7 +15,7 @@ public class WolfSelectTests : WolfoutHarness {
 
 	[Fact]
 	public void PagesTurnBySwipeStoryProgressUnlocksWolvesPlayOnlyOnAnUnlockedOneTheBarsShowBothLevelsAndTheTutorialShowsOnce () {
-		StartGame(6, tutorialSeen: false);
+		StartWithProgress(6, tutorialSeen: false);
 		Click("Wolfout");
 		Assert.True(Shown("Tutorial1") && !Shown("Tutorial2"));
 		Click("Tutorial Next");
@@ -46,7 +46,7 @@ public class WolfSelectTests : WolfoutHarness {
 
 	[Fact]
 	public void BuyingAnAffordableSkillSpendsScentAndIsKeptOneTooDearOrAtItsLimitOpensTheNoMoneyPopup () {
-		StartGame(scent: 300);
+		StartWithProgress(scent: 300);
 		Click("Wolfout");
 		Assert.Equal("300", Text("ScentValue"));
 		Click("Upgrade Moon_Path");
@@ -68,9 +68,7 @@ public class WolfSelectTests : WolfoutHarness {
 		PlayerPrefs.SetInt("wolfpack_scent", 5000);
 		PlayerPrefs.Save();
 		Engine.Reset();
-		Load("preloader");
-		Assert.True(RunUntil(() => Shown("Wolfout")));
-		Engine.Run(1f);
+		StartGame();
 		Click("Wolfout");
 		Assert.Equal(("5000", (6, 2, 0), (6, 5, 0)), (Text("ScentValue"), Dots("Moon_Path"), Dots("Shadow_Shield")));
 		Click("Upgrade Shadow_Shield");
