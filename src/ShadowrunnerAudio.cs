@@ -233,7 +233,7 @@ public class ShadowrunnerAudio : MonoBehaviour {
 	private void SetMuteAll(bool val)
 	{
 		// The argument is ignored whenever a sound manager exists; its current flags decide. The
-		// same holds in the two setters below.
+		// same holds in SetMuteSFX below.
 		if(SoundManager.Instance!=null)
 			val=SoundManager.Instance.IsMute;
 		

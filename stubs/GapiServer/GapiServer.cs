@@ -19,32 +19,24 @@ using Org.BouncyCastle.Crypto.Parameters;
 namespace GapiStandIn
 {
 	/// <summary>
-	/// The signed-in player and the secrets the client signs with. Defaults come from the
-	/// environment (GAPI_USER_ID, GAPI_UDN, GAPI_SECRET, GAPI_PARENT_SECRET, GAPI_IDCTA_ID).
+	/// The signed-in player (its id from GAPI_USER_ID, as the page stand-in) and the secrets the
+	/// client signs with.
 	/// </summary>
 	public class Settings
 	{
-		public string UserId = Env("GAPI_USER_ID", "standin-user");
-		public string DisplayName = Env("GAPI_UDN", "StandInPlayer");
+		public string UserId = Environment.GetEnvironmentVariable("GAPI_USER_ID") ?? "standin-user";
+		public string DisplayName = "StandInPlayer";
 		// The game's own service secret: checksums, and the key (its first 16 characters) of
 		// the secret unlockables.
-		public string Secret = Env("GAPI_SECRET", "YOUR_SERVICE_KEY");
+		public string Secret = "YOUR_SERVICE_KEY";
 		// The secret of a parent service, for the parent achievement checksum.
-		public string ParentSecret = Env("GAPI_PARENT_SECRET", "YOUR_SERVICE_KEY");
-		// What the page answers to gapiGetIdFromIDCTA (public data keys hash it); null: the user id.
-		public string IdctaId = Env("GAPI_IDCTA_ID", null);
-
-		private static string Env(string name, string fallback)
-		{
-			string value = Environment.GetEnvironmentVariable(name);
-			return string.IsNullOrEmpty(value) ? fallback : value;
-		}
+		public string ParentSecret = "YOUR_SERVICE_KEY";
 	}
 
 	public static class GapiServer
 	{
 		/// <summary>Starts listening on http://127.0.0.1:port/ (port 0: a free one).</summary>
-		public static Server Start(int port, string filesFolder = null, Settings settings = null)
+		public static Server Start(int port, string filesFolder = null)
 		{
 			if (port == 0)
 			{
@@ -53,34 +45,13 @@ namespace GapiStandIn
 				port = ((IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
 			}
-			return new Server(port, filesFolder, settings ?? new Settings());
+			return new Server(port, filesFolder, new Settings());
 		}
 
-		// dotnet run -- <port> [<files folder>] [--user-id ID] [--udn NAME] [--secret S] [--parent-secret S] [--idcta-id ID]
+		// dotnet run -- <port> [<files folder>]
 		public static void Main(string[] args)
 		{
-			Settings settings = new Settings();
-			List<string> positional = new List<string>();
-			for (int i = 0; i < args.Length; i++)
-			{
-				if (!args[i].StartsWith("--") || i + 1 >= args.Length)
-				{
-					positional.Add(args[i]);
-					continue;
-				}
-				string value = args[++i];
-				switch (args[i - 1])
-				{
-				case "--user-id": settings.UserId = value; break;
-				case "--udn": settings.DisplayName = value; break;
-				case "--secret": settings.Secret = value; break;
-				case "--parent-secret": settings.ParentSecret = value; break;
-				case "--idcta-id": settings.IdctaId = value; break;
-				default: Console.Error.WriteLine("unknown option " + args[i - 1]); return;
-				}
-			}
-			int port = positional.Count > 0 ? int.Parse(positional[0]) : 8080;
-			Server server = Start(port, positional.Count > 1 ? positional[1] : null, settings);
+			Server server = Start(args.Length > 0 ? int.Parse(args[0]) : 8080, args.Length > 1 ? args[1] : null);
 			Console.WriteLine("GAPI stand-in listening on " + server.BaseUrl);
 			Thread.Sleep(Timeout.Infinite);
 		}
@@ -93,13 +64,6 @@ namespace GapiStandIn
 			BufferedBlockCipher cipher = new BufferedBlockCipher(new BlowfishEngine());
 			cipher.Init(true, new KeyParameter(Encoding.ASCII.GetBytes(secret.Length > 16 ? secret.Substring(0, 16) : secret)));
 			return Convert.ToBase64String(cipher.DoFinal(plain));
-		}
-
-		public static string Decode(string data, string secret)
-		{
-			BufferedBlockCipher cipher = new BufferedBlockCipher(new BlowfishEngine());
-			cipher.Init(false, new KeyParameter(Encoding.ASCII.GetBytes(secret.Length > 16 ? secret.Substring(0, 16) : secret)));
-			return Encoding.ASCII.GetString(cipher.DoFinal(Convert.FromBase64String(data))).Trim();
 		}
 	}
 
@@ -550,7 +514,7 @@ namespace GapiStandIn
 			foreach (string key in stored.Keys.Where(k => k.StartsWith(prefix)).ToList())
 			{
 				string name = key.Substring(prefix.Length);
-				foreach (string idcta in new[] { Settings.IdctaId ?? Settings.UserId, "" })
+				foreach (string idcta in new[] { Settings.UserId, "" })
 				{
 					if (Sha1(idcta + svc + Settings.Secret + name) == label)
 						return Fetch(key, false);

@@ -8,11 +8,9 @@ namespace UnityEngine
 	public static class Engine
 	{
 		// Per-frame hooks for other stand-ins: physics after the FixedUpdates of each fixed step,
-		// tweens and the web page after Update, anything at the end of the frame; ResetHooks run
-		// in Reset (input state and the like).
+		// tweens and the web page after Update; ResetHooks run in Reset (input state and the like).
 		public static readonly List<Action> FixedStepHooks = new List<Action>();
 		public static readonly List<Action> UpdateHooks = new List<Action>();
-		public static readonly List<Action> EndOfFrameHooks = new List<Action>();
 		public static readonly List<Action> ResetHooks = new List<Action>();
 
 		static readonly List<GameObject> sceneObjects = new List<GameObject>();
@@ -99,7 +97,6 @@ namespace UnityEngine
 			Invokes.Run();
 			Coroutines.Resume(Coroutines.Phase.Update);
 			CallAll("LateUpdate");
-			RunHooks(EndOfFrameHooks);
 			Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 
 			ProcessDestroys();
@@ -145,9 +142,8 @@ namespace UnityEngine
 			RunHooks(ResetHooks);
 		}
 
-		// Calls a method by name on every live behaviour of the scene (OnApplicationQuit and the
-		// like).
-		public static void SendToAll(string methodName, object value)
+		// Calls a method by name on every live behaviour of the scene (OnLevelWasLoaded).
+		static void SendToAll(string methodName, object value)
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray())
 			{
