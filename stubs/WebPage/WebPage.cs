@@ -70,7 +70,7 @@ public static class WebPage {
 			break;
 		case "gapiSetCountername":
 			Countername = parameters["countername"].GetString();
-			break;
+			goto default;
 		default:
 			Console.WriteLine("page: " + call + " " + jsonParams);
 			break;
