@@ -8,7 +8,7 @@ using zenrara;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// What the wolf select and endless tests share: starting the game with progress, gestures and a run.
+// What the wolf select and endless tests share: starting the game with progress, and a run.
 public abstract class WolfoutHarness : Harness {
 
 	protected WolfoutHarness () {
@@ -30,18 +30,6 @@ public abstract class WolfoutHarness : Harness {
 		PlayerPrefs.Save();
 		Engine.Reset();
 		StartGame();
-	}
-
-	// A swipe across the middle of the screen, through Input, until just after its release.
-	protected static void Swipe (Vector2 direction) {
-		Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
-		Input.QueueSwipe(centre - direction * 150f, centre + direction * 150f, 6);
-		Engine.Run(8 / 60f);
-	}
-
-	protected static void Key (KeyCode key) {
-		Input.QueueKey(key);
-		Engine.Run(3 / 60f);
 	}
 
 	// Main menu, Wolfout, wolf select, Play; returns the wolf once it runs.
@@ -91,25 +79,25 @@ public class EndlessTests : WolfoutHarness {
 		Assert.Equal("Grey_Geo(Clone)", wolf.name);
 		Assert.Equal(1, wolf.currentLane);
 
-		Swipe(Vector2.left);
+		Commands.Run("swipe left");
 		Assert.Equal(0, wolf.currentLane);
 		Engine.Run(1f);
-		Swipe(Vector2.right);
+		Commands.Run("swipe right");
 		Assert.Equal(1, wolf.currentLane);
 		Engine.Run(1f);
-		Key(KeyCode.RightArrow);
+		Commands.Run("key RightArrow");
 		Assert.Equal(2, wolf.currentLane);
 		Engine.Run(1f);
-		Swipe(Vector2.up);
+		Commands.Run("swipe up");
 		Assert.Equal((StateID.Jump, 1), (wolf.fsm.CurrentStateID, Score.Jumps));
 		Engine.Run(1f);
-		Swipe(Vector2.down);
+		Commands.Run("swipe down");
 		Assert.Equal(StateID.Duck, wolf.fsm.CurrentStateID);
 		Engine.Run(1f);
 		Input.QueueTap(new Vector2(300f, 300f));
 		Engine.Run(3 / 60f);
 		Assert.Equal((StateID.Barge, 1), (wolf.fsm.CurrentStateID, Score.Smashes));
-		Key(KeyCode.LeftArrow);
+		Commands.Run("key LeftArrow");
 		Engine.Run(3f);
 
 		// Streaming track ahead, with obstacles and scents from the generation data.
@@ -196,8 +184,8 @@ public class EndlessTests : WolfoutHarness {
 		Engine.Run(0.5f);
 		Assert.Equal((10f, true), (wolf.runspeed, wolf.playerIsInvincible));
 		int lane = wolf.currentLane;
-		Swipe(Vector2.left);
-		Swipe(Vector2.right);
+		Commands.Run("swipe left");
+		Commands.Run("swipe right");
 		Assert.Equal(lane, wolf.currentLane);
 		Place("4-Avoidable", 4f);
 		Engine.Run(1f);
@@ -240,9 +228,9 @@ public class EndlessTests : WolfoutHarness {
 		Player wolf = StartRun();
 		Place(Scents, 2f);
 		Engine.Run(1f);
-		Swipe(Vector2.up);
+		Commands.Run("swipe up");
 		Engine.Run(1f);
-		Key(KeyCode.Space);
+		Commands.Run("key Space");
 		while (Score.Lives > 0) {
 			Assert.True(RunUntil(() => wolf.fsm.CurrentStateID == StateID.Run && !wolf.playerIsInvincible, 300));
 			Place("0-Jump", 3f);
@@ -290,12 +278,12 @@ public class EndlessTests : WolfoutHarness {
 		foreach (MeshCollider floor in leftFloor) {
 			floor.enabled = false;
 		}
-		Swipe(Vector2.left);
+		Commands.Run("swipe left");
 		Assert.Equal(1, wolf.currentLane);
 		foreach (MeshCollider floor in leftFloor) {
 			floor.enabled = true;
 		}
-		Swipe(Vector2.left);
+		Commands.Run("swipe left");
 		Assert.Equal(0, wolf.currentLane);
 	}
 
@@ -304,7 +292,7 @@ public class EndlessTests : WolfoutHarness {
 		StartWithProgress(12, scent: 500);
 		Click("Wolfout");
 		for (int page = 0; page < 5; page++) {
-			Swipe(Vector2.left);
+			Commands.Run("swipe left");
 		}
 		Engine.Run(1f);
 		Click("Upgrade Life");

@@ -28,14 +28,14 @@ public class WolfSelectTests : WolfoutHarness {
 		PageScrollManager pager = Object.FindObjectOfType<PageScrollManager>();
 		UIButton play = GameObject.Find("Play").GetComponent<UIButton>();
 		Assert.Equal((0, true, (6, 1, 0)), (pager.PageID, play.isEnabled, Dots("Moon_Path")));
-		Swipe(Vector2.left);
+		Commands.Run("swipe left");
 		Assert.Equal((1, true, (6, 1, 1)), (pager.PageID, play.isEnabled, Dots("Moon_Path")));
-		Swipe(Vector2.left);
+		Commands.Run("swipe left");
 		Assert.Equal((2, (6, 1, 0), (6, 1, 1)), (pager.PageID, Dots("Moon_Path"), Dots("Super_Sense")));
-		Swipe(Vector2.left);
+		Commands.Run("swipe left");
 		Assert.Equal((3, false, (6, 1, 0)), (pager.PageID, play.isEnabled, Dots("Super_Sense")));
 		Assert.False(UIClick.Send(play.gameObject));
-		Swipe(Vector2.right);
+		Commands.Run("swipe right");
 		Assert.Equal((2, true), (pager.PageID, play.isEnabled));
 		Assert.Equal((6, 3, 0), Dots("Life"));
 
