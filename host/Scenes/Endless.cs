@@ -6,10 +6,10 @@ using UnityEngine;
 public static partial class Scenes {
 
 	static void GameEndless () {
-		GameManagerEndless manager = Node("GameManager").AddComponent<GameManagerEndless>();
+		GameManagerEndless manager = Obj("GameManager", null).AddComponent<GameManagerEndless>();
 		manager.jsonFile = Resources.Load("endless_generation") as TextAsset;
 		manager.player = Wolf("Player").GetComponent<Player>();
-		GameObject wall = Node("Glasswall");
+		GameObject wall = Obj("Glasswall", null);
 		Box(wall, new Vector3(0f, 1.5f, 0f), new Vector3(6f, 3f, 0.5f), true);
 		manager.distanceGlasswall = wall.AddComponent<TriggerGlasswall>();
 		manager.distanceGlasswall.anim = wall.AddComponent<Animation>();
@@ -19,12 +19,12 @@ public static partial class Scenes {
 		Lights();
 
 		// What the managers' inspector lists point to, kept out of play.
-		GameObject assets = Node("Prefabs");
+		GameObject assets = Obj("Prefabs", null);
 		assets.SetActive(false);
 		assets.transform.position = new Vector3(0f, -1000f, 0f);
 
-		ObstacleManager obstacles = Node("ObstacleManager").AddComponent<ObstacleManager>();
-		Node("ObstaclePoolManager", obstacles.gameObject).AddComponent<ObstaclePoolManager>();
+		ObstacleManager obstacles = Obj("ObstacleManager", null).AddComponent<ObstacleManager>();
+		Obj("ObstaclePoolManager", obstacles.gameObject).AddComponent<ObstaclePoolManager>();
 		obstacles.singleObstacles = new ObstacleSingle[9];
 		for (int i = 0; i < 9; i++) {
 			obstacles.singleObstacles[i] = new ObstacleSingle { name = ((Obstacle.Type)i).ToString(), prefabs = new[] { ObstaclePrefab(assets, (Obstacle.Type)i) } };
@@ -32,27 +32,27 @@ public static partial class Scenes {
 		obstacles.groupsOfObstacles = new[] { new ObstacleGroup { difficulty = "Easy", prefabgroup = new[] { new ObstacleArray { groupname = "Group_Easy",
 			prefabs = new[] { ObstaclePrefab(assets, Obstacle.Type.Smashable), ObstaclePrefab(assets, Obstacle.Type.Avoidable), ObstaclePrefab(assets, Obstacle.Type.Jump) } } } } };
 
-		CollectionManager collection = Node("CollectionManager").AddComponent<CollectionManager>();
+		CollectionManager collection = Obj("CollectionManager", null).AddComponent<CollectionManager>();
 		collection.scentsPerPool = 30;
-		Node("CollectionPoolManager", collection.gameObject).AddComponent<CollectionPoolManager>();
+		Obj("CollectionPoolManager", collection.gameObject).AddComponent<CollectionPoolManager>();
 		collection.powerups = new GameObject[4];
 		for (int i = 0; i < 4; i++) {
 			collection.powerups[i] = Pickup(assets, ((Powerup.PowerupType)i).ToString());
 			collection.powerups[i].AddComponent<Powerup>().powerupType = (Powerup.PowerupType)i;
 		}
 		GameObject scent = Pickup(assets, "Scent");
-		scent.AddComponent<Scent>().ps = Node("Particles", scent).AddComponent<ParticleSystem>();
+		scent.AddComponent<Scent>().ps = Obj("Particles", scent).AddComponent<ParticleSystem>();
 		GameObject bone = Pickup(assets, "Bone");
 		bone.AddComponent<Bone>();
 		collection.collections = new[] { scent, bone };
-		collection.magnet = Node("Magnet");
+		collection.magnet = Obj("Magnet", null);
 		collection.magnet.AddComponent<SphereCollider>().radius = 4f;
 		collection.magnet.collider.isTrigger = true;
 		collection.magnet.AddComponent<Rigidbody>().isKinematic = true;
 		collection.magnet.AddComponent<ForwardTrigger>();
 
-		LanesManagerEndless lanes = Node("LanesManager").AddComponent<LanesManagerEndless>();
-		Node("TrackPoolManager", lanes.gameObject).AddComponent<TrackPoolManager>();
+		LanesManagerEndless lanes = Obj("LanesManager", null).AddComponent<LanesManagerEndless>();
+		Obj("TrackPoolManager", lanes.gameObject).AddComponent<TrackPoolManager>();
 		for (int lane = 0; lane < 3; lane++) {
 			Track((Lane.LaneType)lane, 30f);
 		}
@@ -61,7 +61,7 @@ public static partial class Scenes {
 	// An obstacle of a type: a box on the obstacle layer as high and deep as the type asks for
 	// (a duck bar leaves room below it).
 	static GameObject ObstaclePrefab (GameObject parent, Obstacle.Type type) {
-		GameObject go = Node(type.ToString(), parent);
+		GameObject go = Obj(type.ToString(), parent);
 		go.layer = ObstacleLayer;
 		float bottom = type == Obstacle.Type.Duck ? 0.5f : 0f;
 		float height = type == Obstacle.Type.Jump ? 0.8f : type == Obstacle.Type.Avoidable || type == Obstacle.Type.Stealth ? 3f : 1.5f;
@@ -82,7 +82,7 @@ public static partial class Scenes {
 
 	// A pickup: a trigger that rays pass through.
 	static GameObject Pickup (GameObject parent, string name) {
-		GameObject go = Node(name, parent);
+		GameObject go = Obj(name, parent);
 		go.layer = 2;
 		Box(go, new Vector3(0f, 0f, 0f), new Vector3(0.8f, 0.8f, 0.8f), true);
 		return go;

@@ -37,15 +37,6 @@ public static partial class Scenes {
 		}
 	}
 
-	// An object under a parent (or at the root).
-	public static GameObject Node (string name, GameObject parent = null) {
-		GameObject go = new GameObject(name);
-		if (parent != null) {
-			go.transform.parent = parent.transform;
-		}
-		return go;
-	}
-
 	// A box collider with its centre and size.
 	public static BoxCollider Box (GameObject go, Vector3 center, Vector3 size, bool trigger = false) {
 		BoxCollider box = go.AddComponent<BoxCollider>();
@@ -62,7 +53,7 @@ public static partial class Scenes {
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<Animator>();
 		Box(go, new Vector3(0f, 0.5f, 0f), new Vector3(0.6f, 1f, 1f));
-		Node("Mesh", go).AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material((Shader)null);
+		Obj("Mesh", go).AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material((Shader)null);
 		return go;
 	}
 
@@ -75,7 +66,7 @@ public static partial class Scenes {
 		go.AddComponent<TrackRoot>().lanePosition = lane;
 		Mesh mesh = new Mesh();
 		mesh.bounds = new Bounds(Vector3.zero, new Vector3(2f, 0f, 2f));
-		GameObject piece = Node("Piece", go);
+		GameObject piece = Obj("Piece", go);
 		piece.AddComponent<MeshFilter>().sharedMesh = mesh;
 		piece.AddComponent<TrackPiece>().originalMesh = mesh;
 		GenerateTrack generate = go.AddComponent<GenerateTrack>();
@@ -93,19 +84,19 @@ public static partial class Scenes {
 	static GameObject WolfParticles () {
 		GameObject go = new GameObject("WolfParticles");
 		Wolfparticles particles = go.AddComponent<Wolfparticles>();
-		particles.runParticles = Node("run", go);
-		particles.duckParticles = Node("duck", go);
-		particles.smashParticles = Node("smash", go);
+		particles.runParticles = Obj("run", go);
+		particles.duckParticles = Obj("duck", go);
+		particles.smashParticles = Obj("smash", go);
 		return go;
 	}
 
 	static GameObject PowerupTrails () {
 		GameObject go = new GameObject("PowerupTrails");
 		PowerupTrails trails = go.AddComponent<PowerupTrails>();
-		trails.shieldTrail = Node("shield", go);
-		trails.moonpathTrail = Node("moonpath", go);
-		trails.supersenseTrail = Node("supersense", go);
-		trails.multiplierTrail = Node("multiplier", go);
+		trails.shieldTrail = Obj("shield", go);
+		trails.moonpathTrail = Obj("moonpath", go);
+		trails.supersenseTrail = Obj("supersense", go);
+		trails.multiplierTrail = Obj("multiplier", go);
 		return go;
 	}
 
@@ -160,7 +151,7 @@ public static partial class Scenes {
 	}
 
 	static AudioClipLibrary Library (GameObject parent, string name, bool music, params string[] clips) {
-		GameObject go = Node(name, parent);
+		GameObject go = Obj(name, parent);
 		AudioClipLibrary library = new AudioClipLibrary();
 		library.audiosource = go.AddComponent<AudioSource>();
 		go.AddComponent<CompliantAudioSource>().soundtype = music ? CompliantAudioSource.SoundType.music : CompliantAudioSource.SoundType.sfx;
@@ -174,10 +165,10 @@ public static partial class Scenes {
 	// The light settings: the scene's environment and the environment prefabs to pick from (kept
 	// under an inactive holder, as assets are out of the scene).
 	public static LightsettingsManager Lights () {
-		GameObject assets = Node("LightsettingsPrefabs");
+		GameObject assets = Obj("LightsettingsPrefabs", null);
 		assets.SetActive(false);
 		LightsettingsManager lights = new GameObject("LightsettingsManager").AddComponent<LightsettingsManager>();
-		lights.lightsettings = new[] { Node("Environment_Day", assets).AddComponent<SerializePrefab>(), Node("Environment_Night", assets).AddComponent<SerializePrefab>() };
+		lights.lightsettings = new[] { Obj("Environment_Day", assets).AddComponent<SerializePrefab>(), Obj("Environment_Night", assets).AddComponent<SerializePrefab>() };
 		new GameObject("Environment_Day").AddComponent<SerializePrefab>();
 		return lights;
 	}

@@ -36,24 +36,24 @@ public static partial class Scenes {
 	static void StoryLevel (int level) {
 		Mode mode = StoryModes[level];
 		float length = StoryLength(level);
-		GameManagerStory manager = Node("GameManager").AddComponent<GameManagerStory>();
+		GameManagerStory manager = Obj("GameManager", null).AddComponent<GameManagerStory>();
 		manager.storymode = mode;
 		manager.player = Wolf("Player").GetComponent<Player>();
 		CameraControl camera = GameCamera();
 		camera.effect = camera.gameObject.AddComponent<GrayscaleEffect>();
 		camera.effect.enabled = false;
-		camera.particle = Node("Rain", camera.gameObject).AddComponent<ParticleSystem>();
+		camera.particle = Obj("Rain", camera.gameObject).AddComponent<ParticleSystem>();
 		camera.particle.gameObject.SetActive(false);
 		Swipe();
 		GameAudio();
-		Node("LanesManager").AddComponent<LanesManagerStory>();
+		Obj("LanesManager", null).AddComponent<LanesManagerStory>();
 		for (int lane = 0; lane < 3; lane++) {
 			Track((Lane.LaneType)lane, length);
 		}
 
-		GameObject course = Node("Course");
+		GameObject course = Obj("Course", null);
 		float end = length - 20f;
-		Box(Node("LevelEnd", course), Vector3.zero, new Vector3(6f, 4f, 1f), true).gameObject.AddComponent<TriggerLevelEnd>().transform.position = new Vector3(2f, 0f, end);
+		Box(Obj("LevelEnd", course), Vector3.zero, new Vector3(6f, 4f, 1f), true).gameObject.AddComponent<TriggerLevelEnd>().transform.position = new Vector3(2f, 0f, end);
 		TextAsset bonesData = Resources.Load("ui/level_bones") as TextAsset;
 		int bones = level > 0 && bonesData != null ? JSON.Parse(bonesData.text)["bones"][level - 1].AsInt : 0;
 		if (level < 2) {
@@ -87,7 +87,7 @@ public static partial class Scenes {
 				npc.layer = LayerMask.NameToLayer("Flashlight");
 			}
 		} else if (mode == Mode.Follow) {
-			npc = Node("Van");
+			npc = Obj("Van", null);
 			npc.transform.position = new Vector3(2f, 0f, 8f);
 			Box(npc, new Vector3(0f, 1f, 0f), new Vector3(1.8f, 2f, 4f));
 			npc.AddComponent<Rigidbody>().useGravity = false;
@@ -121,7 +121,7 @@ public static partial class Scenes {
 	}
 
 	static void TutorialTrigger (GameObject course, Tip tip, float z, bool pause) {
-		GameObject go = Node("Tutorial " + tip, course);
+		GameObject go = Obj("Tutorial " + tip, course);
 		go.transform.position = new Vector3(2f, 0f, z);
 		Box(go, new Vector3(0f, 1f, 0f), new Vector3(6f, 2f, 1f), true);
 		TriggerTutorial trigger = go.AddComponent<TriggerTutorial>();
@@ -131,7 +131,7 @@ public static partial class Scenes {
 
 	static GameObject StoryScent (GameObject course) {
 		GameObject scent = Pickup(course, "Scent");
-		scent.AddComponent<Scent>().ps = Node("Particles", scent).AddComponent<ParticleSystem>();
+		scent.AddComponent<Scent>().ps = Obj("Particles", scent).AddComponent<ParticleSystem>();
 		return scent;
 	}
 
