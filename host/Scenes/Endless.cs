@@ -40,11 +40,7 @@ public static partial class Scenes {
 			collection.powerups[i] = Pickup(assets, ((Powerup.PowerupType)i).ToString());
 			collection.powerups[i].AddComponent<Powerup>().powerupType = (Powerup.PowerupType)i;
 		}
-		GameObject scent = Pickup(assets, "Scent");
-		scent.AddComponent<Scent>().ps = Obj("Particles", scent).AddComponent<ParticleSystem>();
-		GameObject bone = Pickup(assets, "Bone");
-		bone.AddComponent<Bone>();
-		collection.collections = new[] { scent, bone };
+		collection.collections = new[] { ScentPickup(assets), BonePickup(assets) };
 		collection.magnet = Obj("Magnet", null);
 		collection.magnet.AddComponent<SphereCollider>().radius = 4f;
 		collection.magnet.collider.isTrigger = true;
@@ -86,5 +82,18 @@ public static partial class Scenes {
 		go.layer = 2;
 		Box(go, new Vector3(0f, 0f, 0f), new Vector3(0.8f, 0.8f, 0.8f), true);
 		return go;
+	}
+
+	// The scent (with its particles) and the bone, for the endless pools and the story levels.
+	static GameObject ScentPickup (GameObject parent) {
+		GameObject scent = Pickup(parent, "Scent");
+		scent.AddComponent<Scent>().ps = Obj("Particles", scent).AddComponent<ParticleSystem>();
+		return scent;
+	}
+
+	static GameObject BonePickup (GameObject parent) {
+		GameObject bone = Pickup(parent, "Bone");
+		bone.AddComponent<Bone>();
+		return bone;
 	}
 }

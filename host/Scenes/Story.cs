@@ -66,12 +66,12 @@ public static partial class Scenes {
 				Obstacle.Type type = new[] { Obstacle.Type.Jump, Obstacle.Type.Duck, Obstacle.Type.Smashable, Obstacle.Type.Avoidable }[(k + level) % 4];
 				Place(ObstaclePrefab(course, lane == ChaserLane && mode != Mode.Follow ? Obstacle.Type.Jump : type), lane, z);
 				for (int i = 0; i < 3; i++) {
-					Place(StoryScent(course), (lane + 1) % 3, z + 8f + 2f * i);
+					Place(ScentPickup(course), (lane + 1) % 3, z + 8f + 2f * i, PickupY);
 				}
 			}
 			for (int i = 0; i < bones; i++) {
 				int k = 1 + i * (rows - 1) / Mathf.Max(bones, 1);
-				Place(StoryBone(course), (k + level + 2) % 3, 42f + 24f * k);
+				Place(BonePickup(course), (k + level + 2) % 3, 42f + 24f * k, PickupY);
 			}
 		}
 
@@ -112,11 +112,11 @@ public static partial class Scenes {
 		TutorialTrigger(course, Tip.Scent, 140f, false);
 		for (int i = 0; i < 5; i++) {
 			for (int lane = 0; lane < 3; lane++) {
-				Place(StoryScent(course), lane, 146f + 2f * i);
+				Place(ScentPickup(course), lane, 146f + 2f * i, PickupY);
 			}
 		}
 		for (int i = 0; i < bones; i++) {
-			Place(StoryBone(course), 1, 44f + 30f * i);
+			Place(BonePickup(course), 1, 44f + 30f * i, PickupY);
 		}
 	}
 
@@ -129,20 +129,11 @@ public static partial class Scenes {
 		trigger.willPause = pause;
 	}
 
-	static GameObject StoryScent (GameObject course) {
-		GameObject scent = Pickup(course, "Scent");
-		scent.AddComponent<Scent>().ps = Obj("Particles", scent).AddComponent<ParticleSystem>();
-		return scent;
+	// On the lane's track at z (tracks stand at x = 2 * lane), y up.
+	static void Place (GameObject go, int lane, float z, float y = 0f) {
+		go.transform.position = new Vector3(lane * 2f, y, z);
 	}
 
-	static GameObject StoryBone (GameObject course) {
-		GameObject bone = Pickup(course, "Bone");
-		bone.AddComponent<Bone>();
-		return bone;
-	}
-
-	// On the lane's track at z (tracks stand at x = 2 * lane).
-	static void Place (GameObject go, int lane, float z) {
-		go.transform.position = new Vector3(lane * 2f, go.GetComponent<Scent>() != null || go.GetComponent<Bone>() != null ? 0.6f : 0f, z);
-	}
+	// The height the level's scents and bones float at.
+	const float PickupY = 0.6f;
 }
