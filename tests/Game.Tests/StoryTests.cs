@@ -145,19 +145,14 @@ public class StoryTests : Harness {
 	public void LeavingTheCutsceneEndsIt () {
 		StartGame();
 		Click("Story");
-		Click("Level 1");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "cutscene1a"));
-		Click("Back");
-		WaitForMenus();
-		Assert.Null(GameObject.FindGameObjectWithTag("CutsceneManager"));
-		Assert.NotNull(GameObject.Find("Menu - MapLevelSelect"));
-
-		Click("Level 1");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "cutscene1a"));
-		Click("Home");
-		WaitForMenus();
-		Assert.Null(GameObject.FindGameObjectWithTag("CutsceneManager"));
-		Assert.NotNull(GameObject.Find("Menu - MainMenu"));
+		foreach ((string button, string menu) in new[] { ("Back", "Menu - MapLevelSelect"), ("Home", "Menu - MainMenu") }) {
+			Click("Level 1");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "cutscene1a"));
+			Click(button);
+			WaitForMenus();
+			Assert.Null(GameObject.FindGameObjectWithTag("CutsceneManager"));
+			Assert.NotNull(GameObject.Find(menu));
+		}
 	}
 
 	// Level 1 with its tutorial triggers, won: bones and scents counted, the progress saved, the
