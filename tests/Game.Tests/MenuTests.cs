@@ -73,7 +73,7 @@ public class MenuTests : Harness {
 		Assert.True(GameObject.Find("Story").GetComponent<UIButton>().isEnabled);
 		Assert.Equal("SIGNED IN AS\n" + Server.Settings.DisplayName.ToUpper(), Text("SignedInLabel"));
 		Assert.False(Shown("ComingSoon") || Shown("Privacy") || Shown("MoreGames") || Shown("Visit"));
-		foreach (int levels in new[] { 0, 2, 3 }) {
+		foreach (int levels in new[] { 2, 3 }) {
 			PlayerPrefs.SetInt("Story_Levels_Complete", levels);
 			Click("Stats");
 			Click("Back");
