@@ -128,7 +128,7 @@ public static partial class Scenes {
 		Placed<Light>("Cookie", Vector3.zero);
 		Placed<Storm>("Storm", Vector3.zero);
 		Placed<QualityManager>("Quality", Vector3.zero);
-		Placed<EchoClientInit>("Echo", Vector3.zero).useDebugServer = true;
+		Placed<EchoClientInit>("Echo", Vector3.zero);
 
 		// The game manager the effects ask for, switched off: only its Instance is wanted, given its
 		// wolf and lanes (on the track below) as a game manager's Start would.
