@@ -63,8 +63,11 @@ public class ComicSceneController : MonoBehaviour {
 	void SkipCutscene(GameObject buttonObject)
 	{
 		Debug.Log("Skip Scene");
-		// Restores normal time in case a camera pause set it to 0.
+		// Restores normal time in case a camera pause set it to 0, and lets no later pause of this
+		// subscene stop it again while the game scene loads.
 		Time.timeScale = 1;
+		foreach (SpeechBubbleTimingController timing in FindObjectsOfType<SpeechBubbleTimingController>())
+			timing.ignorePauses = true;
 		if(_cutsceneManager != null){
 			_cutsceneManager.GetComponent<CutsceneManager>().EndCutscene(true);
 		}

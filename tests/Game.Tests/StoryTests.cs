@@ -129,11 +129,13 @@ public class StoryTests : Harness {
 		Assert.True(RunUntil(() => Paused));
 		UIClick.Send(GameObject.Find("NextButton"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "cutscene1b"));
-		Assert.True(RunUntil(() => Paused));
+		Engine.Run(0.6f);
 		Assert.Equal("Stay close and learn to run.", GameObject.Find("SpeechBubble0").GetComponentInChildren<TextMesh>().text);
 
+		// Skipped just before the subscene's next pause: the level still runs.
 		Click("SkipButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "storymode_level1"));
+		Assert.Equal(1f, Time.timeScale);
 		Assert.Null(GameObject.Find("CutsceneManagerGameObject"));
 		Assert.Equal("Menu - Game", ZenraRaManager.Instance.CurrentMenu.name);
 		Assert.Single(WebPage.Calls, c => c.Contains("\"game_video\"") && c.Contains("started"));
