@@ -74,6 +74,9 @@ public static partial class Scenes {
 		foreach (string label in new[] { "_wolfoutScentLbl", "_wolfoutScentTotalLbl", "_wolfoutDistanceLbl", "_wolfoutBestLabel", "_wolfoutBestValue", "_wolfoutHighLabel1", "_wolfoutHighLabel2" }) {
 			Set(results, label, Add<UILabel>(label.Substring(1), wolfout));
 		}
+		foreach (string[] label in new[] { new[] { "wolfoutBestLabel", "RESULTS_WOLFOUT_BEST" }, new[] { "wolfoutHighLabel1", "RESULTS_WOLFOUT_NEW" }, new[] { "wolfoutHighLabel2", "RESULTS_WOLFOUT_RECORD" } }) {
+			wolfout.transform.Find(label[0]).gameObject.AddComponent<I2.Loc.Localize>().Term = label[1];
+		}
 		Set(results, "_wolfoutDistanceIcon", Add<UI2DSprite>("wolfoutDistanceIcon", wolfout));
 		Set(results, "_wolfoutScentIcon", Add<UI2DSprite>("wolfoutScentIcon", wolfout));
 		Set(results, "_distanceAchievement", Obj("DistanceAchievement", wolfout));

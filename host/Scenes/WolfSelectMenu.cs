@@ -66,7 +66,9 @@ public static partial class Scenes {
 		GameObject popups = Obj("Popups", go);
 		WolfSelectNoMoneyPopup noMoney = Popup("NoMoneyPopup", popups).AddComponent<WolfSelectNoMoneyPopup>();
 		noMoney.title = Add<UILabel>("Title", noMoney.gameObject);
+		noMoney.title.gameObject.AddComponent<I2.Loc.Localize>().Term = "WOLF_SELECT_NO_SCENT_TITLE";
 		noMoney.sub1 = Add<UILabel>("Sub1", noMoney.gameObject);
+		noMoney.sub1.gameObject.AddComponent<I2.Loc.Localize>().Term = "WOLF_SELECT_NO_SCENT_SUB1";
 		noMoney.sub2 = Add<UILabel>("Sub2", noMoney.gameObject);
 		PopupButton("Close NoMoney", noMoney.gameObject, noMoney.gameObject, menu, noMoney, models3D, WolfPackManager.SkillType.Life, ZenraRaMenu.DirectionType.Out);
 
