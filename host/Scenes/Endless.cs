@@ -6,6 +6,7 @@ using UnityEngine;
 public static partial class Scenes {
 
 	static void GameEndless () {
+		GameCamera();
 		GameManagerEndless manager = Obj("GameManager", null).AddComponent<GameManagerEndless>();
 		manager.jsonFile = Resources.Load("endless_generation") as TextAsset;
 		manager.player = Wolf("Player").GetComponent<Player>();
@@ -13,7 +14,6 @@ public static partial class Scenes {
 		Box(wall, new Vector3(0f, 1.5f, 0f), new Vector3(6f, 3f, 0.5f), true);
 		manager.distanceGlasswall = wall.AddComponent<TriggerGlasswall>();
 		manager.distanceGlasswall.anim = wall.AddComponent<Animation>();
-		GameCamera();
 		Swipe();
 		GameAudio();
 		Lights();
@@ -24,6 +24,7 @@ public static partial class Scenes {
 		assets.transform.position = new Vector3(0f, -1000f, 0f);
 
 		ObstacleManager obstacles = Obj("ObstacleManager", null).AddComponent<ObstacleManager>();
+		obstacles.objectsPerPool = 8;
 		Obj("ObstaclePoolManager", obstacles.gameObject).AddComponent<ObstaclePoolManager>();
 		obstacles.singleObstacles = new ObstacleSingle[9];
 		for (int i = 0; i < 9; i++) {

@@ -1,7 +1,9 @@
 // The map level select menu: ten story level buttons and seven bonus (TX) level buttons in a
 // scroll view; a level button's click, after MapLevelButton has selected the level, opens the
-// cutscene with the cutscene menu (its back button leaves the cutscene for the map).
+// cutscene with the cutscene menu (its back button leaves the cutscene for the map) and fades the
+// menu music out.
 using UnityEngine;
+using wellevio.sound;
 using zenrara;
 using zenrara.menus;
 
@@ -49,6 +51,7 @@ public static partial class Scenes {
 		Set(button, "_flag", Add<UI2DSprite>("Flag", sprite.gameObject).gameObject);
 		Set(button, "_bone", Add<UI2DSprite>("Bone", sprite.gameObject).gameObject);
 		Set(button, "_portrait", Add<UI2DSprite>("Portrait", sprite.gameObject).gameObject);
+		sprite.gameObject.AddComponent<BtnStopMusic>();
 		return button;
 	}
 }

@@ -4,6 +4,7 @@ using Holoville.HOTween;
 using UnityEngine;
 using wellevio.utils;
 using zenrara;
+using zenrara.EVLEDEX.tracking;
 using zenrara.menus;
 
 public static partial class Scenes {
@@ -63,10 +64,11 @@ public static partial class Scenes {
 	}
 
 	// The results popup, one panel for wolfout and one for story; Play again restarts the level,
-	// Continue goes back to wolf select or the map.
+	// each panel's Continue goes back to wolf select or the map.
 	static ZenraRaMenu ResultsMenu (GameObject root) {
 		ZenraRaMenu menu = Menu("Menu - Results", root);
 		GameObject go = menu.gameObject;
+		TrackingHelper tracking = Manager.GetComponent<TrackingHelper>();
 		GelFor(go, "_homeButton", "_muteButton");
 		zenrara.menus.ResultsMenu results = go.AddComponent<zenrara.menus.ResultsMenu>();
 		GameObject wolfout = Obj("Wolfout", go);
@@ -80,6 +82,7 @@ public static partial class Scenes {
 		Set(results, "_wolfoutDistanceIcon", Add<UI2DSprite>("wolfoutDistanceIcon", wolfout));
 		Set(results, "_wolfoutScentIcon", Add<UI2DSprite>("wolfoutScentIcon", wolfout));
 		Set(results, "_distanceAchievement", Obj("DistanceAchievement", wolfout));
+		EventDelegate.Add(Btn("Continue", wolfout, tracking.TrackResultsContinue).onClick, Manager.GoWolfSelect);
 		GameObject story = Obj("Story", go);
 		Set(results, "_storyMenu", story);
 		Set(results, "_storySuccess", Obj("Success", story));
@@ -89,17 +92,10 @@ public static partial class Scenes {
 		}
 		Set(results, "_storyBonesIcon", Add<UI2DSprite>("storyBonesIcon", story));
 		Set(results, "_storyScentIcon", Add<UI2DSprite>("storyScentIcon", story));
+		EventDelegate.Add(Btn("Continue", story, tracking.TrackResultsContinue).onClick, Manager.GoMapLevelSelect);
 		Btn("PlayAgain", go, () => {
 			Manager.TrackingHelper.TrackResultsPlayAgain();
 			Manager.RestartGame();
-		});
-		Btn("Continue", go, () => {
-			Manager.TrackingHelper.TrackResultsContinue();
-			if (Globals.gameMode == Globals.GameMode.wolfout) {
-				Manager.GoWolfSelect();
-			} else {
-				Manager.GoMapLevelSelect();
-			}
 		});
 		return menu;
 	}

@@ -6,35 +6,43 @@ using wellevio.evledex;
 using wellevio.sound;
 using wellevio.utils;
 using zenrara;
+using zenrara.EVLEDEX.tracking;
 using zenrara.menus;
 
 public static partial class Scenes {
 
-	// The buttons that open a menu from the main menu (the scene's onClick settings); More games
-	// sits behind the parent gate.
+	// The buttons that open a menu from the main menu (the scene's onClick settings), each tracked;
+	// More games sits behind the parent gate.
 	static void MainMenu (ZenraRaMenu main, ZenraRaMenu map, ZenraRaMenu wolfSelect, ZenraRaMenu leaderboard,
 		ZenraRaMenu achievementsMenu, ZenraRaMenu stats, ZenraRaMenu privacy, ZenraRaMenu moreGames) {
 		GameObject go = main.gameObject;
 		GelFor(go, "_muteButton", "_toggleSettingsOrInstructionsButton");
 		MainMenu menu = go.AddComponent<MainMenu>();
-		Set(menu, "_storyBtn", LabelBtn("Story", go, "MAIN_MENU_STORY", () => Manager.ShowMenu(map, main, false, false)));
-		Set(menu, "_wolfoutBtn", LabelBtn("Wolfout", go, "MAIN_MENU_WOLFOUT", () => Manager.ShowMenu(wolfSelect, main, false, false)));
+		TrackingHelper tracking = Manager.GetComponent<TrackingHelper>();
+		Set(menu, "_storyBtn", Tracked(LabelBtn("Story", go, "MAIN_MENU_STORY", () => Manager.ShowMenu(map, main, false, false)), tracking.TrackClickPlayStory));
+		Set(menu, "_wolfoutBtn", Tracked(LabelBtn("Wolfout", go, "MAIN_MENU_WOLFOUT", () => Manager.ShowMenu(wolfSelect, main, false, false)), tracking.TrackClickPlayWolfout));
 		Set(menu, "_comingSoon", Add<UI2DSprite>("ComingSoon", go));
 		Set(menu, "_signInBtn", Btn("SignIn", go, menu.SignInClick).gameObject);
 		UI2DSprite signedIn = Add<UI2DSprite>("SignedIn", go);
 		Set(menu, "_signedIn", signedIn);
 		Set(menu, "_signedLabel", Add<UILabel>("SignedInLabel", signedIn.gameObject));
-		Set(menu, "_leaderboardBtn", SpriteBtn("Leaderboard", go, () => Manager.ShowMenu(leaderboard, main, false, false)));
-		Set(menu, "_achievementsBtn", SpriteBtn("Achievements", go, () => Manager.ShowMenu(achievementsMenu, main, false, false)));
+		Set(menu, "_leaderboardBtn", Tracked(SpriteBtn("Leaderboard", go, () => Manager.ShowMenu(leaderboard, main, false, false)), tracking.TrackClickLeaderboard));
+		Set(menu, "_achievementsBtn", Tracked(SpriteBtn("Achievements", go, () => Manager.ShowMenu(achievementsMenu, main, false, false)), tracking.TrackClickAchievements));
 		Btn("Stats", go, () => Manager.ShowMenu(stats, main, false, false));
 		// The bottom bar of the mobile build: more info (privacy), more apps, visit.
 		UI2DSprite bottom = Add<UI2DSprite>("BottomBar", go);
 		Set(menu, "_bottomBtnBackground", bottom);
-		Set(menu, "_moreInfoBtn", SpriteBtn("Privacy", bottom.gameObject, () => Manager.ShowMenu(privacy, main, false, false)));
-		Set(menu, "_moreAppsBtn", SpriteBtn("MoreGames", bottom.gameObject, () => Manager.ShowMenu(moreGames, main, false, true)));
-		UI2DSprite visit = SpriteBtn("Visit", bottom.gameObject);
+		Set(menu, "_moreInfoBtn", Tracked(SpriteBtn("Privacy", bottom.gameObject, () => Manager.ShowMenu(privacy, main, false, false)), tracking.TrackPrivacy));
+		Set(menu, "_moreAppsBtn", Tracked(SpriteBtn("MoreGames", bottom.gameObject, () => Manager.ShowMenu(moreGames, main, false, true)), tracking.TrackOtherApps));
+		UI2DSprite visit = SpriteBtn("Visit", bottom.gameObject, tracking.TrackVisitCBBC);
 		Set(menu, "_visitEVLEDEXBtn", visit);
 		OpenURLButton(visit.gameObject, main, EVLEDEXOpenURL.ButtonType.Visit);
+	}
+
+	// A further onClick target of the button: its tracking.
+	static T Tracked<T> (T button, EventDelegate.Callback track) where T : Component {
+		EventDelegate.Add(button.GetComponent<UIButton>().onClick, track);
+		return button;
 	}
 
 	static EVLEDEXOpenURL OpenURLButton (GameObject go, ZenraRaMenu menu, EVLEDEXOpenURL.ButtonType type) {
@@ -103,8 +111,8 @@ public static partial class Scenes {
 		GelFor(menu.gameObject, "_backButton");
 		Privacy privacy = menu.gameObject.AddComponent<Privacy>();
 		Set(privacy, "_URLkey", "privacy-policy");
-		Btn("FullPolicy", menu.gameObject, privacy.OpenFullPolicy);
-		OpenURLButton(Btn("Contact", menu.gameObject).gameObject, menu, EVLEDEXOpenURL.ButtonType.Contact);
+		Tracked(Btn("FullPolicy", menu.gameObject, privacy.OpenFullPolicy), Manager.GetComponent<TrackingHelper>().TrackPrivacyFull);
+		OpenURLButton(Btn("Contact", menu.gameObject, Manager.GetComponent<TrackingHelper>().TrackContactFull).gameObject, menu, EVLEDEXOpenURL.ButtonType.Contact);
 		return menu;
 	}
 

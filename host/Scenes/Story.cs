@@ -36,14 +36,14 @@ public static partial class Scenes {
 	static void StoryLevel (int level) {
 		Mode mode = StoryModes[level];
 		float length = StoryLength(level);
-		GameManagerStory manager = Obj("GameManager", null).AddComponent<GameManagerStory>();
-		manager.storymode = mode;
-		manager.player = Wolf("Player").GetComponent<Player>();
 		CameraControl camera = GameCamera();
 		camera.effect = camera.gameObject.AddComponent<GrayscaleEffect>();
 		camera.effect.enabled = false;
 		camera.particle = Obj("Rain", camera.gameObject).AddComponent<ParticleSystem>();
 		camera.particle.gameObject.SetActive(false);
+		GameManagerStory manager = Obj("GameManager", null).AddComponent<GameManagerStory>();
+		manager.storymode = mode;
+		manager.player = Wolf("Player").GetComponent<Player>();
 		Swipe();
 		GameAudio();
 		Obj("LanesManager", null).AddComponent<LanesManagerStory>();
@@ -103,13 +103,13 @@ public static partial class Scenes {
 		Tip[] tips = { Tip.Move, Tip.Jump, Tip.Duck, Tip.Smash };
 		for (int i = 0; i < tips.Length; i++) {
 			float z = 30f + 30f * i;
-			TutorialTrigger(course, tips[i], z - 3f, true);
+			TutorialTrigger(course, tips[i], z - 3f);
 			Obstacle.Type type = new[] { Obstacle.Type.Avoidable, Obstacle.Type.Jump, Obstacle.Type.Duck, Obstacle.Type.Smashable }[i];
 			for (int lane = i == 0 ? 1 : 0; lane < (i == 0 ? 2 : 3); lane++) {
 				Place(ObstaclePrefab(course, type), lane, z);
 			}
 		}
-		TutorialTrigger(course, Tip.Scent, 140f, false);
+		TutorialTrigger(course, Tip.Scent, 140f);
 		for (int i = 0; i < 5; i++) {
 			for (int lane = 0; lane < 3; lane++) {
 				Place(ScentPickup(course), lane, 146f + 2f * i, PickupY);
@@ -120,13 +120,12 @@ public static partial class Scenes {
 		}
 	}
 
-	static void TutorialTrigger (GameObject course, Tip tip, float z, bool pause) {
+	static void TutorialTrigger (GameObject course, Tip tip, float z) {
 		GameObject go = Obj("Tutorial " + tip, course);
 		go.transform.position = new Vector3(2f, 0f, z);
 		Box(go, new Vector3(0f, 1f, 0f), new Vector3(6f, 2f, 1f), true);
 		TriggerTutorial trigger = go.AddComponent<TriggerTutorial>();
 		trigger.tutorialtype = tip;
-		trigger.willPause = pause;
 	}
 
 	// On the lane's track at z (tracks stand at x = 2 * lane), y up.

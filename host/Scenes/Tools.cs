@@ -2,6 +2,7 @@
 // level drives, each with what it needs; the prefabs and materials the tools load by path (tools/*).
 using Splinecreator;
 using UnityEngine;
+using wellevio.sound;
 
 public static partial class Scenes {
 
@@ -110,6 +111,14 @@ public static partial class Scenes {
 		button.AddComponent<DisableButton>();
 		button.AddComponent<Button>();
 		Placed<UILabel>("FPS", Vector3.zero).gameObject.AddComponent<UIFPSLabel>();
+		// Two buttons on one clip: one plays it on SoundManager's SFX channel, the other stops it.
+		Placed<SoundManager>("SoundManager", Vector3.zero);
+		AudioClip click = new AudioClip { name = "click" };
+		Placed<UIButton>("PlaySound", Vector3.zero).gameObject.AddComponent<BtnPlaySound>().clickAudioClip = click;
+		Set(Placed<UIButton>("StopSound", Vector3.zero).gameObject.AddComponent<BtnStopSound>(), "_audioClip", click);
+		// A localised label, its language cycled every 3 s.
+		Placed<UILabel>("SettingsTitle", Vector3.zero).gameObject.AddComponent<I2.Loc.Localize>().Term = "SETTINGS_TITLE";
+		Placed<ToggleLanguage>("ToggleLanguage", Vector3.zero);
 
 		Placed<MeshRenderer>("Blur", Vector3.zero).gameObject.AddComponent<BlurControl>().blurFraction = 0.5f;
 		Placed<LightParam>("ShadowLight", new Vector3(20, 0, -10));

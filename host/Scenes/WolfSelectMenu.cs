@@ -1,6 +1,7 @@
 // The wolf select menu: the pager of the eleven wolves (their grid, dots and 3D models), the scent
 // count, the two tutorial panels, the popups and the play button.
 using UnityEngine;
+using wellevio.sound;
 using wellevio.utils;
 using zenrara;
 using zenrara.menus;
@@ -52,7 +53,8 @@ public static partial class Scenes {
 		Set(models3D, "_guesturDetector", gestures);
 
 		// Play: the button's onClick loads the game scene onto the game menu (its third argument
-		// is set once the game menu is built); the script beside it selects the level first.
+		// is set once the game menu is built); the script beside it selects the level first, and
+		// the menu music fades out.
 		UIButton play = Btn("Play", all);
 		PlayLoadsGame = new EventDelegate(Manager, "LoadScene");
 		PlayLoadsGame.parameters[0].value = ZenraRaManager.UISceneType.GAME;
@@ -61,6 +63,7 @@ public static partial class Scenes {
 		WolfSelectPlayButton playButton = play.gameObject.AddComponent<WolfSelectPlayButton>();
 		Set(playButton, "_gameMode", Globals.GameMode.wolfout);
 		Set(playButton, "_scrollManager", pager);
+		play.gameObject.AddComponent<BtnStopMusic>();
 
 		// The popups: one to buy each skill, and the one for too little scent.
 		GameObject popups = Obj("Popups", go);

@@ -220,6 +220,7 @@ namespace zenrara
 			// Add listener to the pause event
 			_gelManager.PauseEvent += new GelManager.PauseDelegate(TogglePause);
 			_gelManager.SettingsEvent += new GelManager.SettingsDelegate(OnSettings);
+			_gelManager.MuteEvent += new GelManager.BackDelegate(TrackingHelper.TrackSound);
 
 			// Refresh achivements
 			AchievementsLocal = this.gameObject.GetComponent<AchievementsLoadLocal>();

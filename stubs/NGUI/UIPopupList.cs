@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIPopupList (outside code that can't be had): a list of items with a chosen value.
+// Stand-in for NGUI's UIPopupList (outside code that can't be had): a list of items with a chosen value; a click picks the next.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,5 +35,13 @@ public class UIPopupList : MonoBehaviour
 				current = previous;
 			}
 		}
+	}
+
+	/// <summary>
+	/// A click picks the next item, as choosing it from the opened list would.
+	/// </summary>
+	void OnClick()
+	{
+		if (items.Count > 0) value = items[(items.IndexOf(mSelectedItem) + 1) % items.Count];
 	}
 }

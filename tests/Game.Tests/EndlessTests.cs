@@ -213,6 +213,7 @@ public class EndlessTests : WolfoutHarness {
 		Player wolf = StartRun();
 		AudioSource music = GameObject.Find("musicEndless").GetComponent<AudioSource>();
 		Assert.True(music.isPlaying && !music.mute);
+		Assert.False(GameObject.Find("Music Channel 1").audio.isPlaying);
 		Click("Pause");
 		float z = wolf.transform.position.z;
 		Engine.Run(2f);

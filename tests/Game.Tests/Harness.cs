@@ -42,6 +42,7 @@ public abstract class Harness : IDisposable {
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);
 		Environment.SetEnvironmentVariable("WWW_BASE", null);
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+		Environment.SetEnvironmentVariable("MVP_BUILD", null);
 		Console.SetOut(Log);
 		Engine.Reset();
 		WebPage.Reset();

@@ -209,12 +209,17 @@ public class MenuTests : Harness {
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
 		StartServer(ServerFiles);
 		StartGame();
+		System.Collections.Generic.List<string> pages = new System.Collections.Generic.List<string>();
 		foreach (string button in new[] { "Visit", "Privacy", "FullPolicy", "Contact", "Back", "MoreGames", "AppStore" }) {
-			Click(button);
+			Assert.True(UIClick.Send(GameObject.Find(button)));
+			pages.Add(Tracking.CurrentPage.Split('.')[3]);
+			Engine.Run(1f);
 			if (Shown("Menu - ParentGate")) {
 				Click("Menu - ParentGate");
 			}
 		}
+		// The page each click tracks; back on the main menu, and past the gate, the game page.
+		Assert.Equal(new[] { "other_cbbc_apps", "privacy", "privacy", "contactus", "game", "other_cbbc_apps", "game" }, pages);
 
 		Assert.Equal(new[] { "http://www.kidschannel.example/kids", "http://www.kidschannel.example/kids/privacy",
 			"http://www.kidschannel.example/kids/articles/contact-us", "http://play.store.example/apps/kidschannel" },
@@ -252,6 +257,12 @@ public class MenuTests : Harness {
 		Click("MuteAll");
 		Assert.Equal(0, PlayerPrefs.GetInt("IsMute"));
 		Assert.Equal(1f, AudioListener.volume);
+
+		// A level button fades the menu track out.
+		Click("Close");
+		Click("Story");
+		Click("Level 1");
+		Assert.False(GameObject.Find("Music Channel 1").audio.isPlaying);
 	}
 
 	[Fact]
@@ -270,11 +281,17 @@ public class MenuTests : Harness {
 		GameObject.Find("English").GetComponent<SetLanguage>().Language = "Klingon";
 		Click("English");
 		Assert.Equal("Story", story.text);
-		UnityEngine.Object.FindObjectOfType<UIPopupList>().value = "French";
-		Assert.Equal("Histoire", story.text);
-		new GameObject("Toggle").AddComponent<ToggleLanguage>();
-		Engine.Run(3.1f);
+		Click("Language");
 		Assert.Equal("Historia", story.text);
+
+		// The tools scene's label, its language cycled every 3 s.
+		Load("tools");
+		UILabel title = GameObject.Find("SettingsTitle").GetComponent<UILabel>();
+		Assert.Equal("Ajustes", title.text);
+		Engine.Run(3f);
+		Assert.Equal("Settings", title.text);
+		Engine.Run(3f);
+		Assert.Equal("Réglages", title.text);
 	}
 
 	[Fact]
@@ -311,6 +328,17 @@ public class MenuTests : Harness {
 
 		Click("Stats");
 		Assert.EndsWith(".statistics.page", WebPage.Countername);
+
+		// Each main menu button and Mute sends its event.
+		PlayerPrefs.SetInt("Story_Levels_Complete", 3);
+		Click("Back");
+		foreach (string button in new[] { "Story", "Wolfout", "Leaderboard", "Achievements" }) {
+			Click(button);
+			Assert.Contains("\"actionType\":\"game_click\",\"actionName\":\"" + button.ToLower().Replace("story", "storymode") + "\"", Events().Last());
+			Click("Back");
+		}
+		Click("Mute");
+		Assert.Contains("\"actionType\":\"app_sound\",\"actionName\":\"click\"", Events().Last());
 	}
 
 	[Fact]

@@ -55,7 +55,8 @@ public class StoryTests : Harness {
 	}
 
 	// The tutorial course: each trigger pauses with its popup until its gesture; a wrong one
-	// leaves it paused. After the move the wolf goes back to the middle lane, where the bones lie.
+	// leaves it paused, any goes on from the scent tutorial. After the move the wolf goes back to
+	// the middle lane, where the bones lie.
 	static void PassTutorials () {
 		Assert.True(RunUntil(() => Paused));
 		Assert.Equal("MOVE", Text("TutorialPopup/Panel", "Title"));
@@ -71,6 +72,10 @@ public class StoryTests : Harness {
 			Commands.Run(gesture);
 			Assert.False(Paused, gesture);
 		}
+		Assert.True(RunUntil(() => Paused));
+		Assert.Equal(("SCENT", "COLLECT SCENT TO BUY UPGRADES"), (Text("TutorialPopup/Panel", "Title"), Text("TutorialPopup/Panel", "SubTitle")));
+		Commands.Run("swipe down");
+		Assert.False(Paused);
 	}
 
 	[Fact]
@@ -86,12 +91,13 @@ public class StoryTests : Harness {
 		Assert.Null(GameObject.Find("Level 11"));
 	}
 
-	// The config's module opens the TX levels; the newly opened grow in once; a count past the
-	// module is cut back to it.
+	// The config's module opens the TX levels; the newly opened grow in once; the won ones are
+	// flagged; a count past the module is cut back to it.
 	[Fact]
 	public void TxLevelsOpenAsFarAsTheModule () {
 		StartServer(ServerFiles);
 		PlayerPrefs.SetInt(Globals.TX_LEVELS_UNLOCKED, 3);
+		Progress(12);
 		StartGame();
 		Assert.Equal(7, EVLEDEXConfigManager.Instance.GetAppSpecific()["module"].AsInt);
 		UIClick.Send(GameObject.Find("Story"));
@@ -101,6 +107,7 @@ public class StoryTests : Harness {
 		Engine.Run(5f);
 		Assert.Equal(1f, GameObject.Find("Level 17").transform.localScale.x);
 		Assert.Equal(7, PlayerPrefs.GetInt(Globals.TX_LEVELS_UNLOCKED));
+		Assert.True(Child("Level 12", "Flag").activeSelf && !Child("Level 13", "Flag").activeSelf);
 
 		Click("Back");
 		PlayerPrefs.SetInt(Globals.TX_LEVELS_UNLOCKED, 9);
@@ -260,15 +267,18 @@ public class StoryTests : Harness {
 		Assert.Equal(won ? 6 : 5, PlayerPrefs.GetInt(Globals.STORY_LEVELS_COMPLETE));
 	}
 
-	// With the MVP switch, a first wolfout run is the tutorial level; finishing it shows the
-	// tutorial-complete popup and saves the tutorial as done.
+	// The MVP build, on a new profile: story is coming soon, Wolfout open; a first wolfout run is
+	// the tutorial level; finishing it shows the tutorial-complete popup and saves the tutorial as
+	// done, and the next run is the endless one.
 	[Fact]
 	public void TutorialLevelCompletes () {
-		DebugBools.isMVP = true;
-		Progress(3);
-		PlayerPrefs.SetInt(Globals.TUTORIAL_WOLF_SELECT_COMPLETE, 1);
+		Environment.SetEnvironmentVariable("MVP_BUILD", "1");
 		StartGame();
+		Assert.False(GameObject.Find("Story").GetComponent<UIButton>().isEnabled);
+		Assert.True(Shown("ComingSoon"));
 		Click("Wolfout");
+		Click("Tutorial Next");
+		Click("Tutorial Close");
 		Click("Play");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "storymode_tutorial"));
 		Assert.True(Globals.isTutorial);
@@ -280,5 +290,8 @@ public class StoryTests : Harness {
 		Click("Close");
 		Assert.True(RunUntil(() => Shown("Menu - MainMenu")));
 		Assert.False(Globals.isTutorial);
+		Click("Wolfout");
+		Click("Play");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "game_endless"));
 	}
 }

@@ -210,6 +210,13 @@ public class ToolsTests : Harness {
 		manager.SetMute(false);
 		Assert.Equal(1, manager.audio.volume);
 
+		// The sound buttons play their clip on SoundManager's SFX channel, and stop it.
+		Assert.True(UIClick.Send(GameObject.Find("PlaySound")));
+		AudioSource sfx = GameObject.Find("SFX Channel 1").audio;
+		Assert.True(sfx.isPlaying && sfx.clip.name == "click");
+		Click("StopSound");
+		Assert.False(sfx.isPlaying || sfx.clip != null);
+
 		// A cutscene's speech, with the persistent UI's sound manager.
 		StartGame();
 		Load("cutscene1a");
@@ -318,7 +325,7 @@ public class ToolsTests : Harness {
 		Player wolf = GameManager.Instance.player;
 		Assert.InRange(camera.position.x, 6, 6.5f);
 		Assert.InRange(camera.position.y - wolf.transform.position.y, 4.5f, 5.5f);
-		Assert.InRange(wolf.transform.position.z - camera.position.z, 4, 5);
+		Assert.InRange(wolf.transform.position.z - camera.position.z, 5, 6);
 		Wolfparticles particles = GameManager.Instance.wolfparticles;
 		Assert.True(particles.runParticles.activeSelf);
 		Assert.Equal(wolf.transform.position, particles.transform.position);
@@ -352,6 +359,13 @@ public class ToolsTests : Harness {
 			Load("storymode_level7");
 			Assert.True(CameraControl.Instance.effect.enabled);
 			Assert.True(CameraControl.Instance.particle.gameObject.activeSelf);
+
+			// The Follow level's camera stands further out, at the offset setWolfPos gives it.
+			zenrara.Globals.levelID = 4;
+			Load("storymode_level4");
+			Engine.Run(3f);
+			Assert.Equal(new Vector3(8f, 4.5f, -4f), CameraControl.Instance.offset);
+			Assert.InRange(CameraControl.Instance.transform.position.x, 7.5f, 8.5f);
 		}
 		finally {
 			zenrara.Globals.gameMode = zenrara.Globals.GameMode.wolfout;

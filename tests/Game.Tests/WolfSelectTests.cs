@@ -42,10 +42,18 @@ public class WolfSelectTests : WolfoutHarness {
 		Click("Back");
 		Click("Wolfout");
 		Assert.False(Shown("Tutorial1"));
+
+		// 7 to 9 story levels keep the three wolves that 6 gives.
+		for (int levels = 7; levels <= 9; levels++) {
+			PlayerPrefs.SetInt("Story_Levels_Complete", levels);
+			Click("Back");
+			Click("Wolfout");
+			Assert.True(Shown("Wolf 3/Lock") && !Shown("Wolf 2/Lock"));
+		}
 	}
 
 	[Fact]
-	public void BuyingAnAffordableSkillSpendsScentAndIsKeptOneTooDearOrAtItsLimitOpensTheNoMoneyPopup () {
+	public void BuyingAnAffordableSkillSpendsScentAndIsKeptOneTooDearOpensTheNoMoneyPopupAndOneAtItsLimitIsOff () {
 		StartWithProgress(scent: 300);
 		Click("Wolfout");
 		Assert.Equal("300", Text("ScentValue"));
@@ -63,7 +71,8 @@ public class WolfSelectTests : WolfoutHarness {
 		Assert.False(Shown("NoMoneyPopup"));
 		Assert.Equal((200, 3), (PlayerPrefs.GetInt("wolfpack_scent"), PlayerPrefs.GetInt("wolfpack_strength")));
 
-		// The next start keeps the purchase; a skill at its limit (5) is not for sale at any price.
+		// The next start keeps the purchase; a skill at its limit (5) is not for sale at any price:
+		// its button is off.
 		PlayerPrefs.SetInt("wolfpack_shield", 5);
 		PlayerPrefs.SetInt("wolfpack_scent", 5000);
 		PlayerPrefs.Save();
@@ -71,8 +80,10 @@ public class WolfSelectTests : WolfoutHarness {
 		StartGame();
 		Click("Wolfout");
 		Assert.Equal(("5000", (6, 2, 0), (6, 5, 0)), (Text("ScentValue"), Dots("Moon_Path"), Dots("Shadow_Shield")));
-		Click("Upgrade Shadow_Shield");
-		Assert.True(Shown("NoMoneyPopup") && !Shown("BuyPopup Shadow_Shield"));
+		Assert.False(UIClick.Send(GameObject.Find("Upgrade Shadow_Shield")));
+		Assert.True(GameObject.Find("Upgrade Moon_Path").GetComponent<UIButton>().isEnabled);
+		Engine.Run(1f);
+		Assert.False(Shown("NoMoneyPopup") || Shown("BuyPopup Shadow_Shield"));
 		Assert.Equal((5000, 5), (PlayerPrefs.GetInt("wolfpack_scent"), PlayerPrefs.GetInt("wolfpack_shield")));
 	}
 }

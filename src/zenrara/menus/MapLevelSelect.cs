@@ -183,9 +183,9 @@ namespace zenrara.menus
 				// TX buttons continue the story numbering; with 10 story levels, TX index 0 is
 				// level 11.
 				int btnTxID = id + 1 + _levelButtons.Length;
-				// Strict less-than, unlike the story loop, so a TX level counts as complete only
-				// when the completed count is past it.
-				if (btnTxID < _levelsComplete) {
+				// As in the story loop, a TX level counts as complete once the completed count
+				// reaches it.
+				if (btnTxID <= _levelsComplete) {
 					btn.LevelComplete ();
 				}
 			

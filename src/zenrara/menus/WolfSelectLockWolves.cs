@@ -28,11 +28,15 @@ namespace zenrara.menus
                 //Check Story Progress
                 int storiesComplete = PlayerPrefs.GetInt("Story_Levels_Complete");
 
-                // Only these exact progress values unlock more than one wolf. Any other value,
-                // including 7 to 9 or above 17, falls to the default and unlocks only wolf 0.
+                // Only these progress values unlock more than one wolf, 7 to 9 keeping what 6
+                // gives. Any other value, including above 17, falls to the default and unlocks
+                // only wolf 0.
                 switch (storiesComplete)
                 {
                     case 6:
+                    case 7:
+                    case 8:
+                    case 9:
                         EnableWolves(3, true);
                         break;
                     case 10:

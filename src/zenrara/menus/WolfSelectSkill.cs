@@ -77,6 +77,8 @@ namespace zenrara.menus
         #region InitBuyButton()
         void InitBuyButton()
         {
+            // A skill at its maximum can't be bought.
+            _buyButton.isEnabled = !_wolfpackManager.IsWolfAttributeFull(_skillType);
         }
         #endregion
 
