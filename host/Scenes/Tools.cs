@@ -132,10 +132,12 @@ public static partial class Scenes {
 
 		// The game manager the effects ask for, switched off: only its Instance is wanted, given its
 		// wolf and lanes (on the track below) as a game manager's Start would.
-		Placed<GameManager>("GameManager", Vector3.zero).enabled = false;
-		Placed<LanesManagerStory>("LanesManager", Vector3.zero);
+		GameManager game = Placed<GameManager>("GameManager", Vector3.zero);
+		game.enabled = false;
+		LanesManagerStory lanes = Placed<LanesManagerStory>("LanesManager", Vector3.zero);
 		ProjectorShadow shadow = Placed<ProjectorShadow>("Shadow", Vector3.zero);
-		shadow.followTransform = Placed<Player>("Wolf", new Vector3(0, 0, 4)).transform;
+		Player wolf = Placed<Player>("Wolf", new Vector3(0, 0, 4));
+		shadow.followTransform = wolf.transform;
 		shadow.offset = new Vector3(0, 5, 0);
 		Placed<FollowWaypoints>("Mist", new Vector3(0, 3, 0));
 
@@ -153,6 +155,11 @@ public static partial class Scenes {
 		generator.referenceTrackPieces = new GameObject[] { Resources.Load<GameObject>("tools/TrackPiece") };
 		track.AddComponent<TrackInformation>();
 		generator.GenerateTrackCurvePieces(new AnimationCurve(new Keyframe(0, 0), new Keyframe(10, 2), new Keyframe(20, 0)), 1, 20);
+		// The game manager's lanes on it, and its wolf on them.
+		game.lanesmanager = lanes;
+		lanes.Loading();
+		game.player = wolf;
+		wolf.nextWaypoint = lanes.GetWayPoint(0, true);
 
 		// A longer track finished in the editor: laid, moulded, its collider built, then copied
 		// into static batches (TrackBatch) in place of the generator.

@@ -226,12 +226,7 @@ public class ToolsTests : Harness {
 	[Fact]
 	public void SceneEffectsChangeTheToolsScene () {
 		Load("tools");
-		// Given the wolf on its lanes, as a game manager's Start does.
-		GameManager game = GameManager.Instance;
-		LanesManager lanes = game.lanesmanager = Find<LanesManagerStory>();
-		lanes.Loading();
-		game.player = Find<Player>();
-		game.player.nextWaypoint = lanes.GetWayPoint(0, true);
+		LanesManager lanes = GameManager.Instance.lanesmanager;
 		Input.QueueTap(new Vector2(Screen.width / 2, Screen.height / 2));
 		Engine.Run(1.5f);
 
