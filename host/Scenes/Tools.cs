@@ -142,6 +142,7 @@ public static partial class Scenes {
 		Placed<FollowWaypoints>("Mist", new Vector3(0, 3, 0));
 
 		new GameObject("Level").AddComponent<LevelData>();
+		button.GetComponent<UIButton>().onClick.Add(new EventDelegate(UseTools));
 
 		LightsettingsManager lights = new GameObject("Lightsettings").AddComponent<LightsettingsManager>();
 		lights.lightsettings = new SerializePrefab[] { Resources.Load<SerializePrefab>("tools/EnvironmentA"), Resources.Load<SerializePrefab>("tools/EnvironmentB") };
@@ -178,5 +179,38 @@ public static partial class Scenes {
 			Shown("Prop", BoxMesh(Vector3.zero, Vector3.one), i < 2 ? shared : NamedMaterial("Own")).transform.parent = props.transform;
 			props.transform.GetChild(i).localPosition = new Vector3(i * 2, 0, 0);
 		}
+	}
+
+	// The button: what the tools' editor does with them, each once, printing what came back.
+	static void UseTools () {
+		LevelData level = LevelData.Instance;
+		level.LoadLevel(Resources.Load<TextAsset>("tools/level"));
+		string saved = level.SaveLevel();
+		Debug.Log("Level saved: " + saved);
+		level.ClearLevel();
+		Debug.Log("Level cleared: " + Object.FindObjectsOfType<LevelObject>().Length + " objects left");
+		level.LoadLevel(saved);
+		foreach (LevelObject loaded in Object.FindObjectsOfType<LevelObject>()) {
+			Transform t = loaded.transform;
+			Debug.Log("Level loaded: " + loaded.name + " at " + t.position + ", rotated " + t.eulerAngles + ", scaled " + t.localScale);
+		}
+		Object.FindObjectOfType<GenerateTerrain>().CombineSectionsIntoGroups();
+		foreach (MeshCollider group in Object.FindObjectsOfType<MeshCollider>()) {
+			if (group.transform.parent == null) {
+				Debug.Log("Terrain group: " + group.sharedMesh.vertexCount + " vertices, " + group.sharedMesh.bounds);
+			}
+		}
+
+		Material[] ground = { Resources.Load<Material>("tools/Ground") };
+		string[] properties = { "LightColor", "_Color" };
+		string fog = ReadWriteSettings.WriteFogSettings(), materials = ReadWriteSettings.WriteMaterialSettings(ground, properties);
+		Debug.Log("Settings written: " + fog + " " + materials);
+		ReadWriteSettings.LoadFogSettings(fog.Split('@')[1]);
+		ReadWriteSettings.LoadMaterialSettings(materials.Split('@')[1]);
+
+		LightsettingsManager lights = Object.FindObjectOfType<LightsettingsManager>();
+		lights.specificLightSettingsLoad = 1;
+		lights.Loading();
+		Debug.Log("Environment 1 (" + lights.lightsettings[1].name + "): " + ReadWriteSettings.WriteFogSettings() + " " + ReadWriteSettings.WriteMaterialSettings(ground, properties));
 	}
 }
