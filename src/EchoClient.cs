@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Every method has an empty body, so starting and reporting through this class sends nothing.
+/// Starting and reporting through this class are handed on to the analytics service.
 /// </summary>
 public class EchoClient {
     public EchoClient()
@@ -11,6 +11,7 @@ public class EchoClient {
 
     public static void StartEchoClient(string appName, string counterName, string mode, string comscore_site, string comscore_url)
     {   
+        EchoService.Start(appName, counterName, mode, comscore_site, comscore_url);
     }
 
     /// <summary>
@@ -20,6 +21,7 @@ public class EchoClient {
     /// <param name="counterName">Counter name.</param>
     public static void StartEchoClient(string appName, string counterName)
     {   
+        EchoService.Start(appName, counterName, null, null, null);
     }
 	
 	/// <summary>
@@ -41,6 +43,7 @@ public class EchoClient {
 	/// <param name="labels">Labels.</param>
     public static void ReportCustomEvent(string eventType, string eventName, Dictionary<string, string> labels)
     { 
+        EchoService.Custom(eventType, eventName, labels);
     }
 
 	/// <summary>
@@ -50,5 +53,6 @@ public class EchoClient {
 	/// <param name="labels">Labels.</param>
     public static void ViewEvent(string counterName, Dictionary<string, string> labels)
     {
+        EchoService.View(counterName, labels);
     }
 }

@@ -261,6 +261,9 @@ public class ToolsTests : Harness {
 		Assert.True(RunUntil(() => cookie.intensity == 6, 3000));
 		Assert.True(RunUntil(() => cookie.intensity < 6 && cookie.intensity > 1));
 		Assert.Contains("Quality level: 0", Log.ToString());
+		foreach (string report in new[] { "start App Name, counter appname.appstart.page", "view name", "event start game {game_start=main}", "event select_message_back game {device_hardware=PC, device_software=" }) {
+			Assert.Contains("analytics: " + report, Log.ToString());
+		}
 		// The button ran the tools, the last loading environment 1.
 		Assert.Contains("Environment 1 (EnvironmentB): Fogsettings@True#0.5,0.25,0,1#3#0.5#20#100", Log.ToString());
 		Assert.DoesNotContain("Exception", Log.ToString());
