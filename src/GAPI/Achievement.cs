@@ -100,7 +100,7 @@ namespace GAPI
 
             byte[] buffer2 = cipher.DoFinal(buffer);
 
-            return System.Text.Encoding.ASCII.GetString(buffer2);
+            return System.Text.Encoding.ASCII.GetString(buffer2).Trim();
         }
 
         public Dictionary<string, object> ConvertToDictionary()

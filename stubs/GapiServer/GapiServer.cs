@@ -292,8 +292,8 @@ namespace GapiStandIn
 		{
 			if (Get(p, "from") != "children")
 			{
-				// Secret ones in plain text here: Achievement.Decode does not trim the padding.
-				return Ok("achievements", unlockables.Select(u => (object)AchievementJson(UnlockableJson(u, false), Find(progress, svc + "|" + u.id))).ToList());
+				// One secret one encrypted, as the unlockables; the others in plain text.
+				return Ok("achievements", unlockables.Select(u => (object)AchievementJson(UnlockableJson(u, u.id == "27562"), Find(progress, svc + "|" + u.id))).ToList());
 			}
 			Dictionary<string, object> byService = new Dictionary<string, object>();
 			foreach (KeyValuePair<string, Progress> pair in parentProgress)

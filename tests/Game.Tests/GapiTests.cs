@@ -100,7 +100,8 @@ public class GapiTests : Harness {
 		Assert.Contains(unlockables, u => u.id == "27562" && u.title == "Secret Unlockable Test 1");
 		Assert.Equal(10f, own.Single(a => a.unlockableId == "27560").progress);
 		Assert.Equal(20f, own.Single(a => a.unlockableId == "27561").progress);
-		Assert.Equal(30f, own.Single(a => a.unlockableId == "27562").progress);
+		Achievement secret = own.Single(a => a.unlockableId == "27562");
+		Assert.Equal((30f, "Secret Unlockable Test 1", "A test for a secret unlockable - The first"), (secret.progress, secret.title, secret.description));
 		Assert.Equal(40f, parent["evrenex"].Single(a => a.unlockableId == "43390").progress);
 	}
 
