@@ -233,12 +233,7 @@ public class ToolsTests : Harness {
 	[Fact]
 	public void SceneEffectsChangeTheToolsScene () {
 		Load("tools");
-		// Given the wolf on its lanes, as a game manager's Start does.
-		GameManager game = GameManager.Instance;
-		LanesManager lanes = game.lanesmanager = Find<LanesManagerStory>();
-		lanes.Loading();
-		game.player = Find<Player>();
-		game.player.nextWaypoint = lanes.GetWayPoint(0, true);
+		LanesManager lanes = GameManager.Instance.lanesmanager;
 		Input.QueueTap(new Vector2(Screen.width / 2, Screen.height / 2));
 		Engine.Run(1.5f);
 
@@ -273,6 +268,11 @@ public class ToolsTests : Harness {
 		Assert.True(RunUntil(() => cookie.intensity == 6, 3000));
 		Assert.True(RunUntil(() => cookie.intensity < 6 && cookie.intensity > 1));
 		Assert.Contains("Quality level: 0", Log.ToString());
+		foreach (string report in new[] { "start App Name, counter appname.appstart.page", "view name", "event start game {game_start=main}", "event select_message_back game {device_hardware=PC, device_software=" }) {
+			Assert.Contains("analytics: " + report, Log.ToString());
+		}
+		// The button ran the tools, the last loading environment 1.
+		Assert.Contains("Environment 1 (EnvironmentB): Fogsettings@True#0.5,0.25,0,1#3#0.5#20#100", Log.ToString());
 		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
