@@ -151,7 +151,7 @@ public static partial class Scenes {
 		Placed<FollowWaypoints>("Mist", new Vector3(0, 3, 0));
 
 		new GameObject("Level").AddComponent<LevelData>();
-		button.GetComponent<UIButton>().onClick.Add(new EventDelegate(UseTools));
+		EventDelegate.Add(button.GetComponent<UIButton>().onClick, UseTools);
 
 		LightsettingsManager lights = new GameObject("Lightsettings").AddComponent<LightsettingsManager>();
 		lights.lightsettings = new SerializePrefab[] { Resources.Load<SerializePrefab>("tools/EnvironmentA"), Resources.Load<SerializePrefab>("tools/EnvironmentB") };
