@@ -1,4 +1,4 @@
-// The host's commands (../shared/DESIGN.md): wait, click, swipe, tap, key, show, quit.
+// The host's commands, one a line: wait, click, swipe, tap, key, show, quit.
 using System;
 using System.Globalization;
 using UnityEngine;

@@ -1,5 +1,5 @@
 // The host: does the engine's part. It registers the scene and prefab builders, loads the first
-// scene, runs the frame loop and reads commands from standard input (../shared/DESIGN.md).
+// scene, runs the frame loop and reads commands from standard input.
 using System;
 using UnityEngine;
 
