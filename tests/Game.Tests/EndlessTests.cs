@@ -1,4 +1,4 @@
-// Issue D: the endless run ("wolfout"), started from the main menu through wolf select and Play
+// The endless run ("wolfout"), started from the main menu through wolf select and Play
 // as a player would, driven by gestures through SwipeGestures; then the rules it rests on.
 using System.Linq;
 using achievements;

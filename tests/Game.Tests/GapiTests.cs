@@ -1,4 +1,4 @@
-// Issue A: the GAPI client's jobs, through the GAPI object as the host builds it, against the
+// The GAPI client's jobs, through the GAPI object as the host builds it, against the
 // stand-in GAPI server; then the rules they rest on.
 using System;
 using System.Collections.Generic;

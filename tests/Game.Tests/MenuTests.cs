@@ -1,4 +1,4 @@
-// Issue C: the start and the menus, from the host's preloader scene against the stand-in server
+// The start and the menus, from the host's preloader scene against the stand-in server
 // (which serves the remote config), clicked through as a player would; then the rules they rest on.
 using System;
 using System.IO;

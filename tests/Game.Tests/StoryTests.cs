@@ -1,4 +1,4 @@
-// Issue E: story mode from the host's preloader scene: the map, the cutscene, the story levels with
+// Story mode from the host's preloader scene: the map, the cutscene, the story levels with
 // their chasers and tutorial triggers, the tutorial level and the story results, played through
 // clicks and gestures; then the rules they rest on.
 using System;

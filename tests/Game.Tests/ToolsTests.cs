@@ -1,4 +1,4 @@
-// Issue F: the level, settings and track tools and the scene components no menu or level drives,
+// The level, settings and track tools and the scene components no menu or level drives,
 // through the host's tools scene.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue D: the wolf select menu and its upgrade shop, reached from the main menu's Wolfout button.
+// The wolf select menu and its upgrade shop, reached from the main menu's Wolfout button.
 using System.Linq;
 using UnityEngine;
 using Xunit;
