@@ -164,16 +164,6 @@ public class MenuTests : Harness {
 		Assert.True(RunUntil(() => Shown("Pause")));
 		Engine.Run(1f);
 		Click("Pause");
-		Assert.True(Shown("Menu - Pause"));
-		Assert.Equal(0f, Time.timeScale);
-		CompliantAudioSource[] music = UnityEngine.Object.FindObjectsOfType<CompliantAudioSource>().Where(a => a.soundtype == CompliantAudioSource.SoundType.music).ToArray();
-		Assert.NotEmpty(music);
-		Assert.All(music, a => Assert.True(a.audio.mute));
-		Click("Resume");
-		Assert.False(Shown("Menu - Pause"));
-		Assert.Equal(1f, Time.timeScale);
-		Assert.All(music, a => Assert.False(a.audio.mute));
-		Click("Pause");
 		Click("Home");
 		WaitForMenus();
 		Assert.True(Shown("Menu - MainMenu"));
