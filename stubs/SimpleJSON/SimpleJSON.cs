@@ -60,31 +60,6 @@ namespace SimpleJSON
 				return new JSONNull();
 			}
 		}
-
-		internal static void WriteString(StringBuilder sb, string s)
-		{
-			sb.Append('"');
-			foreach (char c in s) {
-				switch (c) {
-				case '"': sb.Append("\\\""); break;
-				case '\\': sb.Append("\\\\"); break;
-				case '\b': sb.Append("\\b"); break;
-				case '\f': sb.Append("\\f"); break;
-				case '\n': sb.Append("\\n"); break;
-				case '\r': sb.Append("\\r"); break;
-				case '\t': sb.Append("\\t"); break;
-				default:
-					if (c < ' ') {
-						sb.Append("\\u");
-						sb.Append(((int)c).ToString("x4"));
-					} else {
-						sb.Append(c);
-					}
-					break;
-				}
-			}
-			sb.Append('"');
-		}
 	}
 
 	/// <summary>
@@ -227,7 +202,7 @@ namespace SimpleJSON
 		internal override void Write(StringBuilder sb)
 		{
 			if (_isString) {
-				JSON.WriteString(sb, _value);
+				MiniJSON.Json.WriteString(sb, _value);
 			} else {
 				sb.Append(_value);
 			}
@@ -329,7 +304,7 @@ namespace SimpleJSON
 					sb.Append(',');
 				}
 				first = false;
-				JSON.WriteString(sb, pair.Key);
+				MiniJSON.Json.WriteString(sb, pair.Key);
 				sb.Append(':');
 				pair.Value.Write(sb);
 			}
