@@ -618,29 +618,14 @@ namespace GapiStandIn
 			return fields;
 		}
 
-		// application/x-www-form-urlencoded or multipart/form-data (text fields only).
+		// application/x-www-form-urlencoded, as the client's WWWForm sends it.
 		private static void ReadForm(HttpListenerRequest request, Dictionary<string, string> into)
 		{
 			string body;
 			using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
 				body = reader.ReadToEnd();
-			string contentType = request.ContentType ?? "";
-			Match boundary = Regex.Match(contentType, "boundary=\"?([^\";]+)\"?");
-			if (!contentType.StartsWith("multipart/form-data") || !boundary.Success)
-			{
-				foreach (KeyValuePair<string, string> pair in ParseUrlEncoded(body))
-					into[pair.Key] = pair.Value;
-				return;
-			}
-			foreach (string part in body.Split("--" + boundary.Groups[1].Value))
-			{
-				int split = part.IndexOf("\r\n\r\n");
-				Match name = split < 0 ? Match.Empty : Regex.Match(part.Substring(0, split), "name=\"([^\"]*)\"");
-				if (!name.Success)
-					continue;
-				string value = part.Substring(split + 4);
-				into[name.Groups[1].Value] = value.EndsWith("\r\n") ? value.Substring(0, value.Length - 2) : value;
-			}
+			foreach (KeyValuePair<string, string> pair in ParseUrlEncoded(body))
+				into[pair.Key] = pair.Value;
 		}
 	}
 }
