@@ -6,12 +6,9 @@ namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Once = 1,
 		Loop = 2,
 		PingPong = 4,
-		Default = 0,
 		ClampForever = 8,
-		Clamp = 1,
 	}
 
 	// Animates nothing; keeps which states play and how far they are. A playing clip's events are
