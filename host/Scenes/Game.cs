@@ -8,9 +8,8 @@ using UnityEngine;
 
 public static partial class Scenes {
 
-	// The obstacle layer (ObstacleManager.layer) and the floor layer the track colliders go on.
+	// The obstacle layer (ObstacleManager.layer).
 	public const int ObstacleLayer = 31;
-	public const int FloorLayer = 28;
 
 	static void RegisterGame () {
 		Engine.RegisterScene("game", () => new GameObject("GameSceneForwarder").AddComponent<GameSceneForwarder>());

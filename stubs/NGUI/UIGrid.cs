@@ -6,12 +6,11 @@ public class UIGrid : MonoBehaviour
 	public enum Arrangement
 	{
 		Horizontal,
-		Vertical
 	}
 
 	public Arrangement arrangement = Arrangement.Horizontal;
 	/// <summary>
-	/// Cells per row (per column when vertical); 0 is one line.
+	/// Cells per row; 0 is one line.
 	/// </summary>
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
@@ -59,11 +58,6 @@ public class UIGrid : MonoBehaviour
 			{
 				pos.x = along * cellWidth;
 				pos.y = -across * cellHeight;
-			}
-			else
-			{
-				pos.x = across * cellWidth;
-				pos.y = -along * cellHeight;
 			}
 			child.localPosition = pos;
 			++cell;
