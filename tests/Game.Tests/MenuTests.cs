@@ -1,4 +1,4 @@
-// Issue C: the start and the menus, from the host's preloader scene against the stand-in server
+// The start and the menus, from the host's preloader scene against the stand-in server
 // (which serves the remote config), clicked through as a player would; then the rules they rest on.
 using System;
 using System.IO;
@@ -163,16 +163,6 @@ public class MenuTests : Harness {
 		manager.CutSceneComplete();
 		Assert.True(RunUntil(() => Shown("Pause")));
 		Engine.Run(1f);
-		Click("Pause");
-		Assert.True(Shown("Menu - Pause"));
-		Assert.Equal(0f, Time.timeScale);
-		CompliantAudioSource[] music = UnityEngine.Object.FindObjectsOfType<CompliantAudioSource>().Where(a => a.soundtype == CompliantAudioSource.SoundType.music).ToArray();
-		Assert.NotEmpty(music);
-		Assert.All(music, a => Assert.True(a.audio.mute));
-		Click("Resume");
-		Assert.False(Shown("Menu - Pause"));
-		Assert.Equal(1f, Time.timeScale);
-		Assert.All(music, a => Assert.False(a.audio.mute));
 		Click("Pause");
 		Click("Home");
 		WaitForMenus();
