@@ -111,8 +111,9 @@ public static partial class Scenes {
 		GelFor(menu.gameObject, "_backButton");
 		Privacy privacy = menu.gameObject.AddComponent<Privacy>();
 		Set(privacy, "_URLkey", "privacy-policy");
-		Tracked(Btn("FullPolicy", menu.gameObject, privacy.OpenFullPolicy), Manager.GetComponent<TrackingHelper>().TrackPrivacyFull);
-		OpenURLButton(Btn("Contact", menu.gameObject, Manager.GetComponent<TrackingHelper>().TrackContactFull).gameObject, menu, EVLEDEXOpenURL.ButtonType.Contact);
+		TrackingHelper tracking = Manager.GetComponent<TrackingHelper>();
+		Tracked(Btn("FullPolicy", menu.gameObject, privacy.OpenFullPolicy), tracking.TrackPrivacyFull);
+		OpenURLButton(Btn("Contact", menu.gameObject, tracking.TrackContactFull).gameObject, menu, EVLEDEXOpenURL.ButtonType.Contact);
 		return menu;
 	}
 
