@@ -283,7 +283,7 @@ public class Player : MonoBehaviour
         }
         playerIsInvincible = true;
         // Started by name so TriggerPlayerEnd can stop it by the same name.
-        StartCoroutine("AnimateInvincibility", 0);
+        StartCoroutine("AnimateInvincibility");
     }
 
     IEnumerator AnimateInvincibility()

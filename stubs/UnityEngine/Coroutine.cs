@@ -68,14 +68,7 @@ namespace UnityEngine
 				if (typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && (count == 1) == hasValue)
 					method = m;
 			}
-			if (method == null)
-			{
-				foreach (MethodInfo m in methods)
-				{
-					if (typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-						method = m;
-				}
-			}
+			// As the engine, a method that takes another number of parameters is not called.
 			if (method == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
