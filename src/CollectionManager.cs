@@ -31,6 +31,8 @@ public class CollectionManager : MonoBehaviour, ITriggerEnterReceiver
     Queue<int> generateWaypointsAtIndex;
     int item = -1;
     bool activeSkill = false;
+    // Counts the hits that interrupted a powerup, so a timer that outlives one ends nothing of the next.
+    int interruptions;
 
 
     void ITriggerEnterReceiver.OnTriggerEnter(Collider col)
@@ -214,6 +216,7 @@ public class CollectionManager : MonoBehaviour, ITriggerEnterReceiver
             float timeToListenToUI = 0f;
 
             zenrara.WolfPackManager.SkillType whatskillDoIHelpWith = WolfPackManager.SkillType.Super_Sense;
+            int run = interruptions;
 
             switch (((Powerup)type).powerupType)
             {
@@ -226,8 +229,9 @@ public class CollectionManager : MonoBehaviour, ITriggerEnterReceiver
                     timeToListenToUI = GameManagerEndless.Instance.powerups.powerupTimes[3];
                     activeSkill = true;
                     this.DoAfterSeconds(timeToListenToUI, () => {
-                        poweruptrails.StopTrail();
                         this.magnet.SetActive(false);
+                        if (run != interruptions) return;
+                        poweruptrails.StopTrail();
                         activeSkill = false;
                     });
                     break;
@@ -260,6 +264,7 @@ public class CollectionManager : MonoBehaviour, ITriggerEnterReceiver
                     GameManager.Instance.player.playerIsInvincible = true;
                     activeSkill = true;
                     this.DoAfterSeconds(timeToListenToUI, () => {
+                            if (run != interruptions) return;
                             poweruptrails.StopTrail();
                             GameManager.Instance.player.playerIsInvincible = false;
                             activeSkill = false;
@@ -273,8 +278,9 @@ public class CollectionManager : MonoBehaviour, ITriggerEnterReceiver
                     Scent.multipliedParticleSize = Scent.originalParticleSize * 2;
                     activeSkill = true;
                     this.DoAfterSeconds(timeToListenToUI, () => {
-                        poweruptrails.StopTrail();
                         Scent.multipliedParticleSize = Scent.originalParticleSize;
+                        if (run != interruptions) return;
+                        poweruptrails.StopTrail();
                         activeSkill = false;
                     });
                     break;
@@ -286,11 +292,12 @@ public class CollectionManager : MonoBehaviour, ITriggerEnterReceiver
     }
 
     /// <summary>
-    /// This always clears the shield and the skill flag, whichever powerup is active. Any pending
-    /// DoAfterSeconds still fires later and stops the trail again.
+    /// This always clears the shield and the skill flag, whichever powerup is active. A pending
+    /// timer still fires later, but only ends the magnet or the multiplier, not a later powerup.
     /// </summary>
     public void InterruptPowerUpShield()
     {
+            interruptions++;
             activeSkill = false;
             GameManager.Instance.player.playerIsInvincible = false;
             if (ZenraRaManager.Instance != null)

@@ -132,6 +132,15 @@ public class EndlessTests : WolfoutHarness {
 		Assert.True(RunUntil(() => wolf.fsm.CurrentStateID == StateID.Hit, 60));
 		Assert.Equal(2, Score.Lives);
 		Assert.False(wolf.playerIsInvincible);
+		// A shield taken after the hit lasts its own time, not to the end of the interrupted one.
+		GameManagerEndless.Instance.obstaclemanager = null;
+		foreach (Obstacle obstacle in Object.FindObjectsOfType<Obstacle>()) {
+			obstacle.gameObject.SetActive(false);
+		}
+		Assert.True(RunUntil(() => wolf.fsm.CurrentStateID == StateID.Run && !wolf.playerIsInvincible, 300));
+		Place(Shield, 2f);
+		Engine.Run(3f);
+		Assert.True(wolf.playerIsInvincible);
 
 		for (int lives = 2; lives > 0; lives--) {
 			Assert.True(RunUntil(() => wolf.fsm.CurrentStateID == StateID.Run && !wolf.playerIsInvincible, 300));
