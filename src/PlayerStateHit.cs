@@ -40,6 +40,7 @@ internal class PlayerStateHit : FSMState
         }
         elapsedTime = 0f;
         moveBackwards = Vector3.zero;
+        distanceToCollider = -1f;
         // Only colliders on the obstacle layer within one unit of the runner are found, and the
         // first one found decides the push back and the tooltip.
         var colliderarray = Physics.OverlapSphere(player.transform.position, 1.0f, 1 << ObstacleManager.layer);
@@ -90,7 +91,7 @@ internal class PlayerStateHit : FSMState
     public override void PerformAction()
     {
         // Push back happens only when the obstacle is ahead of the runner or level with it. With
-        // no obstacle found, the distance keeps its value from the last hit.
+        // no obstacle found, there is no push back.
         if (distanceToCollider > -0.01f) {
             player.GetComponent<Rigidbody>().velocity = (moveBackwards - player.transform.position).normalized * player.runspeed;
 			// The runner stops once it is within 0.1 of the target along z.
