@@ -103,7 +103,7 @@ internal class PlayerStateJump : FSMState
 					{
 						// Height is measured from the wolf: wolf at y 0, obstacle at y 1 with
 						// height 0.5 gives a jump height of 1.5.
-						jumpHeight = player.transform.position.y - futureObstacle.transform.position.y + futureObstacle.GetHeight();
+						jumpHeight = futureObstacle.transform.position.y - player.transform.position.y + futureObstacle.GetHeight();
 					}
 					// A landing up to 2 past the obstacle moves to 3 past it; one at or up to 0.5
 					// before it moves to 3 before it.

@@ -111,6 +111,17 @@ public class EndlessTests : WolfoutHarness {
 	}
 
 	[Fact]
+	public void AJumpAtAJumpObstacleStandingHigherThanTheWolfRisesAboveItsTop () {
+		Player wolf = StartRun();
+		Obstacle obstacle = Place("0-Jump", 3f).GetComponent<Obstacle>();
+		obstacle.transform.position += new Vector3(0f, 0.15f, 0f);
+		Commands.Run("swipe up");
+		float top = 0f;
+		Assert.True(RunUntil(() => (top = Mathf.Max(top, wolf.transform.position.y)) > 0f && wolf.fsm.CurrentStateID != StateID.Jump, 120));
+		Assert.True(top >= obstacle.transform.position.y + obstacle.GetHeight() - 0.05f, "top " + top);
+	}
+
+	[Fact]
 	public void AHitCostsAHeartTheWolfBlinksTheShieldIsImmuneAndTheLastLifeEndsWithTheDeathTip () {
 		Player wolf = StartRun();
 		Assert.Equal((3, 3), (Score.Lives, Hearts()));
