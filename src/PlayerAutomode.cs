@@ -12,9 +12,9 @@ public class PlayerAutomode : MonoBehaviour
     public OnEventReceived onEnd;
 
     /// <summary>
-    /// Static, so every instance shares it; the speed restored is the one saved by the latest call.
+    /// The runner's own speed from before this power-up, restored when it ends.
     /// </summary>
-    static float oldSpeed = 0;
+    float oldSpeed = 0;
     Player player;
     PowerupTrails poweruptrails;
     float elapsedTime = 0;
