@@ -257,7 +257,7 @@ public class Player : MonoBehaviour
         if (SwipeGestures.Instance != null)
         {
             // Runs only for the first caught event; later calls return early.
-            SwipeGestures.Instance.OnGestureCallback = OnGesture;
+            ActivateGestureListener(false);
         }
 
         // Stops any blinking and makes the mesh visible again so the end state is not shown with

@@ -160,6 +160,7 @@ public class EndlessTests : WolfoutHarness {
 		}
 		Assert.Equal((0, StateID.End), (Score.Lives, wolf.fsm.CurrentStateID));
 		Assert.Equal("OUCH! SMASH THROUGH THE GLASS!", Text("DeathLabel"));
+		Assert.Null(SwipeGestures.Instance.OnGestureCallback);
 	}
 
 	[Fact]
