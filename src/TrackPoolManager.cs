@@ -12,7 +12,7 @@ public class TrackPoolManager : MonoBehaviour
 
 	/// <summary>
 	/// Prefabs are sorted by their TrackRoot lane and split into one pool per run of equal lanes,
-	/// so pool index follows lane order.
+	/// each pool at its lane's index.
 	/// </summary>
 	public void InitPool(GameObject[] prefabArray, int objectCountPerPool)
 	{
@@ -28,8 +28,7 @@ public class TrackPoolManager : MonoBehaviour
 		// Sized by the enum count, so there can be at most three lane groups; a fourth distinct
 		// lane would overrun the array.
 		trackpools = new ObjectPool[Enum.GetNames(typeof(Lane.LaneType)).Length];
-		// Starting at right means a first prefab whose lane is right joins no group and list2 is
-		// still null at the Add, so the first sorted prefab must not be right.
+		// The first prefab always starts a group, whatever its lane.
 		Lane.LaneType lanePosition = Lane.LaneType.right;
 		System.Collections.Generic.List<System.Collections.Generic.List<GameObject>> list = new System.Collections.Generic.List<System.Collections.Generic.List<GameObject>>();
 		System.Collections.Generic.List<GameObject> list2 = null;
@@ -37,7 +36,7 @@ public class TrackPoolManager : MonoBehaviour
 		{
 			GameObject gameObject = array[i];
 			TrackRoot component = gameObject.GetComponent<TrackRoot>();
-			if (component.lanePosition != lanePosition)
+			if (list2 == null || component.lanePosition != lanePosition)
 			{
 				list2 = new System.Collections.Generic.List<GameObject>();
 				list.Add(list2);
@@ -48,6 +47,7 @@ public class TrackPoolManager : MonoBehaviour
 		int num = 0;
 		foreach (System.Collections.Generic.List<GameObject> item in list)
 		{
+			num = (int)item[0].GetComponent<TrackRoot>().lanePosition;
 			ObjectPool objectPool = InstantiatePoolObject(num, poolNameTrack);
 			objectPool.Init(item.ToArray(), objectCountPerPool, false);
 			trackpools[num] = objectPool;
@@ -79,14 +79,15 @@ public class TrackPoolManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every slot must hold a pool; a lane with no prefabs leaves a null entry that throws here.
+	/// A lane with no prefabs leaves a null entry, which is skipped.
 	/// </summary>
 	public void ResetAllPools()
 	{
 		ObjectPool[] array = trackpools;
 		foreach (ObjectPool objectPool in array)
 		{
-			objectPool.Reset();
+			if (objectPool != null)
+				objectPool.Reset();
 		}
 	}
 }

@@ -310,6 +310,13 @@ public class EndlessTests : WolfoutHarness {
 	}
 
 	[Fact]
+	public void ATrackPoolOfRightLaneTracksAloneHandsThemOutForTheRightLane () {
+		TrackPoolManager pools = new GameObject("TrackPoolManager").AddComponent<TrackPoolManager>();
+		pools.InitPool(new[] { Scenes.Track(Lane.LaneType.right, 30f) }, 2);
+		Assert.Equal("Track right(Clone)", pools.PoolTrackByLane(2).name);
+	}
+
+	[Fact]
 	public void LivesComeFromTheWolfsAndTheBoughtStrength () {
 		StartWithProgress(12, scent: 500);
 		Click("Wolfout");
