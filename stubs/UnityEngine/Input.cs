@@ -25,8 +25,10 @@ namespace UnityEngine
 	{
 		internal Vector2 m_Position;
 		internal TouchPhase m_Phase;
+		internal int m_FingerId;
 
 		public Vector2 position { get { return m_Position; } }
+		public int fingerId { get { return m_FingerId; } }
 		public TouchPhase phase { get { return m_Phase; } }
 	}
 

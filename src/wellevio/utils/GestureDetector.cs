@@ -33,8 +33,7 @@ namespace wellevio.utils {
 		// Use this for initialization
 		void Start() 
 		{
-			// Start positions are indexed by position in Input.touches, so at most 20 simultaneous
-			// touches are tracked.
+			// Start positions are indexed by the touch's finger id, so ids up to 19 are tracked.
 			_startPositionArr = new Vector2[20];
 			// One slot per required finger; touches beyond requiredFingerCount are ignored by
 			// UpdateSuccessArr.
@@ -61,13 +60,13 @@ namespace wellevio.utils {
 					Touch currentTouch = Input.touches[id];
 					// Read before the switch, so on Began this is still the old value and only
 					// used by Ended.
-					Vector2 startingPos = _startPositionArr[id];
+					Vector2 startingPos = _startPositionArr[currentTouch.fingerId];
 					
 					switch (currentTouch.phase)
 					{
 						case TouchPhase.Began:
 						{
-							_startPositionArr[id] = currentTouch.position; 
+							_startPositionArr[currentTouch.fingerId] = currentTouch.position; 
 							break;
 						}
 						
