@@ -62,7 +62,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	void Awake () {
 		// Only the Instance getter sets _instance. Destroy takes effect at frame end, so
 		// SingletonAwake still runs on a duplicate.
-		if(_instance != null)
+		if(_instance != null && _instance != this)
 		{
 			Destroy(gameObject);
 		}
@@ -72,6 +72,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	
 	
 	public void OnApplicationQuit() {
+		applicationIsQuitting = true;
 		_instance = null;
 	}
 }
