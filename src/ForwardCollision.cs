@@ -13,6 +13,10 @@ public class ForwardCollision : MonoBehaviour
 
 	public void OnCollisionEnter (Collision collision)
 	{
+		// Returns early when no enter receiver was ever added.
+		if(collisionEnterReceivers == null)
+			return;
+		
 		foreach(var receiver in collisionEnterReceivers)
 		{
 			receiver.OnCollisionEnter(collision);
@@ -39,6 +43,10 @@ public class ForwardCollision : MonoBehaviour
 
 	public void OnCollisionExit (Collision collision)
 	{
+		// Returns early when no exit receiver was ever added.
+		if(collisionExitReceivers == null)
+			return;
+		
 		foreach(var receiver in collisionExitReceivers)
 		{
 			receiver.OnCollisionExit(collision);

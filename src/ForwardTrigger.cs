@@ -13,6 +13,10 @@ public class ForwardTrigger : MonoBehaviour
 
 	public void OnTriggerEnter(Collider collider)
 	{
+		// Returns early when no enter receiver was ever added.
+		if(triggerEnterReceivers == null)
+			return;
+		
 		foreach(var receiver in triggerEnterReceivers)
 		{
 			receiver.OnTriggerEnter(collider);

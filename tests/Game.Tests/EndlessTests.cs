@@ -77,6 +77,9 @@ public class EndlessTests : WolfoutHarness {
 	public void ARunDrivenByGesturesSwitchesLanesJumpsDucksSmashesAndCountsTheMetres () {
 		Player wolf = StartRun();
 		Assert.Equal("Grey_Geo(Clone)", wolf.name);
+		// Relays with no receivers added pass the wolf's triggers and collisions over.
+		wolf.gameObject.AddComponent<ForwardTrigger>();
+		wolf.gameObject.AddComponent<ForwardCollision>();
 		Assert.Equal(1, wolf.currentLane);
 
 		Commands.Run("swipe left");
