@@ -30,13 +30,13 @@ public class NPCChase : Player
 
         if (recordedPath == null)
         {
-            // Chase and Race cannot run without a recording, so this runner removes itself; other
-            // modes carry on to the parsing below.
+            // Chase and Race cannot run without a recording, so this runner removes itself; in
+            // other modes it stays where it stands, with no path to run.
             if (storymode == GameManagerStory.StoryMode.Chase || storymode == GameManagerStory.StoryMode.Race)
             {
                 Destroy(gameObject);
-                return;
             }
+            return;
         }
         WolfChaseRecording wolfchaserecording = new WolfChaseRecording();
         // Waypoints go to the lanes manager and actions to the queue, so the runner replays both
