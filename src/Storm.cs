@@ -52,11 +52,11 @@ public class Storm : MonoBehaviour {
 	    	if (Random.value < chance) {
 	    		cookieLight.intensity = TOP_INTENSITY_OF_LIGHTNING;
 	    		// A flash inside the window ends it, so there are never more than two flashes in a
-	    		// row.
+	    		// row; 30% of first flashes open the window.
 	    		if (possibleSecondTimer > 0.0f) {
 					chance = CHANCE_OF_LIGHTNING;
 		        	possibleSecondTimer = -1.0f;
-		        } else {
+		        } else if (Random.value < CHANCE_OF_2ND_LIGHTNING) {
 					chance = CHANCE_OF_2ND_LIGHTNING;
 		        	possibleSecondTimer = LENGTH_OF_CHANCE_OF_2ND_LIGHTNING;
 		        }
