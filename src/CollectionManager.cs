@@ -82,14 +82,14 @@ public class CollectionManager : MonoBehaviour, ITriggerEnterReceiver
     public void CollectWayPoints()
     {
         collectedWayPointIndex++;
-        // After each full group, every probability entry gets a roll of 0..100. A hit schedules
+        // After each full group, every probability entry gets a roll of 1..100. A hit schedules
         // one spawn in that entry's slice of the group. For example, a group of 20 with 2 entries
         // gives slices 0..9 and 10..19.
         if (collectedWayPointIndex == amountOfWaypointsForPowerupGeneration)
         {
             for (int i = 0; i < GameManagerEndless.Instance.powerups.totalPowerupProbabilityArray.Count; i++)
             {
-                int luckyLuke = UnityEngine.Random.Range(0, 101);
+                int luckyLuke = UnityEngine.Random.Range(1, 101);
                 if (luckyLuke <= GameManagerEndless.Instance.powerups.totalPowerupProbabilityArray[i])
                 {
                     int newHalf = amountOfWaypointsForPowerupGeneration / GameManagerEndless.Instance.powerups.totalPowerupProbabilityArray.Count;
