@@ -70,6 +70,9 @@ public class ObjectPool : MonoBehaviour
 	}
 	public void Reset()
 	{
+		// Before Init there is nothing to reset.
+		if (objects == null)
+			return;
 		foreach (GameObject obj in objects) {
 			// Objects destroyed elsewhere show up as null and are skipped.
 			if (obj != null)
