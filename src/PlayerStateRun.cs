@@ -122,9 +122,13 @@ internal class PlayerStateRun : FSMState
 					if (GameManager.Instance.audiomanager != null)
 					{
 						GameManager.Instance.audiomanager.playWolfStepSoundOff();
-						// Step sounds pause during the drop and resume after 1 s.
+						// Step sounds pause during the drop and resume after 1 s at the run's pace, if
+						// the wolf still runs.
 						player.DoAfterSeconds(1f, delegate
 						{
+							if (player.fsm.CurrentState != this)
+								return;
+							getEnterAnimation();
 							GameManager.Instance.audiomanager.playWolfStepSound(currentAnimationlength * 8f / player.runspeed);
 						}, false);
 					}
