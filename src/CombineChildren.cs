@@ -25,6 +25,7 @@ public class CombineChildren : MonoBehaviour {
 		// Mapping through worldToLocal puts combined vertices in this object's space.
 		Matrix4x4 myTransform = transform.worldToLocalMatrix;
 		Hashtable materialToMesh = new Hashtable();
+		ArrayList sources = new ArrayList();
 		
 		for (int i=0;i<filters.Length;i++)
 		{
@@ -52,11 +53,19 @@ public class CombineChildren : MonoBehaviour {
 					}
 				}
 				
-				// The whole source GameObject goes, children included; the instance keeps only its
-				// mesh reference.
-				DestroyImmediate(filter.gameObject);
+				// The whole source GameObject goes, children included, once every filter has been
+				// read; the instance keeps only its mesh reference. This object's own mesh is hidden.
+				if (filter.gameObject == gameObject)
+					curRenderer.enabled = false;
+				else
+					sources.Add(filter.gameObject);
 			}
 		}		
+		foreach (GameObject source in sources) {
+			// A child goes with its parent.
+			if (source != null)
+				DestroyImmediate(source);
+		}
 		foreach (DictionaryEntry de in materialToMesh) {
 			ArrayList elements = (ArrayList)de.Value;
 			MeshCombineUtility.MeshInstance[] instances = (MeshCombineUtility.MeshInstance[])elements.ToArray(typeof(MeshCombineUtility.MeshInstance));

@@ -180,7 +180,8 @@ public static partial class Scenes {
 		generator.GenerateTrackColliders(Vector3.zero);
 		generator.FinalizeTrackInEditor();
 
-		// Meshes under one CombineChildren: two share a material, one has its own.
+		// Meshes under one CombineChildren: two share a material, the second under the first, one
+		// has its own.
 		GameObject props = new GameObject("Props");
 		props.AddComponent<CombineChildren>();
 		Material shared = NamedMaterial("Shared");
@@ -188,6 +189,11 @@ public static partial class Scenes {
 			Shown("Prop", BoxMesh(Vector3.zero, Vector3.one), i < 2 ? shared : NamedMaterial("Own")).transform.parent = props.transform;
 			props.transform.GetChild(i).localPosition = new Vector3(i * 2, 0, 0);
 		}
+		props.transform.GetChild(1).parent = props.transform.GetChild(0);
+		// And one with a mesh of its own and a child.
+		GameObject rock = Shown("Rock", BoxMesh(Vector3.zero, Vector3.one), shared);
+		rock.AddComponent<CombineChildren>();
+		Shown("Pebble", BoxMesh(Vector3.zero, Vector3.one), shared).transform.parent = rock.transform;
 	}
 
 	// The button: what the tools' editor does with them, each once, printing what came back.

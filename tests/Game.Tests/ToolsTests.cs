@@ -188,6 +188,11 @@ public class ToolsTests : Harness {
 		Assert.Equal(16, shared.sharedMesh.vertexCount);
 		Assert.Equal(new Vector3(3, 1, 1), shared.sharedMesh.bounds.max);
 		Assert.Equal(8, merged.Single(f => f.renderer.sharedMaterial.name == "Own").sharedMesh.vertexCount);
+		// One with a mesh of its own keeps its object, its child's mesh merged into its own.
+		MeshFilter rock = GameObject.Find("Rock").GetComponent<MeshFilter>();
+		Assert.Equal(16, rock.sharedMesh.vertexCount);
+		Assert.True(rock.renderer.enabled);
+		Assert.Equal(0, rock.transform.childCount);
 	}
 
 	[Fact]
