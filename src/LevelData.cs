@@ -33,7 +33,8 @@ public class LevelData : MonoBehaviour {
 		
 		// Removes every LevelObject in the scene, not only children of this object.
 		ClearLevel();
-		string[] levelObjects = levelData.Split('*');
+		// The empty string of a scene without level objects loads no object.
+		string[] levelObjects = levelData.Split(new char[] { '*' }, System.StringSplitOptions.RemoveEmptyEntries);
 		
 		foreach (string objects in levelObjects) {
 			string[] objectComponents;

@@ -46,6 +46,8 @@ public class ToolsTests : Harness {
 		string saved = level.SaveLevel();
 		Assert.Equal(layout.text.Replace(",90,", ",90.00001,"), saved);
 		level.ClearLevel();
+		Assert.Equal(string.Empty, level.SaveLevel());
+		level.LoadLevel(string.Empty);
 		Assert.Empty(Object.FindObjectsOfType<LevelObject>());
 		level.LoadLevel(saved);
 		Assert.Equal(saved, level.SaveLevel());
