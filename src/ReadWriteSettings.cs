@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class ReadWriteSettings {
 
@@ -14,9 +15,9 @@ public class ReadWriteSettings {
 		RenderSettings.fogColor = ParseColor.FromString(cols[1]); 
 		// Enum.Parse accepts the integer written by WriteFogSettings as well as a name.
 		RenderSettings.fogMode = (FogMode)System.Enum.Parse(typeof(FogMode), cols[2]);
-		RenderSettings.fogDensity = float.Parse(cols[3]); 
-		RenderSettings.fogStartDistance = float.Parse(cols[4]);
-		RenderSettings.fogEndDistance = float.Parse(cols[5]); 
+		RenderSettings.fogDensity = float.Parse(cols[3], CultureInfo.InvariantCulture); 
+		RenderSettings.fogStartDistance = float.Parse(cols[4], CultureInfo.InvariantCulture);
+		RenderSettings.fogEndDistance = float.Parse(cols[5], CultureInfo.InvariantCulture); 
 		RenderSettings.ambientLight = ParseColor.FromString(cols[6]);		
 	}
 	
@@ -26,9 +27,9 @@ public class ReadWriteSettings {
 		returnString += RenderSettings.fog + "#";
 		returnString += ParseColor.ToString(RenderSettings.fogColor) + "#";
 		returnString += (int)RenderSettings.fogMode + "#";
-		returnString += RenderSettings.fogDensity + "#";
-		returnString += RenderSettings.fogStartDistance + "#";
-		returnString += RenderSettings.fogEndDistance + "#";
+		returnString += RenderSettings.fogDensity.ToString(CultureInfo.InvariantCulture) + "#";
+		returnString += RenderSettings.fogStartDistance.ToString(CultureInfo.InvariantCulture) + "#";
+		returnString += RenderSettings.fogEndDistance.ToString(CultureInfo.InvariantCulture) + "#";
 		returnString += ParseColor.ToString(RenderSettings.ambientLight);
 		return returnString;
 	}
@@ -57,7 +58,7 @@ public class ReadWriteSettings {
 					string[] prop = properties[i].Split(':');
 					// A part without ':' is the bare intensity written after LightColor.
 					if (prop.Length < 2) {
-						material.SetFloat("Intensity", float.Parse(prop[0])); 
+						material.SetFloat("Intensity", float.Parse(prop[0], CultureInfo.InvariantCulture)); 
 						continue;
 					}
 					material.SetColor(prop[0], ParseColor.FromString(prop[1]));
@@ -85,7 +86,7 @@ public class ReadWriteSettings {
 					Color col = materials[i].GetColor(properties[j]);
 					mat += properties[j] + ":" + ParseColor.ToString(col) + "/";
 					if (properties[j] == "LightColor") {
-						mat += materials[i].GetFloat("Intensity") + "/";
+						mat += materials[i].GetFloat("Intensity").ToString(CultureInfo.InvariantCulture) + "/";
 					}
 				}	
 			}

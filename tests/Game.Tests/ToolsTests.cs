@@ -125,6 +125,26 @@ public class ToolsTests : Harness {
 		Assert.Equal(new Color(0.5f, 0, 1, 1), ground.GetColor("_Color"));
 	}
 
+	// Numbers keep their '.' whatever the device's culture.
+	[Fact]
+	public void SettingsReadAndWriteUnderACommaDecimalCulture () {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Load("tools");
+			Material ground = Resources.Load<Material>("tools/Ground");
+			Assert.Equal(new Color(0.25f, 0.5f, 0.75f, 1), RenderSettings.fogColor);
+			Assert.Equal(0.25f, RenderSettings.fogDensity);
+			Assert.Equal(2, ground.GetFloat("Intensity"));
+			string[] file = Resources.Load<TextAsset>("tools/EnvironmentA_settings").text.Split('@');
+			Assert.Equal(file[1], ReadWriteSettings.WriteFogSettings().Split('@')[1]);
+			Assert.Equal(file[3], ReadWriteSettings.WriteMaterialSettings(new Material[] { ground }, new string[] { "LightColor", "_Color" }).Split('@')[1]);
+		}
+		finally {
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
 	// A vertex on the curve, or one unit below it (the pieces' bottom).
 	static void AssertOnCurve (float curveHeight, Vector3 v) {
 		float d = v.y - curveHeight;
