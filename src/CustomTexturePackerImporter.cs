@@ -124,11 +124,11 @@ public class CustomTexturePackerImporter : MonoBehaviour{
 			JSONNode value = frameInfo[s];
 			Rect slice = new Rect();
 			slice.x = value["frame"]["x"].AsFloat;
-			// Flips the top-down JSON y into Unity's bottom-up space by starting at 1 - y and
-			// giving the rect a negative height.
-			slice.y = 1-value["frame"]["y"].AsFloat;//to mirror the y from JSON, because Unity thinks from the bottom anyway
+			// Flips the top-down JSON y into Unity's bottom-up space: the frame's bottom edge,
+			// counted from the bottom of the sheet.
+			slice.y = _textureSheetHeight - value["frame"]["y"].AsFloat - value["frame"]["h"].AsFloat;//to mirror the y from JSON, because Unity thinks from the bottom anyway
 			slice.width = value["frame"]["w"].AsFloat;
-			slice.height = -value["frame"]["h"].AsFloat;
+			slice.height = value["frame"]["h"].AsFloat;
 			
 			// The pivot sits at the bottom-left corner of each slice.
 			Sprite newSprite = Sprite.Create(_texture, slice, new Vector2( 0.0f, 0.0f ), pixelsToUnits );

@@ -264,6 +264,11 @@ namespace UnityEngine
 			return sprite;
 		}
 
+		public Rect rect
+		{
+			get { return m_Rect; }
+		}
+
 		// In units, around the pivot.
 		public Bounds bounds
 		{

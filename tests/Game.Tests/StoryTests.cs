@@ -126,6 +126,7 @@ public class StoryTests : Harness {
 		Assert.True(RunUntil(() => Shown("SpeechBubble0")));
 		Assert.Equal("cutscene1a", Application.loadedLevelName);
 		Engine.Step(1f / 60f);
+		Assert.Equal(new Rect(0, 0, 64, 64), GameObject.Find("Panel").GetComponent<SpriteRenderer>().sprite.rect);
 		TextMesh line = GameObject.Find("SpeechBubble0").GetComponentInChildren<TextMesh>();
 		Assert.Equal("The moor is quiet tonight.", line.text);
 		Assert.Equal((line.text.Length * 0.05f + 0.8f) * 2f, GameObject.Find("SpeechBubble0/Bubble").transform.localScale.x, 3);
