@@ -46,6 +46,8 @@ public static partial class Scenes {
 		Engine.RegisterPrefab("tools/TerrainPiece", delegate {
 			GameObject go = Shown("TerrainPiece", BoxMesh(new Vector3(0, -1, -1), new Vector3(2, 0, 1)), NamedMaterial("Terrain"));
 			go.AddComponent<MeshCollider>().sharedMesh = go.GetComponent<MeshFilter>().sharedMesh;
+			// The box that the terrain stretches to the next piece.
+			new GameObject("Collision").AddComponent<BoxCollider>().transform.parent = go.transform;
 			return go;
 		});
 		Engine.RegisterPrefab("tools/Terrain", delegate {

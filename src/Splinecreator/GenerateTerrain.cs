@@ -77,6 +77,7 @@ namespace Splinecreator
                 float height = Mathf.Lerp(startHeight, endHeight, (((float)i) / (float)sliceCount));
                 if (Application.isEditor)
                 {
+                    pieces[i] = (GameObject)Instantiate(referencePiece, new Vector3(j, height, 0), Quaternion.identity);
                 }
                 else
                 {
@@ -203,7 +204,7 @@ namespace Splinecreator
                     if (pieceId + f + 1 > pieces.Length - 1) return;
                     // The extra 0.01 makes neighbouring boxes overlap slightly.
                     float distance = Vector3.Distance(pieces[pieceId + f].transform.position, pieces[pieceId + f + 1].transform.position) + 0.01f;
-                    if (transform.FindChild("Collision") != null)
+                    if (pieces[pieceId + f].transform.FindChild("Collision") != null)
                     {
                         BoxCollider col = (BoxCollider)pieces[pieceId + f].transform.FindChild("Collision").collider;
                         col.size = new Vector3(col.size.x, col.size.y, distance);
@@ -275,7 +276,7 @@ namespace Splinecreator
                 {
                     if (pieceId + f + 1 > pieces.Length - 1) return;
                     float distance = Vector3.Distance(pieces[pieceId + f].transform.position, pieces[pieceId + f + 1].transform.position) + 0.01f;
-                    if (transform.FindChild("Collision") != null)
+                    if (pieces[pieceId + f].transform.FindChild("Collision") != null)
                     {
                         BoxCollider col = (BoxCollider)pieces[pieceId + f].transform.FindChild("Collision").collider;
                         col.size = new Vector3(col.size.x, col.size.y, distance);

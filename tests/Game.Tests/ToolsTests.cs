@@ -42,6 +42,11 @@ public class ToolsTests : Harness {
 		MeshFilter[] pieces = terrain.GetComponentsInChildren<MeshFilter>();
 		Assert.Equal(new float[] { 0, 1.5f, 3, 2 }, pieces.Select(FarEdge).ToArray());
 		Assert.Equal(8, terrain.GetTrackLength());
+		// Each piece's box reaches the next piece.
+		for (int i = 0; i < 3; i++) {
+			Transform piece = pieces[i].transform, next = pieces[i + 1].transform;
+			Assert.Equal(Vector3.Distance(piece.position, next.position) + 0.01f, piece.FindChild("Collision").GetComponent<BoxCollider>().size.z, 4);
+		}
 
 		string saved = level.SaveLevel();
 		Assert.Equal(layout.text.Replace(",90,", ",90.00001,"), saved);
