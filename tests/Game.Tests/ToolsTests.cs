@@ -42,10 +42,17 @@ public class ToolsTests : Harness {
 		MeshFilter[] pieces = terrain.GetComponentsInChildren<MeshFilter>();
 		Assert.Equal(new float[] { 0, 1.5f, 3, 2 }, pieces.Select(FarEdge).ToArray());
 		Assert.Equal(8, terrain.GetTrackLength());
+		// Each piece's box reaches the next piece.
+		for (int i = 0; i < 3; i++) {
+			Transform piece = pieces[i].transform, next = pieces[i + 1].transform;
+			Assert.Equal(Vector3.Distance(piece.position, next.position) + 0.01f, piece.FindChild("Collision").GetComponent<BoxCollider>().size.z, 4);
+		}
 
 		string saved = level.SaveLevel();
 		Assert.Equal(layout.text.Replace(",90,", ",90.00001,"), saved);
 		level.ClearLevel();
+		Assert.Equal(string.Empty, level.SaveLevel());
+		level.LoadLevel(string.Empty);
 		Assert.Empty(Object.FindObjectsOfType<LevelObject>());
 		level.LoadLevel(saved);
 		Assert.Equal(saved, level.SaveLevel());
@@ -123,6 +130,26 @@ public class ToolsTests : Harness {
 		Assert.Equal(new Color(0.5f, 0, 1, 1), ground.GetColor("_Color"));
 	}
 
+	// Numbers keep their '.' whatever the device's culture.
+	[Fact]
+	public void SettingsReadAndWriteUnderACommaDecimalCulture () {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Load("tools");
+			Material ground = Resources.Load<Material>("tools/Ground");
+			Assert.Equal(new Color(0.25f, 0.5f, 0.75f, 1), RenderSettings.fogColor);
+			Assert.Equal(0.25f, RenderSettings.fogDensity);
+			Assert.Equal(2, ground.GetFloat("Intensity"));
+			string[] file = Resources.Load<TextAsset>("tools/EnvironmentA_settings").text.Split('@');
+			Assert.Equal(file[1], ReadWriteSettings.WriteFogSettings().Split('@')[1]);
+			Assert.Equal(file[3], ReadWriteSettings.WriteMaterialSettings(new Material[] { ground }, new string[] { "LightColor", "_Color" }).Split('@')[1]);
+		}
+		finally {
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
 	// A vertex on the curve, or one unit below it (the pieces' bottom).
 	static void AssertOnCurve (float curveHeight, Vector3 v) {
 		float d = v.y - curveHeight;
@@ -188,6 +215,11 @@ public class ToolsTests : Harness {
 		Assert.Equal(16, shared.sharedMesh.vertexCount);
 		Assert.Equal(new Vector3(3, 1, 1), shared.sharedMesh.bounds.max);
 		Assert.Equal(8, merged.Single(f => f.renderer.sharedMaterial.name == "Own").sharedMesh.vertexCount);
+		// One with a mesh of its own keeps its object, its child's mesh merged into its own.
+		MeshFilter rock = GameObject.Find("Rock").GetComponent<MeshFilter>();
+		Assert.Equal(16, rock.sharedMesh.vertexCount);
+		Assert.True(rock.renderer.enabled);
+		Assert.Equal(0, rock.transform.childCount);
 	}
 
 	[Fact]
