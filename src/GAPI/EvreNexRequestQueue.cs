@@ -32,7 +32,7 @@ namespace GAPI
 		
 		public bool IsHandlingRequest()
 		{
-			return (currentRequest == null);
+			return (currentRequest != null);
 		}
 		
 		public int GetNumberOfQueuedRequests()
@@ -72,18 +72,33 @@ namespace GAPI
 	  		{
 	  			Dictionary<string, object> data = Json.Deserialize(www.text) as Dictionary<string, object>;
 
-				if(currentRequest.callback != null)
+				try
 				{
-					currentRequest.callback(data);
+					if(currentRequest.callback != null)
+					{
+						currentRequest.callback(data ?? new Dictionary<string, object> { { "success", false } });
+					}
 				}
-				
-				currentRequest = null;
-				NextRequest();
+				finally
+				{
+					currentRequest = null;
+					NextRequest();
+				}
 	  		}
 	  		else
 	  		{
-				currentRequest = null;
-				NextRequest();
+				try
+				{
+					if(currentRequest.callback != null)
+					{
+						currentRequest.callback(new Dictionary<string, object> { { "success", false } });
+					}
+				}
+				finally
+				{
+					currentRequest = null;
+					NextRequest();
+				}
 	  		}
 		}
 		
@@ -108,13 +123,18 @@ namespace GAPI
 				Debug.Log("Uncaught Exception: " + e.Message);
 			}
 			
-			if(currentRequest.callback != null)
+			try
 			{
-				currentRequest.callback(data);
+				if(currentRequest.callback != null)
+				{
+					currentRequest.callback(data ?? new Dictionary<string, object> { { "success", false } });
+				}
 			}
-			
-			currentRequest = null;
-			NextRequest();
+			finally
+			{
+				currentRequest = null;
+				NextRequest();
+			}
 		}
 		
 		private string GetURL(EvreNexRequest request)

@@ -81,6 +81,24 @@ public class GapiTests : Harness {
 	}
 
 	[Fact]
+	public void AFailedRequestReachesItsErrorHandlerAndTheQueueGoesOn () {
+		StartServer();
+		Load("gapi");
+		Server.Stop();
+		List<string> results = new List<string>();
+
+		// The sign-in check's callback throws on a failure, as it is written to; the queue goes on.
+		EvreNex.userDetails.OnUserSignedIn();
+		EvreNex.highscores.SetUserScore(() => results.Add("sent"), () => results.Add("SetUserScore failed"), new[] { "level1" }, new[] { 300f }, new Dictionary<string, object>());
+		EvreNex.highscores.GetLeaderboard(d => results.Add("read"), () => results.Add("GetLeaderboard failed"), new[] { "level1" }, 1, "rank", null);
+		Assert.True(EvreNex.requestQueue.IsHandlingRequest());
+
+		Assert.True(RunUntil(() => results.Count == 2));
+		Assert.Equal(new[] { "SetUserScore failed", "GetLeaderboard failed" }, results);
+		Assert.False(EvreNex.requestQueue.IsHandlingRequest());
+	}
+
+	[Fact]
 	public void AchievementsAreListedSetAndReadBackOwnAndParent () {
 		StartServer();
 		Load("gapi");
