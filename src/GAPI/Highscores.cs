@@ -46,10 +46,11 @@ namespace GAPI
 		public void SetUserScore(GAPICompleteHandler successHandler, GAPICompleteHandler errorHandler, string[] groupings, float[] scores, Dictionary<string, object> meta)
 		{
 			HighscoresEntryList entryList = new HighscoresEntryList();
+			entryList.metadata = meta;
 			for (int i = 0; i < groupings.Length; i++)
 			{
 				bool maths = Regex.IsMatch(scores[i].ToString(), "(\\A\\+|\\A\\-)");
-				HighscoresEntry entry = new HighscoresEntry(scores[i], groupings[i], null, maths);
+				HighscoresEntry entry = new HighscoresEntry(scores[i], groupings[i], meta, maths);
 				entryList.AddEntry(entry);
 			}
 			string url = "highscores/" + EvreNex.service.name + "/userscore" + entryList.GetURITail();
@@ -244,7 +245,7 @@ namespace GAPI
 				foreach (string grouping in childData.Keys)
 				{
 					List<HighscoresEntry> highscores = new List<HighscoresEntry>();
-					List<Dictionary<string, object>> highscoresData = (List<Dictionary<string, object>>)childData[grouping];
+					List<object> highscoresData = (List<object>)childData[grouping];
 					foreach (Dictionary<string, object> item in highscoresData)
 					{
 						HighscoresEntry entry = new HighscoresEntry(0f, string.Empty);

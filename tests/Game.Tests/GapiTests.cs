@@ -62,20 +62,24 @@ public class GapiTests : Harness {
 		StartServer();
 		Load("gapi");
 		int done = 0;
-		Dictionary<string, object> own = null, board = null, team = null;
+		Dictionary<string, object> own = null, board = null, team = null, parent = null;
 
-		EvreNex.highscores.SetUserScore(() => done++, Fails("SetUserScore"), new[] { "level1" }, new[] { 300f }, new Dictionary<string, object>());
+		EvreNex.highscores.SetUserScore(() => done++, Fails("SetUserScore"), new[] { "level1" }, new[] { 300f }, new Dictionary<string, object> { { "wolf", "grey" } });
 		EvreNex.highscores.GetUserScore(d => { own = d; done++; }, Fails("GetUserScore"), new[] { "level1" }, null);
 		EvreNex.highscores.GetLeaderboard(d => { board = d; done++; }, Fails("GetLeaderboard"), new[] { "level1" }, 1, "rank", null);
+		EvreNex.highscores.GetLeaderboard(d => { parent = d; done++; }, Fails("GetLeaderboard"), new[] { "level1" }, 1, "rank", "parent");
 		EvreNex.highscores.SetTeamScore(() => done++, Fails("SetTeamScore"), new[] { "level1" }, new[] { 50f }, new Dictionary<string, object>(), "wolves");
 		EvreNex.highscores.GetTeamScore(d => { team = d; done++; }, Fails("GetTeamScore"), new[] { "wolves" }, new[] { "level1" });
 
-		RunUntilReplied(() => done == 5);
+		RunUntilReplied(() => done == 6);
 		HighscoresEntry mine = Assert.Single((List<HighscoresEntry>)own["level1"]);
 		Assert.Equal(300f, mine.highscore);
 		Assert.Equal(Server.Settings.UserId, mine.user);
+		Assert.Equal("grey", mine.metadata["wolf"]);
 		HighscoresEntry top = ((List<HighscoresEntry>)board["level1"])[0];
 		Assert.Equal((300f, 1), (top.highscore, top.rank));
+		// The parent form: by child service, then by grouping.
+		Assert.Equal(300f, ((List<HighscoresEntry>)((Dictionary<string, object>)parent["gapi_dev"])["level1"])[0].highscore);
 		HighscoresEntry wolves = Assert.Single((List<HighscoresEntry>)team["level1"]);
 		Assert.Equal(("wolves", 50f), (wolves.user, wolves.highscore));
 	}
