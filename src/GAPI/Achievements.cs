@@ -127,7 +127,7 @@ namespace GAPI
 
 		public void SetParentAchievement (GAPICompleteHandler successHandler, GAPICompleteHandler errorHandler, string id, float progress, bool unlocked, EvreNexService service)
 		{
-			AchievementParentProgress achievement = new AchievementParentProgress (id, progress, service.name, service.secret);
+			AchievementParentProgress achievement = new AchievementParentProgress (id, progress, service.name, service.secret, unlocked);
 			Dictionary<string, object> requestParams = achievement.GetPayload ();
 
 			string uri = "achievements/" + EvreNex.service.name + "/" + id;
@@ -175,7 +175,7 @@ namespace GAPI
 			if (!responseType.Contains ("list")) {
 				Dictionary<string, List<Achievement>> newAchievements = new Dictionary<string, List<Achievement>> ();
 
-				Dictionary<string, object> cacheAchievements = (Dictionary<string, object>)serviceCache [CACHE_PARENT_NAME];
+				System.Collections.IDictionary cacheAchievements = (System.Collections.IDictionary)serviceCache [CACHE_PARENT_NAME];
 				foreach (string key in cacheAchievements.Keys) {
 					List<Achievement> aList;
 					aList = (List<Achievement>)cacheAchievements [key];

@@ -109,7 +109,7 @@ public class GapiTests : Harness {
 		int done = 0;
 		List<Unlockable> unlockables = null;
 		List<Achievement> own = null;
-		Dictionary<string, List<Achievement>> parent = null;
+		Dictionary<string, List<Achievement>> parent = null, again = null;
 
 		EvreNex.achievements.GetUnlockables(l => { unlockables = (List<Unlockable>)l; done++; }, Fails("GetUnlockables"));
 		EvreNex.achievements.SetAchievement(() => done++, Fails("SetAchievement"), "27560", 10f, false);
@@ -117,14 +117,17 @@ public class GapiTests : Harness {
 		EvreNex.achievements.GetAchievements(l => { own = (List<Achievement>)l; done++; }, Fails("GetAchievements"), string.Empty);
 		EvreNex.achievements.SetParentAchievement(() => done++, Fails("SetParentAchievement"), "43390", 40f, false, new EvreNexService("evrenex", Secret));
 		EvreNex.achievements.GetAchievements(l => { parent = (Dictionary<string, List<Achievement>>)l; done++; }, Fails("GetAchievements"), "parent");
+		EvreNex.achievements.SetParentAchievement(() => done++, Fails("SetParentAchievement"), "43391", 50f, true, new EvreNexService("evrenex", Secret));
+		EvreNex.achievements.GetAchievements(l => { again = (Dictionary<string, List<Achievement>>)l; done++; }, Fails("GetAchievements"), "parent");
 
-		RunUntilReplied(() => done == 6);
+		RunUntilReplied(() => done == 8);
 		Assert.Contains(unlockables, u => u.id == "27562" && u.title == "Secret Unlockable Test 1");
 		Assert.Equal(10f, own.Single(a => a.unlockableId == "27560").progress);
 		Assert.Equal(20f, own.Single(a => a.unlockableId == "27561").progress);
 		Achievement secret = own.Single(a => a.unlockableId == "27562");
 		Assert.Equal((30f, "Secret Unlockable Test 1", "A test for a secret unlockable - The first"), (secret.progress, secret.title, secret.description));
 		Assert.Equal(40f, parent["evrenex"].Single(a => a.unlockableId == "43390").progress);
+		Assert.True(again["evrenex"].Single(a => a.unlockableId == "43391").unlocked);
 	}
 
 	[Fact]
