@@ -63,7 +63,7 @@ namespace GAPI
 				if (responseData.ContainsKey("success") == false || (bool) responseData["success"]== false) {
 					string text = "SendToAFriend failed with the following response...";
 					foreach (string key in responseData.Keys) {
-						text = text + "\n" + key + ": " + responseData[key].ToString();
+						text = text + "\n" + key + ": " + responseData[key];
 					}
 					// The built text is not passed on; errorHandler gets no details.
 					errorHandler();					

@@ -551,9 +551,10 @@ namespace GapiStandIn
 			return reply;
 		}
 
+		// A failure names its error and carries no data.
 		private static Dictionary<string, object> Fail(string error)
 		{
-			return new Dictionary<string, object> { { "success", false }, { "error", error } };
+			return new Dictionary<string, object> { { "success", false }, { "error", error }, { "data", null } };
 		}
 
 		private static string Get(Dictionary<string, string> p, string key)
