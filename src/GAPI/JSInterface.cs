@@ -32,6 +32,8 @@ namespace GAPI
 			string contents = Resources.Load(filename).ToString();
 			
 			// Lets quote the escape chars because the string has to be in double quotes
+			contents = contents.Replace("\\", "\\\\");
+			contents = contents.Replace("\r", "\\r");
 			contents = contents.Replace("\n", "\\n");
 			contents = contents.Replace("\"", "\\\"");
 			

@@ -2,10 +2,12 @@
 // stand-in GAPI server; then the rules they rest on.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using GAPI;
 using MiniJSON;
 using UnityEngine;
@@ -39,6 +41,16 @@ public class GapiTests : Harness {
 		foreach (string function in new[] { "gapiUnityCall", "gapiIsUserSignedIn", "gapiGetIdFromIDCTA", "gapiGetCountername" }) {
 			Assert.Contains(WebPage.InjectedScripts, s => s.Contains("function " + function + "("));
 		}
+		// A script with backslashes and Windows line ends reaches the page as the same text.
+		string script = "var digits = /\\d+/;\r\nvar path = \"a\\\\b\";\r\n", file = Path.Combine(AppContext.BaseDirectory, "Resources", "Escapes.txt");
+		File.WriteAllText(file, script);
+		try {
+			EvreNex.jsInterface.InjectJS("Escapes");
+		} finally {
+			File.Delete(file);
+		}
+		string literal = WebPage.InjectedScripts.Last().Split("js.text = \"")[1].Split("\";document.")[0];
+		Assert.Equal(script, JsonSerializer.Deserialize<string>("\"" + literal + "\""));
 	}
 
 	[Fact]
