@@ -117,10 +117,14 @@ public class HighscoresSpec {
 						List<GAPI.HighscoresEntry> highscores = (List<GAPI.HighscoresEntry>)data["grouping1"];
 						if(highscores.Count > 0) {
 							GAPI.HighscoresEntry entry = highscores[0];
-							// Validate throws EvreNexException on a bad entry; nothing here
-							// catches it, so a thrown exception leaves this test without a
-							// reported result.
-							entry.Validate();
+							// Validate throws EvreNexException on a bad entry, which fails the test.
+							try {
+								entry.Validate();
+							} catch (GAPI.EvreNexException e) {
+								Debug.Log ("EvreNexException caught with message: " + e.Message);
+								testRunner.TestComplete("Highscores", "04", GAPITestStatus.FAILED);
+								return;
+							}
 							
 							if(entry.highscore != 300f) {
 								testRunner.TestComplete("Highscores", "04", GAPITestStatus.FAILED);
@@ -191,12 +195,12 @@ public class HighscoresSpec {
 	
 	[GAPITest (id = "06", description = "Create valid HighscoresEntry")]
 	public void TestHighscoresEntry (GAPITestRunner testRunner) {
-		// The constructor's grouping argument is expected to win over the "grouping" key passed to
-		// InitParams.
+		// The "grouping" key passed to InitParams wins over the constructor's empty grouping, as
+		// it does for every entry built from a service reply.
 		GAPI.HighscoresEntry validEntry = new GAPI.HighscoresEntry(0.0f, string.Empty);
 		validEntry.InitParams(new Dictionary<string, object> () {
 			{"highscore", 20}, // test that int is properly cast to float
-			{"grouping", "Foo"}, // test that grouping is overwritten with the first arg in constructor
+			{"grouping", "Foo"}, // test that the constructor's grouping is overwritten with this one
 			{"displayName", "aDisplayName"},
 			{"user", "aUser"},
 			{"rank", 1},

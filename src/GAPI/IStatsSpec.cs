@@ -77,11 +77,10 @@ namespace GAPI
 			// PrepareAdditionalParams.
 			Dictionary<string, object> finalParams = EvreNex.iStats.PrepareAdditionalParams(preliminaryParams);
 			
-			// The indexer throws KeyNotFoundException if a key is absent rather than returning
-			// null, so a missing key escapes as an exception instead of failing the test.
-			if(finalParams != null && finalParams.Count > 0 && finalParams["app_name"] != null &&
-					(string)finalParams["app_name"] == "gapi_dev" && finalParams["game_name"] != null &&
-					(string)finalParams["game_name"] == "GAPI Dev" && finalParams["game_version"] != null &&
+			// A missing key fails the test.
+			if(finalParams != null && finalParams.Count > 0 && finalParams.ContainsKey("app_name") &&
+					(string)finalParams["app_name"] == "gapi_dev" && finalParams.ContainsKey("game_name") &&
+					(string)finalParams["game_name"] == "GAPI Dev" && finalParams.ContainsKey("game_version") &&
 					(string)finalParams["game_version"] == "1.0") {
 				testRunner.TestComplete("IStats", "04", GAPITestStatus.PASSED);
 			} else {
