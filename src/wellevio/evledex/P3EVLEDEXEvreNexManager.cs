@@ -294,7 +294,8 @@ namespace wellevio.evledex {
 		// Simple time-saving method to format and dispatch our debug messages
 		void LogMsg(string msg) {
 			// The same prefixed text goes to both the Unity console and the on-screen
-			// DebugStreamer. The public logging flag is not checked here.
+			// DebugStreamer, while the public logging flag is on.
+			if (!logging) return;
 			Debug.Log("♦ (P3EVLEDEXEvreNexManager) "+msg);
 			DebugStreamer.AddMessage("♦ (P3EVLEDEXEvreNexManager) "+msg);
 		

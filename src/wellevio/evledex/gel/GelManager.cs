@@ -173,7 +173,7 @@ namespace wellevio.evledex.gel {
 			// Halves on web, and on high-resolution screens that are not high DPI. Example: an
 			// anchor offset of 40 becomes 20 at 0.5 scale.
 			if (P3Globals.isWeb || (P3Globals.isHighRes && !P3Globals.isHighDPI)) {
-				Vector3 scale = new Vector3(0.5f, 0.5f);
+				Vector3 scale = new Vector3(0.5f, 0.5f, 1f);
 
 				// Scale everything, half when needed
 				_leftContainer.transform.localScale = scale;
