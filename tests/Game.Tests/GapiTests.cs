@@ -2,10 +2,12 @@
 // stand-in GAPI server; then the rules they rest on.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using GAPI;
 using MiniJSON;
 using UnityEngine;
@@ -39,6 +41,16 @@ public class GapiTests : Harness {
 		foreach (string function in new[] { "gapiUnityCall", "gapiIsUserSignedIn", "gapiGetIdFromIDCTA", "gapiGetCountername" }) {
 			Assert.Contains(WebPage.InjectedScripts, s => s.Contains("function " + function + "("));
 		}
+		// A script with backslashes and Windows line ends reaches the page as the same text.
+		string script = "var digits = /\\d+/;\r\nvar path = \"a\\\\b\";\r\n", file = Path.Combine(AppContext.BaseDirectory, "Resources", "Escapes.txt");
+		File.WriteAllText(file, script);
+		try {
+			EvreNex.jsInterface.InjectJS("Escapes");
+		} finally {
+			File.Delete(file);
+		}
+		string literal = WebPage.InjectedScripts.Last().Split("js.text = \"")[1].Split("\";document.")[0];
+		Assert.Equal(script, JsonSerializer.Deserialize<string>("\"" + literal + "\""));
 	}
 
 	[Fact]
@@ -62,22 +74,44 @@ public class GapiTests : Harness {
 		StartServer();
 		Load("gapi");
 		int done = 0;
-		Dictionary<string, object> own = null, board = null, team = null;
+		Dictionary<string, object> own = null, board = null, team = null, parent = null;
 
-		EvreNex.highscores.SetUserScore(() => done++, Fails("SetUserScore"), new[] { "level1" }, new[] { 300f }, new Dictionary<string, object>());
+		EvreNex.highscores.SetUserScore(() => done++, Fails("SetUserScore"), new[] { "level1" }, new[] { 300f }, new Dictionary<string, object> { { "wolf", "grey" } });
 		EvreNex.highscores.GetUserScore(d => { own = d; done++; }, Fails("GetUserScore"), new[] { "level1" }, null);
 		EvreNex.highscores.GetLeaderboard(d => { board = d; done++; }, Fails("GetLeaderboard"), new[] { "level1" }, 1, "rank", null);
+		EvreNex.highscores.GetLeaderboard(d => { parent = d; done++; }, Fails("GetLeaderboard"), new[] { "level1" }, 1, "rank", "parent");
 		EvreNex.highscores.SetTeamScore(() => done++, Fails("SetTeamScore"), new[] { "level1" }, new[] { 50f }, new Dictionary<string, object>(), "wolves");
 		EvreNex.highscores.GetTeamScore(d => { team = d; done++; }, Fails("GetTeamScore"), new[] { "wolves" }, new[] { "level1" });
 
-		RunUntilReplied(() => done == 5);
+		RunUntilReplied(() => done == 6);
 		HighscoresEntry mine = Assert.Single((List<HighscoresEntry>)own["level1"]);
 		Assert.Equal(300f, mine.highscore);
 		Assert.Equal(Server.Settings.UserId, mine.user);
+		Assert.Equal("grey", mine.metadata["wolf"]);
 		HighscoresEntry top = ((List<HighscoresEntry>)board["level1"])[0];
 		Assert.Equal((300f, 1), (top.highscore, top.rank));
+		// The parent form: by child service, then by grouping.
+		Assert.Equal(300f, ((List<HighscoresEntry>)((Dictionary<string, object>)parent["gapi_dev"])["level1"])[0].highscore);
 		HighscoresEntry wolves = Assert.Single((List<HighscoresEntry>)team["level1"]);
 		Assert.Equal(("wolves", 50f), (wolves.user, wolves.highscore));
+	}
+
+	[Fact]
+	public void AFailedRequestReachesItsErrorHandlerAndTheQueueGoesOn () {
+		StartServer();
+		Load("gapi");
+		Server.Stop();
+		List<string> results = new List<string>();
+
+		// The sign-in check's callback throws on a failure, as it is written to; the queue goes on.
+		EvreNex.userDetails.OnUserSignedIn();
+		EvreNex.highscores.SetUserScore(() => results.Add("sent"), () => results.Add("SetUserScore failed"), new[] { "level1" }, new[] { 300f }, new Dictionary<string, object>());
+		EvreNex.highscores.GetLeaderboard(d => results.Add("read"), () => results.Add("GetLeaderboard failed"), new[] { "level1" }, 1, "rank", null);
+		Assert.True(EvreNex.requestQueue.IsHandlingRequest());
+
+		Assert.True(RunUntil(() => results.Count == 2));
+		Assert.Equal(new[] { "SetUserScore failed", "GetLeaderboard failed" }, results);
+		Assert.False(EvreNex.requestQueue.IsHandlingRequest());
 	}
 
 	[Fact]
@@ -87,7 +121,7 @@ public class GapiTests : Harness {
 		int done = 0;
 		List<Unlockable> unlockables = null;
 		List<Achievement> own = null;
-		Dictionary<string, List<Achievement>> parent = null;
+		Dictionary<string, List<Achievement>> parent = null, again = null;
 
 		EvreNex.achievements.GetUnlockables(l => { unlockables = (List<Unlockable>)l; done++; }, Fails("GetUnlockables"));
 		EvreNex.achievements.SetAchievement(() => done++, Fails("SetAchievement"), "27560", 10f, false);
@@ -95,14 +129,17 @@ public class GapiTests : Harness {
 		EvreNex.achievements.GetAchievements(l => { own = (List<Achievement>)l; done++; }, Fails("GetAchievements"), string.Empty);
 		EvreNex.achievements.SetParentAchievement(() => done++, Fails("SetParentAchievement"), "43390", 40f, false, new EvreNexService("evrenex", Secret));
 		EvreNex.achievements.GetAchievements(l => { parent = (Dictionary<string, List<Achievement>>)l; done++; }, Fails("GetAchievements"), "parent");
+		EvreNex.achievements.SetParentAchievement(() => done++, Fails("SetParentAchievement"), "43391", 50f, true, new EvreNexService("evrenex", Secret));
+		EvreNex.achievements.GetAchievements(l => { again = (Dictionary<string, List<Achievement>>)l; done++; }, Fails("GetAchievements"), "parent");
 
-		RunUntilReplied(() => done == 6);
+		RunUntilReplied(() => done == 8);
 		Assert.Contains(unlockables, u => u.id == "27562" && u.title == "Secret Unlockable Test 1");
 		Assert.Equal(10f, own.Single(a => a.unlockableId == "27560").progress);
 		Assert.Equal(20f, own.Single(a => a.unlockableId == "27561").progress);
 		Achievement secret = own.Single(a => a.unlockableId == "27562");
 		Assert.Equal((30f, "Secret Unlockable Test 1", "A test for a secret unlockable - The first"), (secret.progress, secret.title, secret.description));
 		Assert.Equal(40f, parent["evrenex"].Single(a => a.unlockableId == "43390").progress);
+		Assert.True(again["evrenex"].Single(a => a.unlockableId == "43391").unlocked);
 	}
 
 	[Fact]
