@@ -219,7 +219,12 @@ public class MenuTests : Harness {
 	[Fact]
 	public void MuteAllMusicAndEffectsAndTheMuteIsKeptForTheNextStart () {
 		StartServer(ServerFiles);
-		StartGame();
+		// Mute and unmute while loading, before any sound played.
+		Load("preloader");
+		Click("Mute");
+		Click("Mute");
+		Assert.DoesNotContain("Exception", Log.ToString());
+		WaitForMenus();
 		SoundManager sound = SoundManager.Instance;
 		AudioSource music = GameObject.Find("Music Channel 1").GetComponent<AudioSource>();
 		Assert.Equal("menu_music", music.clip.name);

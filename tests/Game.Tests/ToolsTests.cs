@@ -210,7 +210,11 @@ public class ToolsTests : Harness {
 		manager.SetMute(false);
 		Assert.Equal(1, manager.audio.volume);
 
-		// The sound buttons play their clip on SoundManager's SFX channel, and stop it.
+		// The sound buttons play their clip on SoundManager's SFX channel, and stop it; a stop before
+		// any sound played does no harm.
+		SoundManager sound = SoundManager.Instance;
+		Click("StopSound");
+		Assert.DoesNotContain("Exception", Log.ToString());
 		Assert.True(UIClick.Send(GameObject.Find("PlaySound")));
 		AudioSource sfx = GameObject.Find("SFX Channel 1").audio;
 		Assert.True(sfx.isPlaying && sfx.clip.name == "click");

@@ -266,7 +266,8 @@ namespace wellevio.sound
 		
 		public void StopSound(AudioClip clip, float fadeOut = 0)
 		{
-			// Fails if Init has not run yet, because the channel arrays are still null.
+			Init();
+			
 			foreach(AudioSource channel in _channelsMusic)
 			{
 				if(channel.clip == clip)
@@ -309,6 +310,8 @@ namespace wellevio.sound
 		/// </summary>
 		public void StopMusic(float fadeOut = 0) {
 		
+			Init();
+			
 			AudioSource musicChannel = _channelsMusic[0];
 			Holoville.HOTween.HOTween.To (musicChannel, fadeOut, new TweenParms().NewProp("volume", 0f)
 				.Ease(EaseType.EaseOutCubic)
@@ -440,11 +443,13 @@ namespace wellevio.sound
 
 		private void MuteSFX(bool isMute)
 		{	
+			Init();
+			
 			_isMuteSFX = isMute;
 			
 			float volume = !_isMuteSFX ? 1f : 0f;
 		
-			// Relies on Init having run; it also resets any per-sound volume to 1.
+			// This resets any per-sound volume to 1.
 			for(int i = 0; i < _numberOfSFX; i++)
 			{
 				_channelsSFX[i].volume = volume;
@@ -454,6 +459,8 @@ namespace wellevio.sound
 		
 		private void MuteMusic(bool isMute)
 		{		
+			Init();
+			
 			_isMuteMusic = isMute;
 			
 			float volume = !_isMuteMusic ? 1f : 0f;
