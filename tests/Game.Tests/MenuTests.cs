@@ -240,6 +240,13 @@ public class MenuTests : Harness {
 		Assert.True(sound.IsMuteSFX && !sound.IsMute);
 		Click("MuteAll");
 		Assert.True(sound.IsMute && sound.IsMuteMusic);
+		// Unmuting the music alone lifts the mute-all and the effects stay muted; muting it again
+		// mutes all.
+		Click("MuteMusic");
+		Assert.True(!sound.IsMute && sound.IsMuteSFX && Shown("MuteAll/On") && Shown("MuteMusic/On") && Shown("MuteSFX/Off"));
+		Assert.Equal((1f, 1f, 0), (AudioListener.volume, music.volume, PlayerPrefs.GetInt("IsMute")));
+		Click("MuteMusic");
+		Assert.True(sound.IsMute && Shown("MuteAll/Off"));
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.Equal(1, PlayerPrefs.GetInt("IsMute"));
 

@@ -35,7 +35,7 @@ namespace wellevio.sound
 
 		/// <summary>
 		/// Subscribes in Start, after Awake has cached the SoundManager; every type also listens to
-		/// mute-all, since that changes music and SFX as well.
+		/// mute-all, since that changes music and SFX as well, and then shows its own flag.
 		/// </summary>
 		private void Start()
 		{	
@@ -56,7 +56,8 @@ namespace wellevio.sound
 			
 			// Handlers are never removed, so the manager, which survives scene loads, keeps a
 			// reference to destroyed buttons.
-			_soundManger.MuteAllEvent += new SoundManager.MuteAllHandler(ToggleButtonState);
+			_soundManger.MuteAllEvent += new SoundManager.MuteAllHandler((isMute) => ToggleButtonState(
+				muteType == MuteType.MUTE_MUSIC ? _soundManger.IsMuteMusic : muteType == MuteType.MUTE_SFX ? _soundManger.IsMuteSFX : isMute));
 		}
 		
 		#endregion

@@ -370,7 +370,7 @@ namespace wellevio.sound
 		/// </summary>
 		public void ToggleMuteSFX()
 		{
-			// Setting the per-channel mute does not update IsMute, and it is not saved.
+			// The per-type mute is not saved; CheckMuteStatus brings IsMute, which is, in line with it.
 			_isMuteSFX = !_isMuteSFX;
 			
 			MuteSFX(_isMuteSFX);
@@ -381,6 +381,8 @@ namespace wellevio.sound
 				// Call Mute sfx event
 				MuteSFXEvent(_isMuteSFX);
 			}		
+			
+			CheckMuteStatus();
 		}
 		
 		/// <summary>
@@ -398,6 +400,8 @@ namespace wellevio.sound
 				// Call Mute music event
 				MuteMusicEvent(_isMuteMusic);
 			}		
+			
+			CheckMuteStatus();
 		}
 		#endregion
 		#region Private Methods
@@ -472,7 +476,7 @@ namespace wellevio.sound
 		}
 		
 		/// <summary>
-		/// Keeps IsMute consistent with the two per-type flags.
+		/// Keeps IsMute, and the listener volume that follows it, consistent with the two per-type flags.
 		/// </summary>
 		void CheckMuteStatus()
 		{	
@@ -494,6 +498,8 @@ namespace wellevio.sound
 				
 				}
 			}
+			
+			AudioListener.volume = IsMute ? 0f : 1f;
 			
 			// Check if anything is subscribed
 			if(MuteAllEvent != null) {
