@@ -220,6 +220,14 @@ public class ToolsTests : Harness {
 		Assert.True(sfx.isPlaying && sfx.clip.name == "click");
 		Click("StopSound");
 		Assert.False(sfx.isPlaying || sfx.clip != null);
+		// The music mute leaves the effects as they are; the effects mute silences them.
+		sound.ToggleMuteMusic();
+		Click("PlaySound");
+		Assert.Equal(1f, sfx.volume);
+		sound.ToggleMuteSFX();
+		Assert.True(UIClick.Send(GameObject.Find("PlaySound")));
+		Assert.All(sound.GetComponentsInChildren<AudioSource>(), a => Assert.Equal(0f, a.volume));
+		sound.ToggleMuteAll();
 
 		// A cutscene's speech, with the persistent UI's sound manager.
 		StartGame();

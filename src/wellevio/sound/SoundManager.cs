@@ -216,8 +216,8 @@ namespace wellevio.sound
 		/// </param>
 		public void PlaySound(AudioClip clip, SoundType soundType = SoundType.SFX, float volume = 1f, float fadeIn = 0, float delay = 0, bool loop = false, bool multiInstance = false)
 		{	
-			// The music mute zeroes the volume for SFX too.
-			if(_isMuteMusic)
+			// Each kind starts silent while its own mute is on.
+			if(soundType == SoundType.Music ? _isMuteMusic : _isMuteSFX)
 			volume = 0f;
 				
 			if( _channelsMusic == null || _channelsSFX == null ) {
@@ -415,8 +415,8 @@ namespace wellevio.sound
 					channel.clip 	= clip;
 					channel.loop 	= loop;
 			
-					// While music is muted, every sound starts silent, SFX included.
-					if(_isMuteMusic)
+					// While its kind is muted, a sound starts silent.
+					if(channels == _channelsMusic ? _isMuteMusic : _isMuteSFX)
 					volume = 0f;
 					
 					if(fadeIn > 0 || delay > 0) 
