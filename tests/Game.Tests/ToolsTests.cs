@@ -228,6 +228,16 @@ public class ToolsTests : Harness {
 		Assert.True(UIClick.Send(GameObject.Find("PlaySound")));
 		Assert.All(sound.GetComponentsInChildren<AudioSource>(), a => Assert.Equal(0f, a.volume));
 		sound.ToggleMuteAll();
+		// A second track without a fade replaces the first; one stopped without a fade plays again
+		// when asked.
+		AudioClip first = new AudioClip { name = "first" }, second = new AudioClip { name = "second" };
+		sound.PlaySound(first, SoundManager.SoundType.Music);
+		sound.PlaySound(second, SoundManager.SoundType.Music);
+		AudioSource track = GameObject.Find("Music Channel 1").audio;
+		Assert.True(track.isPlaying && track.clip == second);
+		sound.StopSound(second);
+		sound.PlaySound(second, SoundManager.SoundType.Music);
+		Assert.True(track.isPlaying && track.clip == second);
 
 		// A cutscene's speech, with the persistent UI's sound manager.
 		StartGame();

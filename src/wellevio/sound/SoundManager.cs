@@ -243,11 +243,13 @@ namespace wellevio.sound
 					AudioClip oldSound = _channelsMusic[0].clip;
 					
 					// A cross-fade happens only when a track is already loaded and fadeIn is above
-					// zero; otherwise the next idle channel is used.
+					// zero; otherwise the channel is stopped and the new track starts on it.
 					if( oldSound != null && fadeIn > 0 ) {
 						CrossFadeMusic(oldSound, clip, fadeIn, volume);	
 					}
 					else {
+						_channelsMusic[0].Stop();
+						
 						// Music always loops here, whatever the loop argument says.
 						PlayAudioClip(_channelsMusic, clip, volume, fadeIn, delay, true);	
 					}
@@ -280,6 +282,8 @@ namespace wellevio.sound
 						);
 					}
 					else {
+						// The clip is cleared, as StopChannel does, so the track can be asked for again.
+						channel.clip = null;
 						channel.Stop();
 					}
 				}
