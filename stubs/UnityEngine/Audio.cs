@@ -55,10 +55,11 @@ namespace UnityEngine
 			m_Playing = clip != null;
 		}
 
-		// The delay is in samples; it is not waited for.
-		public void Play(ulong delay)
+		// Starts after the delay in seconds, counting as playing from the call, as Unity's does.
+		public void PlayDelayed(float delay)
 		{
 			Play();
+			m_Time = -delay;
 		}
 
 		public void PlayOneShot(AudioClip clip)

@@ -229,7 +229,7 @@ public class ToolsTests : Harness {
 		Assert.All(sound.GetComponentsInChildren<AudioSource>(), a => Assert.Equal(0f, a.volume));
 		sound.ToggleMuteAll();
 		// A second track without a fade replaces the first; one stopped without a fade plays again
-		// when asked.
+		// when asked; a delayed effect starts after its delay.
 		AudioClip first = new AudioClip { name = "first" }, second = new AudioClip { name = "second" };
 		sound.PlaySound(first, SoundManager.SoundType.Music);
 		sound.PlaySound(second, SoundManager.SoundType.Music);
@@ -238,6 +238,10 @@ public class ToolsTests : Harness {
 		sound.StopSound(second);
 		sound.PlaySound(second, SoundManager.SoundType.Music);
 		Assert.True(track.isPlaying && track.clip == second);
+		Engine.Run(1f);
+		sound.PlaySound(first, SoundManager.SoundType.SFX, 1f, 0f, 2f);
+		Engine.Run(2.5f);
+		Assert.True(sfx.isPlaying && sfx.clip == first);
 
 		// A cutscene's speech, with the persistent UI's sound manager.
 		StartGame();

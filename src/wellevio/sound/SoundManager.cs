@@ -435,10 +435,8 @@ namespace wellevio.sound
 					}
 					
 					if(!multiInstance) {
-						// This converts seconds to samples while Play expects a sample count, so a
-						// delay in seconds becomes a tiny start offset; the tween Delay is what
-						// holds back the fade.
-						channel.Play((ulong)delay);
+						// The delay is in seconds, as the tween's Delay that holds back the fade.
+						channel.PlayDelayed(delay);
 					}
 					else {
 						channel.PlayOneShot(clip);
