@@ -103,6 +103,11 @@ public class AudioClipLibrary
 			{
 				audiosource.clip = audioclips[0].audioclip;														// set the default audioclip in the audiosource
 			}
+			else if(clipname != string.Empty)																	// If clipname is not in the dictionary
+			{
+				Debug.LogError("The audiodictionary does not contain: "+clipname);									// Log an error
+				return;																							// Exit the method early
+			}
 			
 			audiosource.loop = loop;																			// Set the audiosource's loop property
 			

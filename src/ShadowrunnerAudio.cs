@@ -214,7 +214,7 @@ public class ShadowrunnerAudio : MonoBehaviour {
             endlessMusicPlaying = UnityEngine.Random.Range(0, musicEndless.audioclips.Length);
             musicEndless.Play(true, musicEndless.audioclips[endlessMusicPlaying].name);
 		}																				//pick a track for every playthrough
-		else if(zenrara.Globals.levelID > 0 && zenrara.Globals.levelID < musicStory.audioclips.Length) {
+		else if(zenrara.Globals.levelID > 0 && zenrara.Globals.levelID <= musicStory.audioclips.Length) {
             musicStory.Play(true, musicStory.audioclips[zenrara.Globals.levelID - 1].name);
             startStoryVOs.PlayOneShot(startStoryVOs.audioclips[zenrara.Globals.levelID - 1].audioclip);
         }
