@@ -242,12 +242,38 @@ public class ToolsTests : Harness {
 		manager.SetMute(false);
 		Assert.Equal(1, manager.audio.volume);
 
-		// The sound buttons play their clip on SoundManager's SFX channel, and stop it.
+		// The sound buttons play their clip on SoundManager's SFX channel, and stop it; a stop before
+		// any sound played does no harm.
+		SoundManager sound = SoundManager.Instance;
+		Click("StopSound");
+		Assert.DoesNotContain("Exception", Log.ToString());
 		Assert.True(UIClick.Send(GameObject.Find("PlaySound")));
 		AudioSource sfx = GameObject.Find("SFX Channel 1").audio;
 		Assert.True(sfx.isPlaying && sfx.clip.name == "click");
 		Click("StopSound");
 		Assert.False(sfx.isPlaying || sfx.clip != null);
+		// The music mute leaves the effects as they are; the effects mute silences them.
+		sound.ToggleMuteMusic();
+		Click("PlaySound");
+		Assert.Equal(1f, sfx.volume);
+		sound.ToggleMuteSFX();
+		Assert.True(UIClick.Send(GameObject.Find("PlaySound")));
+		Assert.All(sound.GetComponentsInChildren<AudioSource>(), a => Assert.Equal(0f, a.volume));
+		sound.ToggleMuteAll();
+		// A second track without a fade replaces the first; one stopped without a fade plays again
+		// when asked; a delayed effect starts after its delay.
+		AudioClip first = new AudioClip { name = "first" }, second = new AudioClip { name = "second" };
+		sound.PlaySound(first, SoundManager.SoundType.Music);
+		sound.PlaySound(second, SoundManager.SoundType.Music);
+		AudioSource track = GameObject.Find("Music Channel 1").audio;
+		Assert.True(track.isPlaying && track.clip == second);
+		sound.StopSound(second);
+		sound.PlaySound(second, SoundManager.SoundType.Music);
+		Assert.True(track.isPlaying && track.clip == second);
+		Engine.Run(1f);
+		sound.PlaySound(first, SoundManager.SoundType.SFX, 1f, 0f, 2f);
+		Engine.Run(2.5f);
+		Assert.True(sfx.isPlaying && sfx.clip == first);
 
 		// A cutscene's speech, with the persistent UI's sound manager.
 		StartGame();

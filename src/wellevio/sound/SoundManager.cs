@@ -216,8 +216,8 @@ namespace wellevio.sound
 		/// </param>
 		public void PlaySound(AudioClip clip, SoundType soundType = SoundType.SFX, float volume = 1f, float fadeIn = 0, float delay = 0, bool loop = false, bool multiInstance = false)
 		{	
-			// The music mute zeroes the volume for SFX too.
-			if(_isMuteMusic)
+			// Each kind starts silent while its own mute is on.
+			if(soundType == SoundType.Music ? _isMuteMusic : _isMuteSFX)
 			volume = 0f;
 				
 			if( _channelsMusic == null || _channelsSFX == null ) {
@@ -243,11 +243,13 @@ namespace wellevio.sound
 					AudioClip oldSound = _channelsMusic[0].clip;
 					
 					// A cross-fade happens only when a track is already loaded and fadeIn is above
-					// zero; otherwise the next idle channel is used.
+					// zero; otherwise the channel is stopped and the new track starts on it.
 					if( oldSound != null && fadeIn > 0 ) {
 						CrossFadeMusic(oldSound, clip, fadeIn, volume);	
 					}
 					else {
+						_channelsMusic[0].Stop();
+						
 						// Music always loops here, whatever the loop argument says.
 						PlayAudioClip(_channelsMusic, clip, volume, fadeIn, delay, true);	
 					}
@@ -266,7 +268,8 @@ namespace wellevio.sound
 		
 		public void StopSound(AudioClip clip, float fadeOut = 0)
 		{
-			// Fails if Init has not run yet, because the channel arrays are still null.
+			Init();
+			
 			foreach(AudioSource channel in _channelsMusic)
 			{
 				if(channel.clip == clip)
@@ -279,6 +282,8 @@ namespace wellevio.sound
 						);
 					}
 					else {
+						// The clip is cleared, as StopChannel does, so the track can be asked for again.
+						channel.clip = null;
 						channel.Stop();
 					}
 				}
@@ -309,6 +314,8 @@ namespace wellevio.sound
 		/// </summary>
 		public void StopMusic(float fadeOut = 0) {
 		
+			Init();
+			
 			AudioSource musicChannel = _channelsMusic[0];
 			Holoville.HOTween.HOTween.To (musicChannel, fadeOut, new TweenParms().NewProp("volume", 0f)
 				.Ease(EaseType.EaseOutCubic)
@@ -367,7 +374,7 @@ namespace wellevio.sound
 		/// </summary>
 		public void ToggleMuteSFX()
 		{
-			// Setting the per-channel mute does not update IsMute, and it is not saved.
+			// The per-type mute is not saved; CheckMuteStatus brings IsMute, which is, in line with it.
 			_isMuteSFX = !_isMuteSFX;
 			
 			MuteSFX(_isMuteSFX);
@@ -378,6 +385,8 @@ namespace wellevio.sound
 				// Call Mute sfx event
 				MuteSFXEvent(_isMuteSFX);
 			}		
+			
+			CheckMuteStatus();
 		}
 		
 		/// <summary>
@@ -395,6 +404,8 @@ namespace wellevio.sound
 				// Call Mute music event
 				MuteMusicEvent(_isMuteMusic);
 			}		
+			
+			CheckMuteStatus();
 		}
 		#endregion
 		#region Private Methods
@@ -408,8 +419,8 @@ namespace wellevio.sound
 					channel.clip 	= clip;
 					channel.loop 	= loop;
 			
-					// While music is muted, every sound starts silent, SFX included.
-					if(_isMuteMusic)
+					// While its kind is muted, a sound starts silent.
+					if(channels == _channelsMusic ? _isMuteMusic : _isMuteSFX)
 					volume = 0f;
 					
 					if(fadeIn > 0 || delay > 0) 
@@ -424,10 +435,8 @@ namespace wellevio.sound
 					}
 					
 					if(!multiInstance) {
-						// This converts seconds to samples while Play expects a sample count, so a
-						// delay in seconds becomes a tiny start offset; the tween Delay is what
-						// holds back the fade.
-						channel.Play((ulong)delay);
+						// The delay is in seconds, as the tween's Delay that holds back the fade.
+						channel.PlayDelayed(delay);
 					}
 					else {
 						channel.PlayOneShot(clip);
@@ -440,11 +449,13 @@ namespace wellevio.sound
 
 		private void MuteSFX(bool isMute)
 		{	
+			Init();
+			
 			_isMuteSFX = isMute;
 			
 			float volume = !_isMuteSFX ? 1f : 0f;
 		
-			// Relies on Init having run; it also resets any per-sound volume to 1.
+			// This resets any per-sound volume to 1.
 			for(int i = 0; i < _numberOfSFX; i++)
 			{
 				_channelsSFX[i].volume = volume;
@@ -454,6 +465,8 @@ namespace wellevio.sound
 		
 		private void MuteMusic(bool isMute)
 		{		
+			Init();
+			
 			_isMuteMusic = isMute;
 			
 			float volume = !_isMuteMusic ? 1f : 0f;
@@ -465,7 +478,7 @@ namespace wellevio.sound
 		}
 		
 		/// <summary>
-		/// Keeps IsMute consistent with the two per-type flags.
+		/// Keeps IsMute, and the listener volume that follows it, consistent with the two per-type flags.
 		/// </summary>
 		void CheckMuteStatus()
 		{	
@@ -487,6 +500,8 @@ namespace wellevio.sound
 				
 				}
 			}
+			
+			AudioListener.volume = IsMute ? 0f : 1f;
 			
 			// Check if anything is subscribed
 			if(MuteAllEvent != null) {
