@@ -330,7 +330,8 @@ namespace zenrara
 
 			if (CameraResetEvent != null) CameraResetEvent();
 
-			// Set the previous menu to the main menu
+			// Set the previous menu to the wolf select, and the wolf select's to the main menu
+			CurrentMenu.previousMenu = _wolfselectMenu;
 			_wolfselectMenu.previousMenu = _mainMenu;
 			
 			// Load the wolf select scene

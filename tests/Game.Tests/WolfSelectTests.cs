@@ -50,6 +50,24 @@ public class WolfSelectTests : WolfoutHarness {
 			Click("Wolfout");
 			Assert.True(Shown("Wolf 3/Lock") && !Shown("Wolf 2/Lock"));
 		}
+		// Past the last level's 17, every wolf stays open.
+		PlayerPrefs.SetInt("Story_Levels_Complete", 20);
+		Click("Back");
+		Click("Wolfout");
+		Assert.False(Shown("Wolf 10/Lock"));
+	}
+
+	// Sent to wolf select from the main menu, in the menu scene: wolf select shows, and Back
+	// leads home.
+	[Fact]
+	public void GoWolfSelectFromTheMainMenuShowsWolfSelect () {
+		StartWithProgress();
+		ZenraRaManager.Instance.GoWolfSelect();
+		Engine.Run(1f);
+		Assert.True(Shown("Menu - Wolf Select") && !Shown("Menu - MainMenu"));
+		Assert.Equal("Menu - Wolf Select", ZenraRaManager.Instance.CurrentMenu.name);
+		Click("Back");
+		Assert.Equal("Menu - MainMenu", ZenraRaManager.Instance.CurrentMenu.name);
 	}
 
 	[Fact]
