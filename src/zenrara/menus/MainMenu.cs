@@ -231,7 +231,7 @@ namespace zenrara.menus
 		#region EVENT HANDLER
 		private void OnLogin()
 		{
-			LogMsg("On LoginEvent: " + _userDetails.IsUserSignedIn());
+			LogMsg("On LoginEvent: " + EvreNex.userDetails.IsUserSignedIn());
 			// The label counts as signed in only when the user is both signed in and
 			// authenticated.
 			bool signedIn = EvreNex.userDetails.IsUserSignedIn() && EvreNex.userDetails.IsUserAuth();
