@@ -60,7 +60,7 @@ namespace zenrara {
     _scrollView.ResetPosition();
    }
 
-   _pageIndicators.ShowPage(_pageID);
+   UpdatePageIndicators();
   }
   
   public void Scroll(DirectionType direction) {
