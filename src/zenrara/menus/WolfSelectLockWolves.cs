@@ -29,9 +29,9 @@ namespace zenrara.menus
                 int storiesComplete = PlayerPrefs.GetInt("Story_Levels_Complete");
 
                 // Only these progress values unlock more than one wolf, 7 to 9 keeping what 6
-                // gives. Any other value, including above 17, falls to the default and unlocks
-                // only wolf 0.
-                switch (storiesComplete)
+                // gives and above 17 what 17 gives. Any other value falls to the default and
+                // unlocks only wolf 0.
+                switch (Mathf.Min(storiesComplete, 17))
                 {
                     case 6:
                     case 7:
