@@ -170,6 +170,26 @@ public class MenuTests : Harness {
 		Assert.Equal(1f, Time.timeScale);
 	}
 
+	// A power-up cancelled, then another collected: the HUD's timer shows the new one for its
+	// whole time.
+	[Fact]
+	public void APickupCollectedAfterACancelledOneShowsForItsOwnTime () {
+		StartServer(ServerFiles);
+		ZenraRaManager manager = StartGame();
+		UnityEngine.Random.seed = 1;
+		manager.LevelSelected(Globals.GameMode.wolfout, -1, 0);
+		manager.CutSceneComplete();
+		Assert.True(RunUntil(() => Shown("Pause")));
+		manager.PickupCollected(WolfPackManager.SkillType.Shadow_Shield, 3f);
+		Engine.Run(1f);
+		manager.PickupCancelled(WolfPackManager.SkillType.Shadow_Shield);
+		Engine.Run(0.5f);
+		Assert.False(Shown("Menu - Game/Pickup"));
+		manager.PickupCollected(WolfPackManager.SkillType.Multiplier, 5f);
+		Engine.Run(2.5f);
+		Assert.True(Shown("Menu - Game/Pickup/Multiplier"));
+	}
+
 	[Fact]
 	public void TheParentGateOpensItsMenuOnASwipeAndCloseLeavesItShut () {
 		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");

@@ -142,8 +142,9 @@ namespace zenrara.menus
 
 		private void OnPickUpCancelled(WolfPackManager.SkillType skill, float duration)
 		{
-			// Clears isRunning, so a pickup that follows shows without cancelling, though the
-			// earlier Invoke may still fire.
+			// Clears isRunning, so a pickup that follows shows without cancelling; the pending hide
+			// is cancelled here instead.
+			CancelInvoke("AnimateOutPickUp");
 			AnimateOutPickUp();
 		}
 	}
