@@ -74,6 +74,10 @@ public class StoryTests : Harness {
 		}
 		Assert.True(RunUntil(() => Paused));
 		Assert.Equal(("SCENT", "COLLECT SCENT TO BUY UPGRADES"), (Text("TutorialPopup/Panel", "Title"), Text("TutorialPopup/Panel", "SubTitle")));
+		// Shown after four hides, the popup is back at full size and alpha.
+		Engine.Run(0.5f);
+		UI2DSprite panel = GameObject.Find("TutorialPopup/Panel").GetComponent<UI2DSprite>();
+		Assert.Equal((1f, 1f), (panel.alpha, panel.transform.localScale.x));
 		Commands.Run("swipe down");
 		Assert.False(Paused);
 	}
@@ -190,6 +194,20 @@ public class StoryTests : Harness {
 		Assert.True(Enabled(2));
 		Assert.False(Enabled(3));
 		Assert.True(Child("Level 1", "Bone").activeSelf);
+	}
+
+	// A tip that hid itself after its time, shown again (here as the death tip), is back at full
+	// size and alpha.
+	[Fact]
+	public void ATipPopupShownAgainIsAtFullSize () {
+		StartGame();
+		ZenraRaManager.Instance.GameShowInGamePopup(ZenraRaManager.TutorialType.Jump);
+		UI2DSprite panel = GameObject.Find("InGamePopup/Panel").GetComponent<UI2DSprite>();
+		Engine.Run(4f);
+		Assert.False(Shown("InGamePopup"));
+		ZenraRaManager.Instance.GameShowDeathPopup(ZenraRaManager.TutorialType.Duck);
+		Engine.Run(1f);
+		Assert.Equal((1f, 1f), (panel.alpha, panel.transform.localScale.x));
 	}
 
 	// Each chaser fails the level its own way while lives are left; the results' buttons go where

@@ -41,8 +41,11 @@ namespace zenrara.menus{
 
 		void OnDisable()
 		{
-			// Keeps the popup's child hierarchy inactive too whenever the object is disabled.
+			// Keeps the popup's child hierarchy inactive too whenever the object is disabled, and
+			// brings the panel back to full size and alpha for the next Show's From tweens.
 			NGUITools.SetActive(gameObject, false);
+			_panel.gameObject.transform.localScale = Vector3.one;
+			_panel.alpha = 1f;
 
 		}
 		public void Show(){
@@ -62,8 +65,8 @@ namespace zenrara.menus{
 			// Hide plays the same scale and alpha targets in reverse, shrinking and fading toward
 			// 0.8.
 			HOTween.To(_panel.gameObject.transform, _tweenDuration, new TweenParms().Prop("localScale", new Vector3(_tweenScale, _tweenScale, 0f)).Ease(EaseType.EaseOutCubic));
-			// When the fade completes, OnDisable is called directly and deactivates the popup's
-			// object.
+			// When the fade completes, OnDisable is called directly, deactivates the popup's object
+			// and restores the panel.
 			HOTween.To(_panel, _tweenDuration, new TweenParms().Prop("alpha", _tweenAlpha).Ease(EaseType.EaseOutCubic).OnComplete(OnDisable));
 			
 

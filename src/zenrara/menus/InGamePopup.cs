@@ -68,8 +68,10 @@ namespace zenrara.menus
 		private void OnDisable()
 		{
 			// Also passed as the Hide tween's completion callback, so the popup deactivates itself
-			// once fully faded.
+			// once fully faded; the panel goes back to full size and alpha for the next Show.
 			NGUITools.SetActive(gameObject, false);
+			_panel.gameObject.transform.localScale = Vector3.one;
+			_panel.alpha = 1f;
 		}
 
 		public void Show()

@@ -43,7 +43,7 @@ namespace zenrara.menus
         [SerializeField, Space(10)] private float _tweenDuration = 0f;
         /// <summary>
         /// Show and ShowComplete tween the panel from this scale and alpha up to its set values.
-        /// Hide tweens back down to them and then deactivates the object.
+        /// Hide tweens back down to them, then deactivates the object and restores full values.
         /// </summary>
         private float _tweenScale = 0.8f;
         private float _tweenAlpha = 0.8f;
@@ -65,6 +65,8 @@ namespace zenrara.menus
         private void Disable()
         {
             NGUITools.SetActive(gameObject, false);
+            _panel.gameObject.transform.localScale = Vector3.one;
+            _panel.alpha = 1f;
         }
         
         /// <summary>
