@@ -126,6 +126,7 @@ namespace zenrara.menus
             _subTitlelabel.text = subtitle.ToUpper();
 
             NGUITools.SetActive(_closeBtn.gameObject, true);
+            NGUITools.SetActive(_completeIcon.gameObject, true);
 
             // tween animation
             isVisible = true;
