@@ -32,7 +32,7 @@ public class ZenraRaMenu : MonoBehaviour
 	public const float TWEEN_DURATION_POPUP_IN = 0.3f;
 	public const float TWEEN_DURATION_POPUP_OUT = 0.2f;
 	public const float TWEEN_START_SCALE = 0.9f;
-	public const float TWEEN_START_ALPHA = 1f;
+	public const float TWEEN_START_ALPHA = 0f;
 	
 	private const Holoville.HOTween.EaseType EASE_DIRECTION_TYPE = Holoville.HOTween.EaseType.EaseInOutCubic;
 	private const Holoville.HOTween.EaseType EASE_POPUP_TYPE = Holoville.HOTween.EaseType.EaseOutCubic;
