@@ -20,6 +20,7 @@ namespace zenrara.menus
 		
 		private ZenraRaManager _wolfManager;
 		private float _startingPosX;
+		private float _destinationX;
 		private bool _isReseting;
 		
 		void Awake () 
@@ -30,6 +31,7 @@ namespace zenrara.menus
 
 			// Recorded once in Awake; reset always returns to this x.
 			_startingPosX = _camera.transform.position.x;			
+			_destinationX = _startingPosX;
 		}
 		
 		// Use this for initialization
@@ -57,9 +59,9 @@ namespace zenrara.menus
 				float destination = 0.0f;
 				switch (direction) {
 					case ZenraRaManager.CameraMoveDirectionType.Left: 
-						// Left moves the camera toward positive x and Right toward negative; y and
-						// z are forced to 0.
-						destination = _camera.transform.position.x + _distance;
+						// Left moves the camera toward positive x and Right toward negative, from
+						// where the last move ends; y and z are forced to 0.
+						destination = _destinationX += _distance;
 						if (!isInstant) 
 						{
 							HOTween.To(_camera.transform, _duration, new TweenParms()
@@ -73,7 +75,7 @@ namespace zenrara.menus
 						}
 						break;
 					case ZenraRaManager.CameraMoveDirectionType.Right:
-						destination = _camera.transform.position.x - _distance;
+						destination = _destinationX -= _distance;
 						if (!isInstant) 
 						{
 							HOTween.To(_camera.transform, _duration, new TweenParms()
@@ -91,6 +93,7 @@ namespace zenrara.menus
 		void OnCameraReset ()
 		{
 			_isReseting = true;
+			_destinationX = _startingPosX;
 
 			HOTween.To(_camera.transform, _duration, new TweenParms()
 			           .Prop("position", new Vector3(_startingPosX,0,0))
