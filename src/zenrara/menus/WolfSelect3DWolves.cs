@@ -263,6 +263,7 @@ public class WolfSelect3DWolves : MonoBehaviour
             if (_first)
             {
                 ShowWolf(_initialDelay);
+                _first = false;
             }
             else
             {
