@@ -48,11 +48,10 @@ namespace zenrara.background_animations
 		
 		IEnumerator DoHowl ()
 		{		
+			// The initial delay is waited before the first howl only. Gaps are interval plus 0 to
+			// randomness, so 10 and 3 give 10 to 13 seconds.
+			yield return new WaitForSeconds (_initialDelay);
 			while (true) {	
-				// The initial delay is waited before every howl. Gaps are interval plus initial
-				// delay plus 0 to randomness, so 2, 10 and 3 give 12 to 15 seconds.
-				yield return new WaitForSeconds (_initialDelay);
-				
 				_animator.SetTrigger (_howlHash);
 			
 				// Invoke finds these methods by name, so renaming them silently stops the sound
