@@ -148,11 +148,10 @@ namespace zenrara.menus
 					MapLevelButton btn = UnlockTXButton(txLevelsUnlocked + i);
 					if(btn == null)
 						return;
-					// Accumulates on the serialized field, so durations grow across loop passes
-					// and across every enable.
-					_txTweenDuration += (0.4f * i);
+					// Each new button takes 0.4 s longer than the one before it.
+					float duration = _txTweenDuration + (0.4f * i);
 					btn.transform.localScale = new Vector3(0,0);
-					HOTween.To(btn.transform, _txTweenDuration, new TweenParms()
+					HOTween.To(btn.transform, duration, new TweenParms()
 						.Delay(_txTweenDelay)
 						.Prop("localScale", new Vector3(1,1))
 						.Ease(EaseType.EaseOutBack)						
@@ -160,7 +159,7 @@ namespace zenrara.menus
 
 					UI2DSprite sprite = (UI2DSprite) btn.gameObject.GetComponent(typeof(UI2DSprite));
 					sprite.alpha = 0;
-					HOTween.To(sprite, _txTweenDuration*0.6f, new TweenParms()
+					HOTween.To(sprite, duration*0.6f, new TweenParms()
 						.Delay(_txTweenDelay)
 						.Prop("alpha", 1f)
 						.Ease(EaseType.EaseInQuad)						
