@@ -68,38 +68,25 @@ namespace GAPI
 			
 			yield return www;
 			
+	  		Dictionary<string, object> data = null;
 	  		if(www.error == null)
 	  		{
-	  			Dictionary<string, object> data = Json.Deserialize(www.text) as Dictionary<string, object>;
-
-				try
-				{
-					if(currentRequest.callback != null)
-					{
-						currentRequest.callback(data ?? new Dictionary<string, object> { { "success", false } });
-					}
-				}
-				finally
-				{
-					currentRequest = null;
-					NextRequest();
-				}
+	  			data = Json.Deserialize(www.text) as Dictionary<string, object>;
 	  		}
-	  		else
-	  		{
-				try
+	  		
+			// A failed or unparsable reply reaches the callback as a failure.
+			try
+			{
+				if(currentRequest.callback != null)
 				{
-					if(currentRequest.callback != null)
-					{
-						currentRequest.callback(new Dictionary<string, object> { { "success", false } });
-					}
+					currentRequest.callback(data ?? new Dictionary<string, object> { { "success", false } });
 				}
-				finally
-				{
-					currentRequest = null;
-					NextRequest();
-				}
-	  		}
+			}
+			finally
+			{
+				currentRequest = null;
+				NextRequest();
+			}
 		}
 		
 		private IEnumerator POSTRequest()
